@@ -1,0 +1,8 @@
+[System.Serializable]
+public struct FishPoolCatalystInfoList
+{
+    /// <summary>
+    /// In a default instance list is null rather than an empty array.
+    /// </summary>
+    public FishPoolCatalystInfo[] list;
+}

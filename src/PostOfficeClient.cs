@@ -1,0 +1,16 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Base for components receiving dispatched messages; onMessage ignores them unless overridden.
+/// </summary>
+public class PostOfficeClient : MonoBehaviour
+{
+	/// <summary>
+	/// 消息回调
+	/// </summary>
+	public virtual void onMessage (string typeId,Hashtable msg)
+	{
+	}
+
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class UIBottomMenuScreenControl : MonoBehaviour {
+	private float poxY; //memorize the y pos
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class UIFriendGiftItem : MonoBehaviour
+{
+	public UILabel titleLabel;
+
+	public UISprite icon;
+
+	public UILabel costLabel;
+
+	public GameObject selectEff;
+
+	private CharmGiftInfo nowInfo;
+
+	void Start ()
+	{
+	
+	}
+
+	public void UpdateFriendGiftInfo (CharmGiftInfo info)
+	{
+		nowInfo = info;
+		titleLabel.text = info.desc;
+		// Sprite names follow "charmgift" plus the gift id.
+		icon.spriteName = "charmgift" + info.id;
+		icon.MakePixelPerfect ();
+		costLabel.text = info.worth.ToString ();
+	}
+
+	public CharmGiftInfo GetNowCharmGiftInfo ()
+	{
+		return nowInfo;
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using MyCommonItem;
+
+/// <summary>
+/// Holds a side flag and orientation fields; no behaviour is defined in this class.
+/// </summary>
+public class UIMenuScreenControl : MonoBehaviour
+{
+	public bool isLeftMenu;
+
+	ScreenOrientation orientation;
+	float posX;
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using MyCommonItem;
+
+/// <summary>
+/// Holds a game type number set in the inspector; this class does nothing else.
+/// </summary>
+public class UIMiniGameButton : MonoBehaviour
+{
+    public int myGameType;
+}

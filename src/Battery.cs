@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public delegate bool BatteryOnCheckLockFish(int registIndex,out FishControl lockFish);
-public delegate bool BatteryOnChangeGunValueDelegate(bool isPlus,out int value);
 public class Battery : MonoBehaviour {
     [HideInInspector]
     public float maxAngle = 90;

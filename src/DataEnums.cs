@@ -1,6 +1,7 @@
 public enum FriendViewType
 {
     Friend,
+    Normal = Friend,
     Message,
     Request,
     AddFriend,
@@ -93,6 +94,10 @@ public enum InternalActionType
     OpenPVETop,
     OpenPromoEvents,
     OpenPromoEventsNotice,
+    PromoEvents = OpenPromoEvents,
+    PromoEventsNotice = OpenPromoEventsNotice,
+    ShowTableEvent = OpenPromoEvents,
+    TableMessageEvent = OpenPromoEventsNotice,
 }
 
 public enum LobbyLayoutActionType
@@ -177,6 +182,9 @@ public enum MailType
 {
     SystemMail,
     FriendMail,
+    MailFromSystem = SystemMail,
+    MailFromFriend = FriendMail,
+    PlatformMail = SystemMail,
 }
 
 /// <summary>
@@ -455,13 +463,6 @@ public enum PoolFishMotionType
     Active,
 }
 
-public enum PoolFishStage
-{
-    Baby,
-    Adult,
-    Old,
-}
-
 public enum PoolFishUpdateStaus
 {
     Add,
@@ -550,6 +551,7 @@ public enum PromoEventType
     InternalAction,
     DrawReward,
     HotNotice,
+    ShowNotice = PublicNotice,
 }
 
 /// <summary>

@@ -19,4 +19,5 @@ public enum EventViewType
     /// 财神榜
     /// </summary>
     ExpendRank,
+    Default = Event,
 }

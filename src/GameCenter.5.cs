@@ -6,7 +6,7 @@ using System.Linq;
 using System.Text;
 using LitJson;
 using UnityEngine.UI;
-using PaoPao.PopupMessage;
+using GameVariable;
 using Zalretec;
 
 public partial class GameCenter : MonoBehaviour

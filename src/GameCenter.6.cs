@@ -3,7 +3,6 @@ using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using DG.Tweening;
-using QRCode;
 using System;
 
 public partial class GameCenter : MonoBehaviour
@@ -307,7 +306,7 @@ public partial class GameCenter : MonoBehaviour
             // restart it.
             if (onDiamond != ShipUserList[index].onDiamond)
             {
-                BatteryAll[index].OnDiamondState(onDiamond);
+                (BatteryAll[index] as GameVariable.BatteryControl).OnDiamondState(onDiamond);
                 ShipUserList[index].onDiamond = onDiamond;
             }
 

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Linq;
 
-using zUI;
 
 // 这样写是为了方便编辑器查看
 public partial class GameCenter : MonoBehaviour

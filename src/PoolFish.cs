@@ -28,6 +28,7 @@ public enum PoolFishStage
     Baby = 0,   // 不能装备的幼苗状态，属于强制装备阶段
     Small = 1,  // 可以装备的鱼苗阶段，可弹出装备窗口做出主观装备行为
     Adult = 2,   // 养大了变成大鱼，获得小钱或是大钱
+    Old = 3,
 }
 
 [Serializable]

@@ -13,4 +13,9 @@ public class PostOfficeClient : MonoBehaviour
 	{
 	}
 
+	protected string getHashtableValue (Hashtable msg, string key, string def = null)
+	{
+		return PostOfficeWorker.getHashtableValue (msg, key, def);
+	}
+
 }

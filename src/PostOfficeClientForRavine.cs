@@ -36,16 +36,6 @@ public class SmallGameRavinePrize
     public int isBanker;    // 是否为庄家，1=普通下注, 0=庄家下注
 }
 
-public enum SmallGameRavineStateType
-{
-    Init = 0,
-    BetState = 1,
-    PlayState = 2,
-    PrizeState = 3,
-    ClenState = 4,
-    InitWaiting = 99,
-}
-
 public class PostOfficeClientForRavine : PostOfficeClient
 {
     private PostOffice POST;

@@ -104,7 +104,7 @@ public class PostOfficeClientForSmallGameSlotMachines : PostOfficeClient
 	public float autoBetDelayTimeMin = 0.01f;
 	public float autoBetDelayTimeMax = 0.15f;
 	public float waitToShowReultDuration = 1f;
-	[@Tooltip("子弹飞行获得的高度")]
+	[Tooltip("子弹飞行获得的高度")]
 	public float torpedoMoveHeight = 200f;
 
 	private void Start()

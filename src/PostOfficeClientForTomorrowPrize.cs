@@ -3,29 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-[Serializable]
-public class IdWithDesc
-{
-	public string id;
-	public string desc;
-
-	public IdWithDesc(string _id, string _desc)
-	{
-		id = _id;
-		desc = _desc;
-	}
-}
-
-[Serializable]
-public class TomorrowPrize
-{
-	public int first;
-	public int remainTime;
-	public int state;
-	public int recState;
-	public IdWithDesc[] prizes;
-}
-
 public class PostOfficeClientForTomorrowPrize : PostOfficeClient
 {
 	private PostOffice POST;

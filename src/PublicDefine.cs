@@ -46,6 +46,8 @@ public class TorpedoInfo
 	public string desc;
 	public float colliderSize;
 	public Transform prefab;
+	public int limit;
+	public TorpedoType Type() { return type; }
 }
 
 [Serializable]

@@ -103,7 +103,7 @@ public class SmallGameSlotMachinesLaBaControl : MonoBehaviour {
 
 			// The start button shows "star" only while the next action is starting a run; in every
 			// other state it shows "stop".
-			if((int)labaPostOffice.nowMainActionType == (int)SmallGameLabaMainActionType.startRunGame){
+			if((int)labaPostOffice.nowMainActionType == (int)SmallGameLabaActionType.Start){
 				btnStart.hoverSprite = "star";
 				btnStart.disabledSprite = btnStart.hoverSprite;
 				btnStart.normalSprite = btnStart.hoverSprite;

@@ -75,7 +75,7 @@ public class UIEventView : MonoBehaviour
 
                 // Normal-size images sit lower, so the description is pushed further down; an
                 // empty description moves up 180 units.
-                if (pes.imageSize == PromoImageSize.Normal)
+                if (pes.imageSize == PromoEventImageSize.FullSize)
                 {
                     imageHolder.transform.localPosition = new Vector3(0, -60, 0);
 
@@ -229,7 +229,7 @@ public class UIEventView : MonoBehaviour
         {
             scrollView.enabled = true;
         }
-        else if (pes.eventType != PromoEventType.DrawReward && pes.imgAddress.StartsWith("http") && pes.imageSize == PromoImageSize.Normal && pes.eventDesc.Length >= 5)
+        else if (pes.eventType != PromoEventType.DrawReward && pes.imgAddress.StartsWith("http") && pes.imageSize == PromoEventImageSize.FullSize && pes.eventDesc.Length >= 5)
         {
             scrollView.enabled = true;
         }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using GameVariable;
 
 /// <summary>
 /// HUD controller for the game scene; registers itself as GameCenter.UIGAME in Awake so other
@@ -219,7 +220,7 @@ public class UIGameScene : MonoBehaviour
     {
         if (menuHolder.transform.localPosition == new Vector3(-1, menuHolder.transform.localPosition.y, 0))
         {
-            if (GameCenter.NowBranchSetting.type == BranchType.SollaRen)
+            if (GameCenter.NowBranchSetting.type == BranchIdentifier.Sollaren)
             {
                 for (int i = 0; i < YHMenus.Length; i++)
                 {
@@ -245,7 +246,7 @@ public class UIGameScene : MonoBehaviour
     IEnumerator showMenu()
     {
         leftMenuHolder.SetActive(false);
-        if (GameCenter.NowBranchSetting.type == BranchType.SollaRen)
+        if (GameCenter.NowBranchSetting.type == BranchIdentifier.Sollaren)
         {
             for (int i = 0; i < YHMenus.Length; i++)
             {
@@ -527,7 +528,7 @@ public class UIGameScene : MonoBehaviour
     //弹出菜单的时候的提示的调整
     public void checkUpgradeTip()
     {
-        if (GameCenter.NowBranchSetting.type == BranchType.SollaRen)
+        if (GameCenter.NowBranchSetting.type == BranchIdentifier.Sollaren)
         {
             notifyTriple.transform.localPosition = menuHolder.transform.localPosition.x < 0 ? new Vector3(0, -182) : new Vector3(-75, 190);
         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MyCommonItem;
 /// <summary>
 /// List entry for a draw prize: shows the item's name, icon and count.
 /// </summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MyCommonItem;
 /// <summary>
 /// Draw result card that flips edge-on to hide its prize, then flips again to reveal it when
 /// chosen.

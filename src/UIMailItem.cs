@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using MyCommonItem;
 /// <summary>
 /// Row used by both the mail list and the gift record list; only one of nowInfo or nowRecordInfo is
 /// set per use.

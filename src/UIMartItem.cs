@@ -1,5 +1,4 @@
 using UnityEngine;
-using MyCommonItem;
 /// <summary>
 /// Shop entry whose button is enabled only while the user holds enough of the cost item.
 /// </summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MyCommonItem;
 
 /// <summary>
 /// Holds a side flag and orientation fields; no behaviour is defined in this class.

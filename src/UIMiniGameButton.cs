@@ -1,5 +1,4 @@
 using UnityEngine;
-using MyCommonItem;
 
 /// <summary>
 /// Holds a game type number set in the inspector; this class does nothing else.

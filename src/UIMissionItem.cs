@@ -1,5 +1,4 @@
 using UnityEngine;
-using MyCommonItem;
 /// <summary>
 /// Row for one day of a sign-in mission list, drawn from a NewbeePromotionInfo.
 /// </summary>

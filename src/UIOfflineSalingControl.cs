@@ -1,5 +1,4 @@
 using System;
-using EvvoZo.JJC.Net;
 using UnityEngine;
 
 public class UIOfflineSalingControl : MonoBehaviour

@@ -1,4 +1,3 @@
-using EvvoZo.JJC.Net;
 using UnityEngine;
 
 public class UIPKRankControl : MonoBehaviour

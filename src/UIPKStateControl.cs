@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using GameVariable;
 
 public class UIPKStateControl : MonoBehaviour {
 	

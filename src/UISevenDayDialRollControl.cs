@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using HotFix_Project;
 using DG.Tweening;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using HotFix_Project;
 
 public class UISevenDaySignItem : MonoBehaviour {
 	public GameObject finishSign;

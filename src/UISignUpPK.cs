@@ -1,5 +1,4 @@
 using UnityEngine;
-using HotFix_Project;
 
 public class UISignUpPK : MonoBehaviour {
 	public UILabel titleLabel;

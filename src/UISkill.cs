@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using HotFix_Project;
 
 public class UISkill : MonoBehaviour {
 	public SkillType skilltype;

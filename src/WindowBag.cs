@@ -398,7 +398,7 @@ public class WindowBag : MonoBehaviour {
             }
             else
             {
-                if (GameCenter.NowBranchSetting.type == BranchType.SOLLAREN)
+                if (GameCenter.NowBranchSetting.type == BranchIdentifier.Sollaren)
                 {
                     GameCenter.POST.MsgOut(NetMessageType.SollaRenChangeSecondPassword, new object[] { oldPassInput.value, newPassInput.value });
                 }
@@ -447,7 +447,7 @@ public class WindowBag : MonoBehaviour {
     {
         // SOLLAREN asks the server for status first. The reply arrives in OpenYHChangeSecondPass,
         // which picks the form to show.
-        if (GameCenter.NowBranchSetting.type == BranchType.SOLLAREN)
+        if (GameCenter.NowBranchSetting.type == BranchIdentifier.Sollaren)
         {
             GameCenter.WINDOW.LoadingStart();
             GameCenter.POST.MsgOut(NetMessageType.SollaRenGetSecondPasswordStatus);

@@ -336,7 +336,7 @@ public class WindowMail : MonoBehaviour
 	
 	private void updateRecordDetail(GiveRecorderInfo info)
 	{
-		if(info == null)
+		if(info.itemId == null)
 		{
 			if(nowClickRecordItem != null)
 				nowClickRecordItem.bgr.spriteName = nowClickRecordItem.bgr.spriteName.Replace('9', '2');

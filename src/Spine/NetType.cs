@@ -269,37 +269,6 @@ public struct SmallGameLabaTestInfo{
     //应该有一个用户在线数
     public int nowUserCount;
 }
-[System.Serializable]
-public struct SmallGameSlotMachinesResult{
-	//双倍
-	public int doubleFlag;
-	public string betSysPrizeKey;//此字段已经无用
-	public string betPrizeDoubleKey;//此字段已经无用
-	public long betPrizeWorth;
-	public int swSysPrizeCount;//摇奖返回摇出的奖品个数,此字段已经无用
-	public string swSysPrizeKey;//摇奖返回摇出的奖品个数,此字段已经无用
-	public int swSysPrizeWorth;//摇奖返回摇出的奖品总价值
-	public int swFlag;//摇奖返回图案0无奖1有
-	public int swUserPrizeCount;//摇奖返回用了多少次
-	public long swPrizeWorth;//摇奖返回奖品价值
-}
-[System.Serializable]
-public struct SmallGameSlotMachinesRecorder{
-	//双倍
-	public int doubleFlag;
-	public string betSysPrizeKey;
-	public string betPrizeDoubleKey;
-	//摇奖
-	public int swSysPrizeCount;//摇奖返回摇出的奖品个数
-	public string swSysPrizeKey;//摇奖返回摇出的奖品个数
-}
-/// <summary>
-/// This is the same wrapper pattern: the JSON key must be exactly "list".
-/// </summary>
-[System.Serializable]
-public struct SmallGameSlotMachinesRecorderList{
-	public SmallGameSlotMachinesRecorder[] list;
-}
 
 /// <summary>
 /// code, msg and data map to a generic response envelope. data stays a raw string for a second
@@ -780,6 +749,7 @@ public struct ServerSkillInfo
 
 public enum TorpedoType
 {
+    None = -1,
     Level0 = 0,
     Level1 = 1,
     Level2 = 2,
@@ -829,6 +799,9 @@ public enum SkillType
     Torpedo = 3,
     Rage = 4,
     Diamond = 5,
+    LimitBuff = 6,
+    DiamondGun = Diamond,
+    LightingBullet = 7, CrazyBullet = 8, MakeCrazy = 9, Unkown = -1,
     Triple = 100,
 }
 
@@ -839,6 +812,12 @@ public enum SkillStatus
     Disabled = 2,
     OnSelected = 3,
     OnCooldown = 4,
+    Lock = Locked,
+    Disable = Disabled,
+    Actived = OnSelected,
+    ActiveStarted = OnCooldown,
+    Preview = Enabled,
+    Simplify = Enabled,
 }
 
 public enum SoundEffectType
@@ -1054,19 +1033,6 @@ public struct WeaponUpgradeInfoes
 }
 
 [System.Serializable]
-public struct WeaponViewShopItem
-{
-    public string skin_id;
-    public string skin_name;
-    public string skin_desc;
-    public string skin_version;
-    public string price_id;
-    public string price_title;
-    public int price_value;
-    public string price_promotion;
-}
-
-[System.Serializable]
 public struct WeaponViewShopItemPrice
 {
     public string price_id;
@@ -1118,22 +1084,6 @@ public struct WeaponViewOwnItemWithStatusList
 public struct WeaponViewOwnItemList
 {
     public WeaponViewOwnItem[] list;
-}
-
-/// <summary>
-/// Vector3 serializes as an object with x, y and z. angleOffset is a float added to the weapon
-/// angle by the caller.
-/// </summary>
-[System.Serializable]
-public struct BatteyWeaponSetting
-{
-    public WeaponType weaponType;
-    public string triggerName;
-    public string scrollName;
-    public string bulletPath;
-    public string muzzlePath;
-    public Vector3 localPos;
-    public float angleOffset;
 }
 
 [System.Serializable]

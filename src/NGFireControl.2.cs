@@ -1,0 +1,4 @@
+public partial class NGFireControl
+{
+    bool mCanFire = true;
+}

@@ -1,0 +1,4 @@
+public partial class PKFireControl
+{
+    bool mCanFire = true;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The torpedo logo of PK mode.
+/// </summary>
+public class PKTorpedoLogoDisplayRage : TorpedoLogoDisplayRage
+{
+}

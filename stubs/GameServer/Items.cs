@@ -90,10 +90,12 @@ namespace GameServer
                 Tell(s, "battery_exchange", "status", 0, "user_id", s.User.Id, "battery_type", index);
             };
 
-            on["shop_skin_list"] = (s, m) => s.Send("shop_skin_list", "list", Session.Json(s.Srv.Data.Views.Where(v => !(bool)v["isBaseView"]).Select(v => new
+            // Base views are listed too (the window shows the equipped one), with nothing to pay: they come with their battery.
+            on["shop_skin_list"] = (s, m) => s.Send("shop_skin_list", "list", Session.Json(s.Srv.Data.Views.Select(v => new
             {
                 skin_id = (string)v["id"], skin_info = (string)v["name"], version = (string)v["version"],
-                skin_price = new[] { new { price_id = "SP_" + (string)v["id"], price_title = "永久", price_value = new[] { new { id = "DIAMOND", count = SkinPrice } }, price_promotion = "" } }
+                skin_price = new[] { new { price_id = "SP_" + (string)v["id"], price_title = (bool)v["isBaseView"] ? "默认" : "永久",
+                    price_value = (bool)v["isBaseView"] ? new object[0] : new object[] { new { id = "DIAMOND", count = SkinPrice } }, price_promotion = "" } }
             })));
             on["user_skin_list"] = (s, m) => s.Send("user_skin_list", "list", Session.Json(OwnedViews(s.Srv, s.User).Select(v => OwnSkin(s.User, v))));
             on["skin_buy"] = (s, m) =>

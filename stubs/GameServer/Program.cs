@@ -42,6 +42,8 @@ namespace GameServer
         internal readonly Dictionary<int, Dictionary<Session, DateTime>> PkQueue = new Dictionary<int, Dictionary<Session, DateTime>>();
         internal readonly Dictionary<Session, DateTime> PvpQueue = new Dictionary<Session, DateTime>();
         internal long Pool;
+        /// <summary>Seconds between a room's fish tides, and from taking a seat until its online prize is ready; a test may shorten them.</summary>
+        public int TideEvery = 180, OnlinePrizeEvery = 180;
         internal readonly List<Session> Sessions = new List<Session>();
         internal readonly Random Rand = new Random();
         internal Tables Data;

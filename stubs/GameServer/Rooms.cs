@@ -17,10 +17,12 @@ namespace GameServer
         readonly Dictionary<string, LiveFish> fish = new Dictionary<string, LiveFish>();
         int nextFish = 1, spawnIn;
         public bool Formation;
-        public DateTime FormationAt = DateTime.Now.AddSeconds(FormationEvery);
-        const int FormationEvery = 180, FormationLength = 20, SpawnEvery = 3, FishLife = 40, OnlineEvery = 180, BriberyShots = 300;
+        public DateTime FormationAt;
+        const int FormationLength = 20, SpawnEvery = 3, FishLife = 40, BriberyShots = 300;
+        int FormationEvery { get { return Srv.TideEvery; } }
+        int OnlineEvery { get { return Srv.OnlinePrizeEvery; } }
 
-        public Room(Server s, int type) { Srv = s; Type = type; Scene = s.Data.Scenes[type]; }
+        public Room(Server s, int type) { Srv = s; Type = type; Scene = s.Data.Scenes[type]; FormationAt = DateTime.Now.AddSeconds(FormationEvery); }
 
         public int Free { get { return Array.IndexOf(Seats, null); } }
         public IEnumerable<Session> People { get { return Seats.Where(x => x != null); } }
@@ -285,10 +287,10 @@ namespace GameServer
                 if (s.Room == null || s.OnlineAt != DateTime.MinValue || m.I("id") != s.User.OnlinePrizeId) { s.Send("online_prize_get", "status", 2); return; }
                 int coin = Room.OnlineCoin(s.User);
                 s.User.Bullet += coin;
-                s.OnlineAt = DateTime.Now.AddSeconds(180);
+                s.OnlineAt = DateTime.Now.AddSeconds(s.Srv.OnlinePrizeEvery);
                 s.Send("online_prize_get", "status", 0, "coin", coin);
                 Tell(s, "bullet_update", "user_id", s.User.Id, "value", s.User.Bullet);
-                s.Send("online_prize_start", "prize_status", 1, "coin", Room.OnlineCoin(s.User), "time", 180000);
+                s.Send("online_prize_start", "prize_status", 1, "coin", Room.OnlineCoin(s.User), "time", s.Srv.OnlinePrizeEvery * 1000);
             };
             on["bribery_receive"] = (s, m) =>
             {

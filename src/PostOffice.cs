@@ -206,6 +206,11 @@ public class PostOffice : MonoBehaviour
 				GameCenter.SceneOnFormaiton = GameCenter.SceneStartWithFormaiton = num (msg, "formation") == 1;
 				GameCenter.FormationETA = DateTime.Now.AddMilliseconds (num (msg, "next_time"));
 				GameCenter.SceneFishStore = new List<Hashtable> ();
+				// The room's skill buttons by SkillType name: -1 hidden, 0 on, n cooling down n s (UISkillManager.showSkill).
+				GameCenter.NowSceneSkillLayout = new Dictionary<SkillType, int> ();
+				foreach (SceneSkillLayoutInfo layout in list<SceneSkillLayoutInfo> (msg, "skill_layout")) {
+					GameCenter.NowSceneSkillLayout [(SkillType)Enum.Parse (typeof (SkillType), layout.propId)] = layout.status;
+				}
 				GameCenter.IsPvpEnd = false;
 				GameCenter.ShipUserJoin (GameCenter.ShipNowUserIndex, GameCenter.NowUser);
 				GameCenter.intoShipReady = true;

@@ -61,8 +61,9 @@ public abstract partial class GameTest : IDisposable
         foreach (WeaponInfo w in GameCenter.GD.branchDatabase.weaponInfoes)
         {
             w.prefab = Prefab<Animator>();
-            w.bullet = w.rageBullet = w.diamondBullet = Prefab<BulletControl>().transform;
+            w.bullet = w.rageBullet = w.diamondBullet = Prefab<BulletControl>(b => b.fishNetPrefab = Effect()).transform;
         }
+        FishPrefabs();
     }
 
     /// <summary>What the Login scene holds.</summary>
@@ -82,7 +83,7 @@ public abstract partial class GameTest : IDisposable
     {
         Reach(() => SceneManager.GetActiveScene().name == "Lobby");
         Transform ui = UIRootWithCamera();
-        Make<SoundManager>(ui);
+        Make<SoundManager>(setup: s => s.bgMusic = new AudioClip[1]);
         Make<WindowControl>(ui);
         Make<AlertBox>(ui);
         UILobby lobby = Make<UILobby>(ui, components: typeof(LobbyBranchControl));
@@ -96,21 +97,16 @@ public abstract partial class GameTest : IDisposable
         Reach(() => SceneManager.GetActiveScene().name == "Game");
         Transform ui = UIRootWithCamera();
         new GameObject("System");
-        Make<SoundManager>(ui);
-        Make<WindowControl>(ui);
+        new GameObject("UIPKSkillPanel").transform.SetParent(ui);
         Make<AlertBox>(ui);
-        Make<PathControl>();
+        Make<PathControl>(setup: FishPaths);
         Make<FishFormaitionManager>();
-        Make<AnimationManager>();
+        Make<AnimationManager>(setup: Effects);
         Make<FishManager>();
-        Make<FireControl>();
-        Make<UISkillManager>(ui);
-        for (int i = 0; i < 4; i++)
-        {
-            int seat = i;
-            Make<GameVariable.BatteryControl>(ui, setup: b => b.registIndex = seat);
-        }
-        UIGameScene game = Make<UIGameScene>(ui);
+        Make<FireControl>(ui);
+        Make<UISkillManager>(ui, setup: SkillButtons);
+        GameVariable.BatteryControl[] seats = Enumerable.Range(0, 4).Select(i => Make<GameVariable.BatteryControl>(ui, setup: b => Seat(b, i))).ToArray();
+        UIGameScene game = Make<UIGameScene>(ui, setup: g => GameHud(g, seats));
         Reach(() => GameCenter.SystemGameState == SystemGameStatus.InGame);
         return game;
     }
@@ -152,7 +148,7 @@ public abstract partial class GameTest : IDisposable
     }
 
     /// <summary>A prefab, as a project would hold it: T and its parts on an object outside the scene, cloned into the scene by Instantiate.</summary>
-    protected static GameObject Prefab<T>() where T : Component
+    protected static GameObject Prefab<T>(Action<T> setup = null) where T : Component
     {
         FieldInfo building = typeof(GameObject).Assembly.GetType("UnityEngine.Scene").GetField("building", BindingFlags.Static | BindingFlags.NonPublic);
         building.SetValue(null, true);
@@ -161,6 +157,7 @@ public abstract partial class GameTest : IDisposable
             GameObject go = new GameObject(typeof(T).Name);
             T c = go.AddComponent<T>();
             Fill(c, go.transform);
+            setup?.Invoke(c);
             return go;
         }
         finally { building.SetValue(null, false); }

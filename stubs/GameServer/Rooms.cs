@@ -45,7 +45,8 @@ namespace GameServer
 
         object[] Seated(Session s)
         {
-            var head = new object[] { "status", 1, "room_type", Type, "ship_number", s.Seat, "formation", Formation ? 1 : 0, "next_time", (int)Math.Max(0, (FormationAt - DateTime.Now).TotalMilliseconds) };
+            var head = new object[] { "status", 1, "room_type", Type, "ship_number", s.Seat, "formation", Formation ? 1 : 0, "next_time", (int)Math.Max(0, (FormationAt - DateTime.Now).TotalMilliseconds),
+                "skill_layout", Session.Json(new[] { "Lock", "Auto", "Mutiple", "Rage", "Diamond", "Triple" }.Select(k => new { propId = k, status = 0 })) };
             return head.Concat(Commands.UserInfo(Srv, s.User)).ToArray();
         }
 

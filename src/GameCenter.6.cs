@@ -1130,7 +1130,7 @@ public partial class GameCenter : MonoBehaviour
         // The mapping must be stored before ShipUserJoin so that lookups by room index can find
         // the robot during the join.
         robotRoomIndexStorage.Add(robotId, roomIndex);
-        ShipUserJoin(roomIndex, robotInfo);
+        ShipUserJoin(roomIndex, robotInfo, true);
     }
 
     public static void onDeactiveRobot(int roomIndex)

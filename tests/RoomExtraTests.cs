@@ -1,5 +1,7 @@
+using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>The room's extras: lottery, online prize, red packet, help coins, batteries, upgrades, skins, top five, fish tide, robots.</summary>
@@ -9,8 +11,7 @@ public class RoomExtraTests : GameTest
     public void UpgradeRaisesMaxGunValueThenWantsDiamonds()
     {
         LoginAsGuest();
-        WindowUpgrade window = GameCenter.WINDOW.windowUpgrade;
-        window.items = window.items.Take(GameCenter.GD.weaponUpgradeInfoes.Length).ToArray();
+        WindowUpgrade window = UpgradeWindow();
         GameCenter.WINDOW.openWindowUpgrade();
         Assert.True(window.items[0].buttonUnlock.isEnabled);
         GameCenter.WINDOW.UpgradeBattery();
@@ -81,6 +82,188 @@ public class RoomExtraTests : GameTest
         Reach(() => window.nameLabel.text == "Golden Cannon" && window.selectEffect.activeSelf && golden.equiped.activeSelf);
     }
 
+    [Fact]
+    public void FishTideComesWithItsTag()
+    {
+        Server.TideEvery = 6;
+        UIGameScene game = EnterRoom();
+        game.fishTideTag.gameObject.SetActive(false);
+        Reach(() => GameCenter.SceneOnFormaiton);
+        Assert.True(game.fishTideTag.gameObject.activeSelf);
+        Assert.Equal("fishtide-01", game.fishTideTag.spriteName);
+        Reach(() => !game.fishTideTag.gameObject.activeSelf, 6);
+    }
+
+    [Fact]
+    public void OnlinePrizeIsTakenOnceReady()
+    {
+        Server.OnlinePrizeEvery = 10;
+        UIGameScene game = EnterRoom();
+        OnlineRewards prize = game.onlineReward;
+        Assert.Equal("500", prize.CoinLabel.text);
+        Assert.False(prize.ButtonAward.isEnabled);
+        // Not ready: the button does nothing.
+        prize.GetRewards();
+        Frames(30);
+        Assert.True(string.IsNullOrEmpty(GameCenter.ALERT.alertLabel.text));
+        int coin = GameCenter.NowUser.coin;
+        Reach(() => prize.ButtonAward.isEnabled);
+        Assert.Equal("可领取", prize.TimeLabel.text);
+        prize.GetRewards();
+        Assert.Equal("获得500金币！", GameCenter.ALERT.alertLabel.text);
+        Reach(() => GameCenter.NowUser.coin == coin + 500);
+        Reach(() => !prize.ButtonAward.isEnabled && GameCenter.NowOnlinePrizeETA > System.DateTime.Now);
+    }
+
+    [Fact]
+    public void PvpTopFiveShowsTheScores()
+    {
+        LoginAsGuest();
+        UpgradeTo(10);
+        Assert.True(GameCenter.GotoPvpScene(1));
+        UIGameScene game = GameScene();
+        Assert.False(game.menuLottery.activeSelf);
+        UIRankItem first = game.ranks[0];
+        ShootFishUntil(() => !string.IsNullOrEmpty(first.countLabel.text));
+        Assert.True(int.Parse(first.countLabel.text) > 0);
+        Assert.Equal("PVPtopuser", first.icon.spriteName);
+        Assert.Equal("1", first.indexLabel.text);
+        Assert.True(string.IsNullOrEmpty(game.ranks[1].countLabel.text));
+    }
+
+    [Fact]
+    public void LotteryDrawsOnceFull()
+    {
+        LoginAsGuest();
+        BuyDiamonds(60);
+        UpgradeTo(100);
+        GameCenter.GotoGameScene(SceneDetailType.PVENewbie);
+        UIGameScene game = GameScene();
+        // The draw windows, one card a prize of the data, closed until opened; the draw opens the result window.
+        GameWindowControl windows = game.gameWindowControl;
+        int prizes = GameCenter.GD.lotteryInfoes[0].prizeList.Length;
+        WindowDrawResult result = windows.windowDrawResult = Make<WindowDrawResult>(windows.holder.transform, setup: w => w.items = w.items.Take(prizes).ToArray());
+        WindowLuckyDraw draw = windows.windowLuckyDraw = Make<WindowLuckyDraw>(windows.holder.transform, setup: w =>
+        {
+            w.items = w.items.Take(prizes).ToArray();
+            w.windowDrawResult = result;
+        });
+        result.gameObject.SetActive(false);
+        draw.gameObject.SetActive(false);
+        Assert.True(game.buttonCheck.activeSelf && !game.buttonOpen.activeSelf);
+        // Not full: the window offers the book, no draw.
+        windows.openWindowLuckyDraw();
+        Assert.True(draw.buttonBook.gameObject.activeSelf && !draw.buttonDraw.gameObject.activeSelf);
+        windows.closeWindowLuckyDraw();
+
+        ShootFishUntil(() => GameCenter.IsUserEnoughForLottery(), 90, f => f.value >= 20 && f.value <= 31);
+        Assert.True(game.buttonOpen.activeSelf);
+        Assert.Equal("5/5", game.hitProgressLabel.text);
+        windows.openWindowLuckyDraw();
+        Assert.True(draw.buttonDraw.isEnabled);
+        draw.OpenLottey();
+        Assert.True(result.gameObject.activeSelf);
+        UILuckyDrawResultItem card = result.items[0];
+        Reach(() => card.canClick);
+        int coin = GameCenter.NowUser.coin;
+        card.gameObject.SendMessage("OnClick");
+        Reach(() => result.buttonSure.activeSelf);
+        int won = int.Parse(card.countLabel.text);
+        Assert.True(won >= 2000);
+        Reach(() => GameCenter.NowUser.coin >= coin + won);
+        Assert.Equal(0, GameCenter.NowUser.LotteryFishHitCount);
+        Assert.True(game.buttonCheck.activeSelf);
+    }
+
+    [Fact]
+    public void RedPacketOpensAfterEnoughShots()
+    {
+        UIGameScene game = EnterRoom();
+        UIRedPacketControl packet = game.redpacketControl;
+        packet.tipHolder.SetActive(false);
+        Assert.Equal(OnlinePrizeStatus.Cooldown, GameCenter.NowBriberyPrizeState);
+        Assert.Equal(300, GameCenter.NowBriberyTarget);
+        // Not ready: a tap shows the tip.
+        packet.RedPacketBtnOnClick();
+        Assert.True(packet.tipHolder.activeSelf);
+        for (int i = 0; i < 300; i++)
+        {
+            GameCenter.onUserFire();
+            if (i % 10 == 9) Frames(1);
+        }
+        Reach(() => GameCenter.NowBriberyPrizeState == OnlinePrizeStatus.Ready);
+        Assert.Equal(300, GameCenter.NowBriberyNowProgress);
+        Assert.Equal("可领取", packet.StatusLabel.text);
+        // 10000 less 300 shots at 1 is at least 9700 (hits only add), and the packet holds 5000.
+        Assert.True(GameCenter.NowUser.coin < 14700);
+        packet.RedPacketBtnOnClick();
+        Reach(() => GameCenter.NowBriberyPrizeState == OnlinePrizeStatus.Finish);
+        Reach(() => GameCenter.NowUser.coin >= 14700);
+        Assert.False(packet.redPacketBtn.isEnabled);
+        Assert.False(packet.holder.activeSelf);
+    }
+
+    [Fact]
+    public void BrokePlayerTakesHelpCoins()
+    {
+        LoginAsGuest();
+        // All coins into the bank, as the bank's deposit sends it.
+        GameCenter.POST.MsgOut(NetMessageType.BankDeposit, GameCenter.NowUser.coin);
+        GameCenter.GotoGameScene(SceneDetailType.PVENewbie);
+        GameScene();
+        Battery mine = GameCenter.BatteryAll[GameCenter.ShipNowUserIndex];
+        Reach(() => mine.relifeCountLabel.text == "3" && mine.relifeHolder.activeSelf);
+        mine.OnUserGetHelpCoin();
+        Assert.False(mine.relifeHolder.activeSelf);
+        Reach(() => GameCenter.NowUser.coin == 2000);
+        Assert.True(GameCenter.WINDOW.getItemControl.getItemHolder.activeSelf);
+    }
+
+    [Fact]
+    public void UpgradePastTheRoomMoves()
+    {
+        LoginAsGuest();
+        BuyDiamonds(160);
+        UpgradeTo(100);
+        GameCenter.GotoGameScene(SceneDetailType.PVENewbie);
+        GameScene();
+        // 500 is past the newbie room's 100: the upgrade asks first, then goes to the middle room.
+        GameCenter.WINDOW.UpgradeBattery();
+        Assert.Equal(GameCenter.DD.GetText("S_GunVauleOverSceneLimit"), GameCenter.ALERT.alertLabel.text);
+        GameCenter.ALERT.OnAction();
+        Reach(() => GameCenter.NowUser.maxGunValue == 500 && GameCenter.NowSceneInfo.type == SceneDetailType.PVEMiddle);
+        Reach(() => SceneManager.GetActiveScene().name != "Game");
+        GameScene();
+        Assert.Equal(500, GameCenter.NowUser.nowGunValue);
+    }
+
+    [Fact]
+    public void RobotsFillEmptySeatsAndShoot()
+    {
+        LoginAsGuest();
+        // Robots on in the newbie room, as the settings' robot switch list turns them on.
+        GameCenter.RobotSwithList[SceneDetailType.PVENewbie] = true;
+        GameCenter.GotoGameScene(SceneDetailType.PVENewbie);
+        GameScene();
+        // The highest free seat first, then the next, up to the branch's two.
+        Reach(() => GameCenter.ShipUserList[3] != null, 8);
+        UserData robot = GameCenter.ShipUserList[3];
+        Assert.False(string.IsNullOrEmpty(robot.userNickname));
+        long exp = robot.exp;
+        Reach(() => robot.exp > exp, 15);
+        Reach(() => GameCenter.ShipUserList[2] != null, 8);
+        Assert.False(GameCenter.onCheckRobotNeed(out int seat));
+        Assert.Null(GameCenter.ShipUserList[1]);
+    }
+
+    /// <summary>Enters the newbie room from the lobby; returns the room's HUD.</summary>
+    UIGameScene EnterRoom()
+    {
+        LoginAsGuest();
+        GameCenter.GotoGameScene(SceneDetailType.PVENewbie);
+        return GameScene();
+    }
+
     /// <summary>The battery window as the lobby's battery switch opens it, with one item per battery of the data.</summary>
     WindowBattery BatteryWindow()
     {
@@ -93,6 +276,37 @@ public class RoomExtraTests : GameTest
         GameCenter.WINDOW.OpenBattery();
         Frames(2);
         return window;
+    }
+
+    /// <summary>The lobby's upgrade window, one card an upgrade of the data, closed until opened.</summary>
+    WindowUpgrade UpgradeWindow()
+    {
+        WindowUpgrade window = GameCenter.WINDOW.windowUpgrade;
+        window.items = window.items.Take(GameCenter.GD.weaponUpgradeInfoes.Length).ToArray();
+        window.gameObject.SetActive(false);
+        return window;
+    }
+
+    /// <summary>Taps upgrade in the lobby until the max gun value is this (taps within the protect time send nothing).</summary>
+    protected void UpgradeTo(int gun)
+    {
+        UpgradeWindow();
+        Reach(() =>
+        {
+            if (GameCenter.NowUser.maxGunValue < gun) GameCenter.WINDOW.UpgradeBattery();
+            return GameCenter.NowUser.maxGunValue == gun;
+        }, 20);
+    }
+
+    /// <summary>Taps on a fish (the first alive one that is a target) again and again, as a player shooting at it, until done.</summary>
+    protected void ShootFishUntil(Func<bool> done, float seconds = 60, Func<FishInfo, bool> target = null)
+    {
+        Reach(() =>
+        {
+            FishControl fish = GameCenter.FM.GetAllAliveFish().Select(GameCenter.FM.GetFish).FirstOrDefault(f => target == null || target(f.fishInfo));
+            if (fish != null) GameCenter.FC.OnTiggerFireBullet(Camera.main.WorldToScreenPoint(fish.transform.position));
+            return done();
+        }, seconds);
     }
 
     /// <summary>Runs until the alert box tells this error.</summary>

@@ -94,9 +94,9 @@ public class BulletControl : MonoBehaviour
             }
         }
         // Collision is checked before the move, so a hit sends the bullet back to the pool before
-        // it moves this frame.
+        // it moves this frame. direction is a world direction and the bullet already faces it.
         checkCollider();
-        this.transform.Translate(speed * direction * Time.deltaTime);
+        this.transform.Translate(speed * direction * Time.deltaTime, Space.World);
     }
 
     public void init(Vector3 _direction, float _speed,

@@ -211,6 +211,11 @@ public class PostOffice : MonoBehaviour
 				foreach (SceneSkillLayoutInfo layout in list<SceneSkillLayoutInfo> (msg, "skill_layout")) {
 					GameCenter.NowSceneSkillLayout [(SkillType)Enum.Parse (typeof (SkillType), layout.propId)] = layout.status;
 				}
+				// How many fish a torpedo of each level may take (BatteryControl.OnFireTorpedo), by TorpedoType name.
+				GameCenter.TorpedoHitCount = new Dictionary<TorpedoType, int> ();
+				foreach (IdWithCount hit in list<IdWithCount> (msg, "torpedo_hit_count")) {
+					GameCenter.TorpedoHitCount [(TorpedoType)Enum.Parse (typeof (TorpedoType), hit.id)] = hit.count;
+				}
 				GameCenter.IsPvpEnd = false;
 				GameCenter.ShipUserJoin (GameCenter.ShipNowUserIndex, GameCenter.NowUser);
 				GameCenter.intoShipReady = true;

@@ -6,6 +6,22 @@ using UnityEngine;
 
 public abstract partial class GameTest
 {
+    /// <summary>Logs in as a guest and enters the newbie room as a room button does; returns in the room.</summary>
+    protected UIGameScene EnterRoom()
+    {
+        LoginAsGuest();
+        GameCenter.GotoGameScene(SceneDetailType.PVENewbie);
+        return GameScene();
+    }
+
+    /// <summary>A prefab whose T is then set up as the project holds it (setup adds components, no objects).</summary>
+    protected static GameObject Prefab<T>(Action<T> setup) where T : Component
+    {
+        GameObject go = Prefab<T>();
+        setup(go.GetComponent<T>());
+        return go;
+    }
+
     /// <summary>Fish pool prefabs: FishControl with its collider on the Fish layer; no animator controller to wait on.</summary>
     static void FishPrefabs()
     {
@@ -84,6 +100,9 @@ public abstract partial class GameTest
         {
             s.gameObject.AddComponent<BoxCollider>();
             s.skillSp.spriteName = "skill1";
+            s.lockHolder.SetActive(false);
+            s.coolDown.gameObject.SetActive(false);
+            s.status = SkillStatus.Enabled;
         }
     }
 
@@ -97,13 +116,14 @@ public abstract partial class GameTest
         b.lockBarControl.gameObject.SetActive(false);
     }
 
-    /// <summary>The HUD links the four seats; its windows are closed until opened.</summary>
+    /// <summary>The HUD links the four seats; its windows, alerts and the jackpot reels are hidden until shown.</summary>
     static void GameHud(UIGameScene g, GameVariable.BatteryControl[] seats)
     {
         Keep(g.batterys, 0);
         g.batterys = seats;
         g.ruleTimeLabels = Keep(g.ruleTimeLabels, 4);
         foreach (JackPotControl j in g.GetComponentsInChildren<JackPotControl>(true)) j.RunPanel.gameObject.SetActive(false);
+        foreach (GameObject alert in new[] { g.JLComming, g.LKComming, g.HYBossComming, g.fishTideTag.gameObject }) alert.SetActive(false);
         foreach (var f in typeof(GameWindowControl).GetFields())
             if (f.GetValue(g.gameWindowControl) is MonoBehaviour w && f.FieldType.Name.StartsWith("Window")) w.gameObject.SetActive(false);
     }

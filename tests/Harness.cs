@@ -148,7 +148,7 @@ public abstract partial class GameTest : IDisposable
     }
 
     /// <summary>A prefab, as a project would hold it: T and its parts on an object outside the scene, cloned into the scene by Instantiate.</summary>
-    protected static GameObject Prefab<T>(Action<T> setup = null) where T : Component
+    protected static GameObject Prefab<T>() where T : Component
     {
         FieldInfo building = typeof(GameObject).Assembly.GetType("UnityEngine.Scene").GetField("building", BindingFlags.Static | BindingFlags.NonPublic);
         building.SetValue(null, true);
@@ -157,7 +157,6 @@ public abstract partial class GameTest : IDisposable
             GameObject go = new GameObject(typeof(T).Name);
             T c = go.AddComponent<T>();
             Fill(c, go.transform);
-            setup?.Invoke(c);
             return go;
         }
         finally { building.SetValue(null, false); }

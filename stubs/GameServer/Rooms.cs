@@ -46,7 +46,8 @@ namespace GameServer
         object[] Seated(Session s)
         {
             var head = new object[] { "status", 1, "room_type", Type, "ship_number", s.Seat, "formation", Formation ? 1 : 0, "next_time", (int)Math.Max(0, (FormationAt - DateTime.Now).TotalMilliseconds),
-                "skill_layout", Session.Json(new[] { "Lock", "Auto", "Mutiple", "Rage", "Diamond", "Triple" }.Select(k => new { propId = k, status = 0 })) };
+                "skill_layout", Session.Json(new[] { "Lock", "Auto", "Mutiple", "Rage", "Diamond", "Triple" }.Select(k => new { propId = k, status = 0 })),
+                "torpedo_hit_count", Session.Json(Enumerable.Range(1, 5).Select(n => new { id = "Level" + n, count = 2 + n })) };
             return head.Concat(Commands.UserInfo(Srv, s.User)).ToArray();
         }
 
@@ -229,7 +230,7 @@ namespace GameServer
                 if (r == null || gun <= 0 || gun > Math.Max(s.User.MaxGunValue, r.Scene.Min) || (r.Pk != null && !r.PkRunning)) return;
                 if (r.Scene.Pvp) { if (!r.PvpShot(s)) return; }
                 else if (s.User.Bullet < gun) { s.Send("bullet_update", "user_id", s.User.Id, "value", s.User.Bullet); return; }
-                else { s.User.Bullet -= gun; s.User.Spent += gun; }
+                else { s.User.Bullet -= gun; s.User.Spent += gun; r.Send("bullet_update", "user_id", s.User.Id, "value", s.User.Bullet); }
                 if (++s.Shots == 300) r.Bribery(s);
                 Commands.Count(s, "shots", 1);
                 Commands.Count(s, "water", gun);

@@ -135,8 +135,8 @@ public class RoomExtraTests : GameTest
     public void LotteryDrawsOnceFull()
     {
         LoginAsGuest();
-        BuyDiamonds(60);
-        UpgradeTo(100);
+        // Four gold fish hit already, 999 points: one more makes the lottery full and reaches the first pool (1000).
+        OnServerUser(u => { u.LotteryHit = 4; u.LotteryPrize = 999; });
         GameCenter.GotoGameScene(SceneDetailType.PVENewbie);
         UIGameScene game = GameScene();
         // The draw windows, one card a prize of the data, closed until opened; the draw opens the result window.
@@ -156,7 +156,7 @@ public class RoomExtraTests : GameTest
         Assert.True(draw.buttonBook.gameObject.activeSelf && !draw.buttonDraw.gameObject.activeSelf);
         windows.closeWindowLuckyDraw();
 
-        ShootFishUntil(() => GameCenter.IsUserEnoughForLottery(), 90, f => f.value >= 20 && f.value <= 31);
+        ShootFishUntil(() => GameCenter.IsUserEnoughForLottery(), 60, f => f.value >= 20 && f.value <= 31);
         Assert.True(game.buttonOpen.activeSelf);
         Assert.Equal("5/5", game.hitProgressLabel.text);
         windows.openWindowLuckyDraw();
@@ -207,8 +207,7 @@ public class RoomExtraTests : GameTest
     public void BrokePlayerTakesHelpCoins()
     {
         LoginAsGuest();
-        // All coins into the bank, as the bank's deposit sends it.
-        GameCenter.POST.MsgOut(NetMessageType.BankDeposit, GameCenter.NowUser.coin);
+        OnServerUser(u => u.Bullet = 0);
         GameCenter.GotoGameScene(SceneDetailType.PVENewbie);
         GameScene();
         Battery mine = GameCenter.BatteryAll[GameCenter.ShipNowUserIndex];
@@ -298,15 +297,38 @@ public class RoomExtraTests : GameTest
         }, 20);
     }
 
-    /// <summary>Taps on a fish (the first alive one that is a target) again and again, as a player shooting at it, until done.</summary>
+    /// <summary>Holds fire and drags after a fish (the first alive target), a bullet's flight ahead of it, until done.</summary>
     protected void ShootFishUntil(Func<bool> done, float seconds = 60, Func<FishInfo, bool> target = null)
     {
+        string id = null;
+        Vector3 last = Vector3.zero;
+        UICamera.currentTouch.pos = Vector3.zero;
+        GameCenter.FC.OnPress(true);
         Reach(() =>
         {
-            FishControl fish = GameCenter.FM.GetAllAliveFish().Select(GameCenter.FM.GetFish).FirstOrDefault(f => target == null || target(f.fishInfo));
-            if (fish != null) GameCenter.FC.OnTiggerFireBullet(Camera.main.WorldToScreenPoint(fish.transform.position));
+            FishControl fish = id == null ? null : GameCenter.FM.GetFish(id);
+            if (fish == null || fish.isDeadFish)
+            {
+                fish = GameCenter.FM.GetAllAliveFish().Select(GameCenter.FM.GetFish).FirstOrDefault(f => !f.isDeadFish && Mathf.Abs(f.transform.position.x) < 1.2f && (target == null || target(f.fishInfo)));
+                id = fish?.id;
+                if (fish != null) last = fish.transform.position;
+            }
+            if (fish != null)
+            {
+                Vector3 at = fish.transform.position;
+                UICamera.currentTouch.pos = Camera.main.WorldToScreenPoint(at + (at - last) * 8);
+                last = at;
+                GameCenter.FC.OnDrag();
+            }
             return done();
         }, seconds);
+        GameCenter.FC.OnPress(false);
+    }
+
+    /// <summary>Changes this player's record on the server, as its saved state would be.</summary>
+    void OnServerUser(Action<GameServer.User> change)
+    {
+        lock (Server.Gate) change(Server.Users.ById(GameCenter.NowUser.userId));
     }
 
     /// <summary>Runs until the alert box tells this error.</summary>

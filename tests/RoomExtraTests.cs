@@ -83,6 +83,33 @@ public class RoomExtraTests : GameTest
     }
 
     [Fact]
+    public void SeatSwitchBuysThenSwitchesTheBattery()
+    {
+        EnterRoom();
+        WindowBattery window = BatteryWindow(false);
+        Battery mine = GameCenter.BatteryAll[GameCenter.ShipNowUserIndex];
+        UIBatterySwitch seatSwitch = mine.batterySwitch;
+        seatSwitch.items = seatSwitch.items.Take(GameCenter.GD.batteryInfoes.Count).ToArray();
+        for (int i = 0; i < seatSwitch.items.Length; i++) seatSwitch.items[i].batteryIndex = i;
+        mine.ShowBatterySwitch(null);
+        UIBatterySwitchItem triple = seatSwitch.items[1];
+        Frames(2);
+        // Not owned: the switch opens the battery window to buy it.
+        Assert.True(triple.lockTag.activeSelf);
+        triple.OnUserClickBatterySwitchItem();
+        Assert.True(window.gameObject.activeSelf && !seatSwitch.holder.activeSelf);
+        OnServerUser(u => u.Diamond = 500);
+        window.items[1].OnUserBuyBattery();
+        Reach(() => !triple.lockTag.activeSelf);
+        GameCenter.WINDOW.CloserBattery();
+        mine.ShowBatterySwitch(null);
+        triple.OnUserClickBatterySwitchItem();
+        Reach(() => mine.nowBatteryInfo.index == 1);
+        Assert.Equal(1, GameCenter.NowUser.batteryIndex);
+        Assert.True(triple.selectTag.activeSelf);
+    }
+
+    [Fact]
     public void FishTideComesWithItsTag()
     {
         Server.TideEvery = 6;
@@ -264,7 +291,7 @@ public class RoomExtraTests : GameTest
     }
 
     /// <summary>The battery window as the lobby's battery switch opens it, with one item per battery of the data.</summary>
-    WindowBattery BatteryWindow()
+    WindowBattery BatteryWindow(bool open = true)
     {
         WindowBattery window = GameCenter.WINDOW.windowBattery = Make<WindowBattery>(GameCenter.WINDOW.holder.transform, setup: w =>
         {
@@ -272,7 +299,8 @@ public class RoomExtraTests : GameTest
             for (int i = 0; i < w.items.Length; i++) w.items[i].batteryIndex = i;
             w.scrollView.gameObject.AddComponent<UIPanel>();
         });
-        GameCenter.WINDOW.OpenBattery();
+        window.gameObject.SetActive(open);
+        if (open) GameCenter.WINDOW.OpenBattery();
         Frames(2);
         return window;
     }

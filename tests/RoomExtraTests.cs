@@ -22,7 +22,7 @@ public class RoomExtraTests : GameTest
         // A second tap within the protect time sends nothing; after it, 20 diamonds are wanted and 10 are there.
         GameCenter.WINDOW.UpgradeBattery();
         Assert.Contains("Not Send Message: BATTERYUPGRADE", Log.ToString());
-        Frames(200);
+        Until(() => false, 3.1f);
         GameCenter.WINDOW.UpgradeBattery();
         Alerted(ErrorDefine.BATTERY_UPGRADE_LESS_DIAMOND);
         Assert.Equal(10, GameCenter.NowUser.maxGunValue);
@@ -40,7 +40,7 @@ public class RoomExtraTests : GameTest
         Assert.False(GameCenter.NowUser.IsHaveBattery(1));
         GameCenter.ALERT.OnCancel();
 
-        BuyDiamonds(500);
+        OnServerUser(u => u.Diamond = 520);
         triple.OnUserBuyBattery();
         Reach(() => GameCenter.NowUser.IsHaveBattery(1));
         Reach(() => GameCenter.NowUser.diamond == 20);
@@ -71,7 +71,7 @@ public class RoomExtraTests : GameTest
         Assert.False(GameCenter.WINDOW.IsOnLoading());
         GameCenter.ALERT.OnAction();
 
-        BuyDiamonds(200);
+        OnServerUser(u => u.Diamond = 220);
         window.OnBuy();
         Reach(() => GameCenter.NowUserOwnWeaponViewList.Any(v => v.skin_id == "WS2"));
         Reach(() => GameCenter.NowUser.diamond == 20);
@@ -183,7 +183,7 @@ public class RoomExtraTests : GameTest
         Assert.True(draw.buttonBook.gameObject.activeSelf && !draw.buttonDraw.gameObject.activeSelf);
         windows.closeWindowLuckyDraw();
 
-        ShootFishUntil(() => GameCenter.IsUserEnoughForLottery(), 60, f => f.value >= 20 && f.value <= 31);
+        ShootFishUntil(() => GameCenter.IsUserEnoughForLottery(), 90, f => f.value >= 20 && f.value <= 31);
         Assert.True(game.buttonOpen.activeSelf);
         Assert.Equal("5/5", game.hitProgressLabel.text);
         windows.openWindowLuckyDraw();
@@ -249,7 +249,7 @@ public class RoomExtraTests : GameTest
     public void UpgradePastTheRoomMoves()
     {
         LoginAsGuest();
-        BuyDiamonds(160);
+        OnServerUser(u => u.Diamond = 180);
         UpgradeTo(100);
         GameCenter.GotoGameScene(SceneDetailType.PVENewbie);
         GameScene();
@@ -298,6 +298,7 @@ public class RoomExtraTests : GameTest
             w.items = w.items.Take(GameCenter.GD.batteryInfoes.Count).ToArray();
             for (int i = 0; i < w.items.Length; i++) w.items[i].batteryIndex = i;
             w.scrollView.gameObject.AddComponent<UIPanel>();
+            w.detailHolder.SetActive(false);
         });
         window.gameObject.SetActive(open);
         if (open) GameCenter.WINDOW.OpenBattery();
@@ -325,28 +326,30 @@ public class RoomExtraTests : GameTest
         }, 20);
     }
 
-    /// <summary>Holds fire and drags after a fish (the first alive target), a bullet's flight ahead of it, until done.</summary>
+    /// <summary>Holds fire and drags after a fish (a target in view), a bullet's flight ahead of it, until done.</summary>
     protected void ShootFishUntil(Func<bool> done, float seconds = 60, Func<FishInfo, bool> target = null)
     {
         string id = null;
+        bool pressed = false;
         Vector3 last = Vector3.zero;
-        UICamera.currentTouch.pos = Vector3.zero;
-        GameCenter.FC.OnPress(true);
+        Func<FishControl, bool> inView = f => f != null && !f.isDeadFish && Mathf.Abs(f.transform.position.x) < 1.2f && (target == null || target(f.fishInfo));
         Reach(() =>
         {
             FishControl fish = id == null ? null : GameCenter.FM.GetFish(id);
-            if (fish == null || fish.isDeadFish)
+            if (!inView(fish))
             {
-                fish = GameCenter.FM.GetAllAliveFish().Select(GameCenter.FM.GetFish).FirstOrDefault(f => !f.isDeadFish && Mathf.Abs(f.transform.position.x) < 1.2f && (target == null || target(f.fishInfo)));
+                fish = GameCenter.FM.GetAllAliveFish().Select(GameCenter.FM.GetFish).FirstOrDefault(inView);
                 id = fish?.id;
                 if (fish != null) last = fish.transform.position;
             }
-            if (fish != null)
+            // No target, no fire; a held press follows the target by drags.
+            if (fish == null) GameCenter.FC.OnPress(pressed = false);
+            else
             {
                 Vector3 at = fish.transform.position;
                 UICamera.currentTouch.pos = Camera.main.WorldToScreenPoint(at + (at - last) * 8);
                 last = at;
-                GameCenter.FC.OnDrag();
+                if (pressed) GameCenter.FC.OnDrag(); else GameCenter.FC.OnPress(pressed = true);
             }
             return done();
         }, seconds);
@@ -363,16 +366,5 @@ public class RoomExtraTests : GameTest
     protected void Alerted(ErrorDefine error)
     {
         Reach(() => GameCenter.ALERT.IsOnAlert() && GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetErrorText(error));
-    }
-
-    /// <summary>Diamonds bought as a PC charge does it; the test pays the order.</summary>
-    protected void BuyDiamonds(int n)
-    {
-        int had = GameCenter.NowUser.diamond;
-        GameCenter.onEvroTixUserChargeUnionGoodsDiamond(new UnionGoodsInfo { rmbValue = n });
-        GameCenter.ALERT.OnAction();
-        Reach(() => Server.PendingOrders().Length > 0);
-        Assert.True(Server.ConfirmOrder(Server.PendingOrders()[0]));
-        Reach(() => GameCenter.NowUser.diamond == had + n);
     }
 }

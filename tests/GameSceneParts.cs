@@ -22,6 +22,13 @@ public abstract partial class GameTest
         return go;
     }
 
+    /// <summary>The sound manager's clips (music, shots, rage, torpedo...): one each.</summary>
+    static void Sounds(SoundManager s)
+    {
+        foreach (var f in typeof(SoundManager).GetFields())
+            if (f.FieldType == typeof(AudioClip[])) f.SetValue(s, new[] { new AudioClip() });
+    }
+
     /// <summary>Fish pool prefabs: FishControl with its collider on the Fish layer; no animator controller to wait on.</summary>
     static void FishPrefabs()
     {
@@ -78,6 +85,7 @@ public abstract partial class GameTest
         a.diamondPrefab = a.itemPrefab = a.pkSoulPrefab = a.pkSkillItemPrefab = Fly(typeof(tk2dSprite));
         a.scorePrefab = Fly(typeof(tk2dTextMesh));
         a.fishDeadParticles = new[] { Effect(), Effect(), Effect() };
+        a.uiAward.holder.SetActive(false);
     }
 
     /// <summary>The skill buttons: Lock, Auto, torpedo panel, Rage, Diamond; five torpedo levels; the triple battery.</summary>
@@ -126,6 +134,9 @@ public abstract partial class GameTest
         foreach (GameObject alert in new[] { g.JLComming, g.LKComming, g.HYBossComming, g.fishTideTag.gameObject }) alert.SetActive(false);
         foreach (var f in typeof(GameWindowControl).GetFields())
             if (f.GetValue(g.gameWindowControl) is MonoBehaviour w && f.FieldType.Name.StartsWith("Window")) w.gameObject.SetActive(false);
+        WindowUpgrade upgrade = g.gameWindowControl.windowUpgrade;
+        Fill(upgrade, upgrade.transform, 1);
+        upgrade.items = Keep(upgrade.items, GameCenter.GD.weaponUpgradeInfoes.Length);
     }
 
     // Keeps the first n of the parts filled in for an array field and removes the others from the scene.

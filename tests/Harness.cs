@@ -83,7 +83,7 @@ public abstract partial class GameTest : IDisposable
     {
         Reach(() => SceneManager.GetActiveScene().name == "Lobby");
         Transform ui = UIRootWithCamera();
-        Make<SoundManager>(setup: s => s.bgMusic = new AudioClip[1]);
+        Make<SoundManager>(setup: Sounds);
         Make<WindowControl>(ui);
         Make<AlertBox>(ui);
         UILobby lobby = Make<UILobby>(ui, components: typeof(LobbyBranchControl));

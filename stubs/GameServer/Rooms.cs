@@ -228,9 +228,11 @@ namespace GameServer
                 Room r = s.Room;
                 int gun = m.I("bullet_type");
                 if (r == null || gun <= 0 || gun > Math.Max(s.User.MaxGunValue, r.Scene.Min) || (r.Pk != null && !r.PkRunning)) return;
+                // A shot costs what the client counts: the gun value times the room's and the battery's ratio, twice in rage, twice with the diamond gun.
+                int cost = gun * r.Scene.Ratio * (int)s.Srv.Data.Battery(s.User.BatteryIndex)["gunRatio"] * (SkillOn(s, 3) ? 2 : 1) * (SkillOn(s, 4) ? 2 : 1);
                 if (r.Scene.Pvp) { if (!r.PvpShot(s)) return; }
-                else if (s.User.Bullet < gun) { s.Send("bullet_update", "user_id", s.User.Id, "value", s.User.Bullet); return; }
-                else { s.User.Bullet -= gun; s.User.Spent += gun; r.Send("bullet_update", "user_id", s.User.Id, "value", s.User.Bullet); }
+                else if (s.User.Bullet < cost) { s.Send("bullet_update", "user_id", s.User.Id, "value", s.User.Bullet); return; }
+                else { s.User.Bullet -= cost; s.User.Spent += cost; r.Send("bullet_update", "user_id", s.User.Id, "value", s.User.Bullet); }
                 if (++s.Shots == 300) r.Bribery(s);
                 Commands.Count(s, "shots", 1);
                 Commands.Count(s, "water", gun);

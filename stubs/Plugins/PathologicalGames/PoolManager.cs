@@ -6,7 +6,7 @@ namespace PathologicalGames
 {
 	public static class PoolManager
 	{
-		public static readonly SpawnPoolsDict Pools = new SpawnPoolsDict();
+		public static SpawnPoolsDict Pools = new SpawnPoolsDict();
 	}
 
 	/// <summary>

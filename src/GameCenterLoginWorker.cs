@@ -545,6 +545,8 @@ public class GameCenterLoginWorker
 			delegate() {
 				Debug.Log ("[GAMECENTER] [LOGINWORKER] Login Worker @ Login Socket Server!");
 				
+				// A socket left open by a failed user-info step would count as connected below.
+				GameCenter.POST.StopNet ();
 				socketServerFailCount 	= 0;
 				socketTimeoutCounter 	= 0;
 				isSocketFailMaxCount 	= false;

@@ -1,3 +1,9 @@
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -9,4 +15,445 @@ public class LoginTests : GameTest
         UILobby lobby = LoginAsGuest();
         Assert.Equal(GameCenter.NowUser.userNickname, lobby.userNameLabel.text);
     }
+
+    // J1: the version and settings files the loading step fetches set the game up before the login screen.
+    [Fact]
+    public void LoadingTakesVersionAndSettingsFromServer()
+    {
+        Boot();
+        UILogin login = LoginScreen();
+        Assert.Equal("120", GameCenter.NewGameVersion);
+        Assert.Equal("127.0.0.1", PlayerPrefs.GetString("MainDomain"));
+        Assert.Equal(new[] { "COIN|5000", "TOOLSLOCK|2" }, GameCenter.NewbeeGiftList.Select(g => g.id + "|" + g.count));
+        Assert.True(PlayerPrefs.HasKey("PvpInfoJSON") && PlayerPrefs.HasKey("ItemInfoList"));
+        Assert.True(login.loginHolderFork.activeSelf);
+    }
+
+    // J2: the native side reports an older version than the server's: the player must update, and the game quits.
+    [Fact]
+    public void OlderClientIsToldToUpdateAndQuits()
+    {
+        Boot();
+        GameCenter.OnBaseMessage("{\"type\":1,\"message\":\"119\"}");
+        LoginScene();
+        Assert.Equal(GameCenter.DD.GetText("S_LessVersion"), GameCenter.ALERT.alertLabel.text);
+        GameCenter.ALERT.OnAction();
+        Assert.True(Quitting());
+        quitting.SetValue(null, false);
+        Assert.DoesNotContain("Login Worker @ Login Interface", Log.ToString());
+    }
+
+    // J3: the login notice shows once for each notice version.
+    [Theory]
+    [InlineData(0, true)]
+    [InlineData(1, false)]
+    public void LoginNoticeShowsOncePerVersion(int seenVersion, bool shown)
+    {
+        if (seenVersion > 0) PlayerPrefs.SetInt("LoginNoticeVersion", seenVersion);
+        Boot();
+        LoginScene();
+        Assert.Equal(shown, (GameCenter.ALERT.noticAlertLabel.text ?? "").StartsWith("欢迎来到渔场"));
+        Assert.Equal(1, PlayerPrefs.GetInt("LoginNoticeVersion"));
+    }
+
+    // J5: account login with "save" keeps the name and password (encrypted) and the auto-login type.
+    [Fact]
+    public void AccountLoginSavesCredentials()
+    {
+        Server.AddAccount("fisher01", "secret01");
+        Boot();
+        UILogin login = LoginScreen();
+        login.accountInput.value = "fisher01";
+        login.passwordInput.value = "secret01";
+        login.toggleSaveInfo.value = true;
+        login.CorrectInput();
+        Assert.True(login.buttonLogin.isEnabled);
+        login.UserLogin();
+        LobbyScene();
+        Assert.Equal(new[] { "fisher01", "secret01" }, new[] { Stored("StoreUserName"), Stored("StoreUserPass") });
+        Assert.Equal(1, PlayerPrefs.GetInt("IsStoreUserInfo"));
+        Assert.Equal(1, PlayerPrefs.GetInt("IsUserAutoLogin"));
+        Assert.Equal((int)LoginPlatType.EvroTix, PlayerPrefs.GetInt("UserAutoLoginType"));
+        Assert.Equal((int)LoginPlatType.EvroTix, PlayerPrefs.GetInt("LastLoginPlatType"));
+    }
+
+    // The saved account fills the login screen on the next start; auto-login is turned off in the code
+    // (GetPrefsSettings), so it waits for the player, whose "last login" button logs in with it.
+    [Fact]
+    public void SavedAccountFillsLoginButDoesNotLogInByItself()
+    {
+        Server.AddAccount("fisher01", "secret01");
+        string key = (Resources.Load("Database/GameSetting") as GameSetting).LocalStorageMD5Key;
+        PlayerPrefs.SetString("StoreUserName", Zalretec.EncryptIssue.DesEncrypt("fisher01", key));
+        PlayerPrefs.SetString("StoreUserPass", Zalretec.EncryptIssue.DesEncrypt("secret01", key));
+        PlayerPrefs.SetInt("IsStoreUserInfo", 1);
+        PlayerPrefs.SetInt("IsUserAutoLogin", 1);
+        PlayerPrefs.SetInt("UserAutoLoginType", (int)LoginPlatType.EvroTix);
+        PlayerPrefs.SetInt("LastLoginPlatType", (int)LoginPlatType.EvroTix);
+        Boot();
+        UILogin login = LoginScreen();
+        Frames(30);
+        Assert.Equal(GameCenterLoginStatus.Idle, GameCenterLoginWorker.workerState);
+        Assert.DoesNotContain("Login Http Server", Log.ToString());
+        Assert.Equal(new[] { "fisher01", "secret01" }, new[] { login.accountInput.value, login.passwordInput.value });
+        Assert.True(login.toggleSaveInfo.value);
+        login.LastSaveLogin();
+        LobbyScene();
+    }
+
+    // J6, and the refused passwords: -3, -5, -6 warn; the fourth (-30) asks for SMS login, whose code lets the player in.
+    [Fact]
+    public void WrongPasswordsWarnThenSmsLoginLetsIn()
+    {
+        Server.AddAccount("fisher01", "secret01", "13800000001");
+        Boot();
+        UILogin login = LoginScreen();
+        login.accountInput.value = "fisher01";
+        login.passwordInput.value = "wrong";
+        foreach (ErrorDefine e in new[] { ErrorDefine.LOGIN_NAME_PASS_MISSMATCH, ErrorDefine.LOGIN_WRONG_FIRST_WARNING, ErrorDefine.LOGIN_WRONG_SECOND_WARNING })
+        {
+            login.UserLogin();
+            Reach(() => GameCenter.ALERT.IsOnAlert() && GameCenterLoginWorker.workerState == GameCenterLoginStatus.Idle);
+            Assert.Equal(GameCenter.DD.GetErrorText(e), GameCenter.ALERT.alertLabel.text);
+            GameCenter.ALERT.OnAction();
+        }
+        login.UserLogin();
+        Reach(() => login.smsLoginHolder.activeSelf);
+        Assert.False(GameCenter.ALERT.IsOnAlert());
+        login.phoneInputSMS.value = "13800000001";
+        login.CorrectInput();
+        Assert.True(login.buttonPhoneCodeSMS.isEnabled);
+        login.onEvroTixUserSendPhoneCodeForComfirmLogin();
+        Reach(() => login.buttonPhoneCodeSMSLabel.text == "299秒");
+        Assert.False(login.buttonPhoneCodeSMS.isEnabled);
+        login.captchaInputSMS.value = Server.PhoneCode("13800000001");
+        login.SMSLogin();
+        LobbyScene();
+        Assert.Equal(LoginPlatType.SMS, GameCenter.LastLoginPlatType);
+    }
+
+    // J7: WeChat sign-in on the native side, then login with its open id.
+    [Fact]
+    public void WeChatLoginWithNativeAuth()
+    {
+        Boot();
+        UILogin login = LoginScreen();
+        login.WXLogin();
+        Assert.Contains(".WeChatGetAuth()", Log.ToString());
+        GameCenter.UserOnWechatAuthResult("{\"result\":0,\"access_token\":\"wx-token\",\"openid\":\"wx-openid-1\",\"nick_name\":\"微信渔友\"}");
+        Assert.Equal("微信渔友", LobbyScene().userNameLabel.text);
+        Assert.True(GameCenter.SystemConnectionStatus.isWechatLogin);
+        Assert.Equal((int)LoginPlatType.WeChat, PlayerPrefs.GetInt("LastLoginPlatType"));
+    }
+
+    // J8: QQ sign-in on the native side, then login with its open id.
+    [Fact]
+    public void QQLoginWithNativeAuth()
+    {
+        Boot();
+        UILogin login = LoginScreen();
+        login.QQLogin();
+        Assert.Contains(".QQGetAuth()", Log.ToString());
+        GameCenter.UserOnQQAuthResult("{\"result\":0,\"access_token\":\"qq-token\",\"openid\":\"qq-openid-1\",\"nick_name\":\"QQ渔友\"}");
+        Assert.Equal("QQ渔友", LobbyScene().userNameLabel.text);
+        Assert.Equal(LoginPlatType.QQ, GameCenter.SystemConnectionStatus.storePlatType);
+    }
+
+    // The native sign-in gives no answer within its two minutes: a warning, and an answer after that is dropped.
+    [Fact]
+    public void LateWeChatAuthIsDropped()
+    {
+        Boot();
+        UILogin login = LoginScreen();
+        login.WXLogin();
+        GameCenter.SystemConnectionStatus.timeOutETA = DateTime.Now.AddSeconds(-2);
+        Reach(() => GameCenter.ALERT.IsOnAlert());
+        Assert.Equal(GameCenter.DD.GetErrorText(ErrorDefine.WECHAT_AUTH_TIMEOUT), GameCenter.ALERT.alertLabel.text);
+        Assert.False(GameCenter.WINDOW.IsOnLoading());
+        GameCenter.UserOnWechatAuthResult("{\"result\":0,\"access_token\":\"wx-token\",\"openid\":\"wx-openid-1\",\"nick_name\":\"n\"}");
+        Frames(10);
+        Assert.DoesNotContain("Login Http Server", Log.ToString());
+    }
+
+    // A refused or incomplete native sign-in warns and sends nothing to the login server.
+    [Theory]
+    [InlineData("wechat", ActionResult.Cancel, ErrorDefine.WECHAT_AUTH_CACEL)]
+    [InlineData("qq", ActionResult.Fail, ErrorDefine.QQ_AUTH_FAIL)]
+    [InlineData("fork", ActionResult.Succeess, ErrorDefine.FORK_AUTH_FAIL)]
+    public void RefusedNativeAuthWarns(string kind, int result, ErrorDefine error)
+    {
+        Boot();
+        UILogin login = LoginScreen();
+        string json = "{\"result\":" + result + ",\"access_token\":\"t\",\"openid\":\"\",\"nick_name\":\"n\"}";
+        if (kind == "wechat") { login.WXLogin(); GameCenter.UserOnWechatAuthResult(json); }
+        if (kind == "qq") { login.QQLogin(); GameCenter.UserOnQQAuthResult(json); }
+        if (kind == "fork") { GameCenter.NowForkInfo.isUsingGuestLogin = false; login.ForkLogin(); GameCenter.UserOnForkAuthResult(json); }
+        Assert.Equal(GameCenter.DD.GetErrorText(error), GameCenter.ALERT.alertLabel.text);
+        Assert.False(GameCenter.WINDOW.IsOnLoading());
+        Frames(10);
+        Assert.Equal(GameCenterLoginStatus.Idle, GameCenterLoginWorker.workerState);
+        Assert.DoesNotContain("Login Http Server", Log.ToString());
+    }
+
+    // J9: a fork package whose SDK signs in (the shipped fork logs in as a guest): the SDK's result logs in.
+    [Fact]
+    public void ForkSdkLoginWithNativeAuth()
+    {
+        Boot();
+        UILogin login = LoginScreen();
+        GameCenter.NowForkInfo.isUsingGuestLogin = false;
+        GameCenter.NowForkInfo.loginType = LoginPlatType.XiaoMi;
+        login.ForkLogin();
+        Assert.Contains(".ForkGetAuth()", Log.ToString());
+        GameCenter.UserOnForkAuthResult("{\"result\":0,\"access_token\":\"sdk-token\",\"openid\":\"mi-openid-1\",\"nick_name\":\"米粉渔友\"}");
+        Assert.Equal("米粉渔友", LobbyScene().userNameLabel.text);
+        Assert.Equal(LoginPlatType.XiaoMi, GameCenter.LastLoginPlatType);
+    }
+
+    // J10: YH sign-in through the browser page: cancelled while waiting, then signed in once the player agrees;
+    // the sign-in is kept in PlayerPrefs. YH belongs to the Sollaren package, whose start makes the sign-in store
+    // (GameCenter.Awake); the shipped package is EvroTix, so the test makes it as that start does.
+    [Fact]
+    public void YhLoginCancelledThenSignedInThroughBrowser()
+    {
+        Boot();
+        GameCenter.LocalUserAuth = new StorageUserAuth();
+        UILogin login = LoginScreen();
+        login.YHWBLogin();
+        Reach(() => GameCenterLoginWorker.workerState == GameCenterLoginStatus.QueryAuth);
+        login.CancelYHLogin();
+        Reach(() => GameCenterLoginWorker.workerState == GameCenterLoginStatus.Idle);
+        Assert.False(login.buttonCancelYHLogin.activeSelf);
+        login.YHQQLogin();
+        string url = null;
+        Reach(() => (url = OpenedUrls().Skip(1).FirstOrDefault()) != null);
+        Frames(90);
+        Assert.Equal(GameCenterLoginStatus.QueryAuth, GameCenterLoginWorker.workerState);
+        using (HttpClient browser = new HttpClient()) browser.GetStringAsync(url).Wait();
+        LobbyScene();
+        Assert.True(GameCenter.LocalUserAuth.IsHaveAuth((int)LoginPlatType.SollaRenQQ));
+        Assert.Contains("\"authType\":" + (int)LoginPlatType.SollaRenQQ, PlayerPrefs.GetString("StoreUserAuth"));
+    }
+
+    // J11: the code has registration turned off: the forms close and send nothing, so no account is made.
+    [Fact]
+    public void RegistrationStaysClosed()
+    {
+        Boot();
+        UILogin login = LoginScreen();
+        login.ShowReg();
+        login.accountInputReg.value = "newfisher";
+        login.passwordInputReg.value = login.passwordInputRegRepeat.value = "secret01";
+        login.nickNameInputReg.value = "新渔友";
+        login.phoneInputReg.value = "13800000002";
+        login.captchaInputReg.value = "123456";
+        login.mailInputReg.value = "fisher@example.cn";
+        login.cardInputReg.value = "110101199001011234";
+        login.RegisterNewUser();
+        Assert.False(login.regHolder.activeSelf);
+        Assert.Equal("", login.accountInputReg.value);
+        login.ShowRegFast();
+        login.phoneInputRegFast.value = "13800000002";
+        login.onEvroTixUserSendPhoneCodeForFastRegister();
+        Assert.Contains("注册系统已经关闭", Log.ToString());
+        login.captchaInputRegFast.value = "123456";
+        login.passwordInputRegFast.value = login.passwordInputRegFastRepeat.value = "secret01";
+        login.FastRegisterNewUser();
+        Assert.False(login.fastRegHolder.activeSelf);
+        Assert.False(GameCenter.ALERT.IsOnAlert());
+        Frames(30);
+        Assert.Null(Server.PhoneCode("13800000002"));
+        login.accountInput.value = "newfisher";
+        login.passwordInput.value = "secret01";
+        login.UserLogin();
+        Reach(() => GameCenter.ALERT.IsOnAlert());
+        Assert.Equal(GameCenter.DD.GetErrorText(ErrorDefine.LOGIN_NAME_PASS_MISSMATCH), GameCenter.ALERT.alertLabel.text);
+    }
+
+    // J12: a guest upgrades to an account with a phone code; the account is saved and logs in after logout.
+    // The package's own code service (onEvroTixUserSendPhoneCodeForYKBind) is a fixed outside address, so no
+    // run calls it: the code is sent by the phone-binding SMS service the settings name.
+    [Fact]
+    public void GuestUpgradesToAccountThatLogsIn()
+    {
+        UILobby lobby = Lobby();
+        UIFastRegister reg = Make<UIFastRegister>(lobby.transform.parent);
+        GameCenter.onEvroTixUserSendPhoneCodeForBindPhone("13800000003");
+        Reach(() => GameCenter.ALERT.IsOnAlert());
+        GameCenter.ALERT.OnAction();
+        reg.ShowRegFast();
+        string[] said = new[] { "000000", Server.PhoneCode("13800000003") }.Select(code =>
+        {
+            reg.phoneInputRegFast.value = "13800000003";
+            reg.captchaInputRegFast.value = code;
+            reg.passwordInputRegFast.value = reg.passwordInputRegFastRepeat.value = "secret03";
+            reg.FastRegisterNewUser();
+            Reach(() => GameCenter.ALERT.IsOnAlert());
+            GameCenter.ALERT.OnAction();
+            return GameCenter.ALERT.alertLabel.text;
+        }).ToArray();
+        Assert.Equal(new[] { "验证码错误", "帐号升级成功！" }, said);
+        Assert.Equal(new[] { "13800000003", "secret03" }, new[] { Stored("StoreUserName"), Stored("StoreUserPass") });
+        Assert.Equal(LoginPlatType.EvroTix, GameCenter.LastLoginPlatType);
+        lobby.LoginOut();
+        GameCenter.ALERT.OnAction();
+        UILogin login = LoginScreen();
+        Assert.Equal("13800000003", login.accountInput.value);
+        login.UserLogin();
+        LobbyScene();
+        Assert.False(GameCenter.SystemConnectionStatus.isVisitorLogin);
+    }
+
+    // J13: the ID check's service is a fixed outside address in the code (no setting names it), so no run calls it:
+    // the form's own checks run, and the service's answers (a refusal, no connection) are handed to the HTTP worker
+    // as its client hands them.
+    [Fact]
+    public void IdVerifyFormChecksAndServiceAnswers()
+    {
+        Boot();
+        UILogin login = LoginScreen();
+        GameCenterLoginWorker.OnIdVerifyCheckFail();
+        Assert.True(login.idVerifyHolder.activeSelf);
+        login.submitIdVerify();
+        Assert.Equal("姓名信息不正确！", GameCenter.ALERT.alertLabel.text);
+        login.idVerifyName.value = "张三";
+        login.idVerifyId.value = "1101011990010X1234";
+        login.submitIdVerify();
+        Assert.Equal("身份证信息不正确！", GameCenter.ALERT.alertLabel.text);
+        Assert.DoesNotContain("EvroTixIDVerifySubmit", Log.ToString());
+        GameCenterHttpWorker.DealHttpResponse(ConnectionHTTPType.EvroTixIDVerifySubmit, "{\"code\":\"fail\",\"msg\":\"姓名与身份证号不符\"}");
+        Assert.Equal("姓名与身份证号不符", GameCenter.ALERT.alertLabel.text);
+        GameCenterHttpWorker.DealHttpException(ConnectionHTTPType.EvroTixIDVerifySubmit, new HttpRequestException("no route"));
+        Assert.Equal(GameCenter.DD.GetText("R_HttpConnctionFail", "no route"), GameCenter.ALERT.alertLabel.text);
+        Assert.False(GameCenter.WINDOW.IsOnLoading());
+    }
+
+    // J14: logout from the lobby closes the socket and returns to the login screen; back there quits the game,
+    // as does the native quit message.
+    [Fact]
+    public void LogoutReturnsToLoginWhereBackQuits()
+    {
+        UILobby lobby = Lobby();
+        lobby.LoginOut();
+        Assert.Equal(GameCenter.DD.GetText("S_GoToLoginComfirm"), GameCenter.ALERT.alertLabel.text);
+        GameCenter.ALERT.OnAction();
+        LoginScreen();
+        Assert.False(GameCenter.POST.GetNetStatus());
+        Assert.False(GameCenter.userLogined);
+        Assert.Equal(0, PlayerPrefs.GetInt("IsUserAutoLogin"));
+        GameCenter.UserOnAndroidEscapeKey();
+        Assert.Equal(GameCenter.DD.GetText("S_QuitGameComfirm"), GameCenter.ALERT.alertLabel.text);
+        GameCenter.ALERT.OnCancel();
+        Assert.False(Quitting());
+        GameCenter.UserOnAndroidEscapeKey();
+        GameCenter.ALERT.OnAction();
+        Assert.True(Quitting());
+        quitting.SetValue(null, false);
+        GameCenter.OnBaseMessage("{\"type\":0,\"message\":\"\"}");
+        Assert.True(Quitting());
+        quitting.SetValue(null, false);
+    }
+
+    // J15: revoking a stored sign-in asks the native side to forget it and to report the stored ones again.
+    [Fact]
+    public void RevokingStoredAuthAsksNativeSide()
+    {
+        UILobby lobby = LoginAsGuest();
+        GameCenter.OnBaseMessage("{\"type\":4,\"message\":\"0\"}");
+        GameCenter.OnBaseMessage("{\"type\":5,\"message\":\"0\"}");
+        Assert.True(GameCenter.IsStoredWechatAuth && GameCenter.IsStoredQQAuth);
+        int asked = Calls("GetAuthStatus");
+        lobby.CancelWeChatAuth();
+        lobby.CancelQQAuth();
+        lobby.CancelWBAuth();
+        GameCenter.NowForkInfo.resetAuthCallFunc = true;
+        lobby.CancelForkAuth();
+        Assert.Equal(new[] { 1, 1, 1 }, new[] { Calls("WXClean"), Calls("QQClean"), Calls("ForkResetAuth") });
+        Assert.Equal(asked + 3, Calls("GetAuthStatus"));
+        Assert.False(lobby.buttonCancelAuthWX.isEnabled || lobby.buttonCancelAuthQQ.isEnabled || lobby.buttonCancelAuthWB.isEnabled);
+        GameCenter.OnBaseMessage("{\"type\":4,\"message\":\"1\"}");
+        GameCenter.OnBaseMessage("{\"type\":5,\"message\":\"1\"}");
+        Assert.False(GameCenter.IsStoredWechatAuth || GameCenter.IsStoredQQAuth);
+    }
+
+    // The login server does not answer: loading and the notice go on without it, login tries each server twice,
+    // then warns and shows the login screen.
+    [Fact]
+    public void LoginServerDownRetriesThenWarns()
+    {
+        Server.Stop();
+        Boot();
+        UILogin login = LoginScreen();
+        login.RandomLogin();
+        Reach(() => GameCenter.ALERT.IsOnAlert() && GameCenterLoginWorker.workerState == GameCenterLoginStatus.Idle);
+        Assert.Equal(GameCenter.DD.GetErrorText(ErrorDefine.LOGIN_SERVER_DOWN), GameCenter.ALERT.alertLabel.text);
+        Assert.Equal(2, Regex.Matches(Log.ToString(), "Login Worker # Login Try #").Count);
+        Assert.False(GameCenter.WINDOW.IsOnLoading());
+    }
+
+    // The game server takes the socket but does not answer the token: its host is blacklisted and the login screen
+    // comes back; the next login (blacklist cleared there) gets in.
+    [Fact]
+    public void SilentGameServerIsBlacklisted()
+    {
+        TcpListener silent = new TcpListener(System.Net.IPAddress.Loopback, 0);
+        silent.Start();
+        try
+        {
+            Boot();
+            UILogin login = LoginScreen();
+            login.RandomLogin();
+            Reach(() => GameCenterLoginWorker.workerState == GameCenterLoginStatus.ConnectUser);
+            GameCenter.SystemConnectionStatus.storeServer.port = ((System.Net.IPEndPoint)silent.LocalEndpoint).Port;
+            Reach(() => GameCenter.GameServerBlackList.Length > 0);
+            Assert.Equal(new[] { "127.0.0.1" }, GameCenter.GameServerBlackList);
+            Reach(() => GameCenterLoginWorker.workerState == GameCenterLoginStatus.Idle);
+            Assert.Empty(GameCenter.GameServerBlackList);
+            login.RandomLogin();
+            LobbyScene();
+        }
+        finally { silent.Stop(); }
+    }
+
+    // The game server refuses the token (it expired before the socket presented it): a warning, then the login screen.
+    [Fact]
+    public void RefusedTokenWarns()
+    {
+        Boot();
+        UILogin login = LoginScreen();
+        login.RandomLogin();
+        Reach(() => GameCenterLoginWorker.workerState == GameCenterLoginStatus.ConnectUser);
+        GameCenter.SystemConnectionStatus.storeToken = "expired";
+        Reach(() => GameCenter.ALERT.IsOnAlert() && GameCenterLoginWorker.workerState == GameCenterLoginStatus.Idle);
+        Assert.Equal(GameCenter.DD.GetErrorText(ErrorDefine.TOKEN_TIME_OUT), GameCenter.ALERT.alertLabel.text);
+        Assert.False(GameCenter.userLogined);
+    }
+
+    /// <summary>The login screen as the scene holds it (the form panels and the alert box start hidden), its notice closed.</summary>
+    UILogin LoginScreen()
+    {
+        UILogin login = LoginScene();
+        GameCenter.ALERT.closeAlertBox();
+        foreach (GameObject panel in new[] { login.regHolder, login.fastRegHolder, login.smsLoginHolder, login.idVerifyHolder, login.buttonCancelYHLogin })
+            panel.SetActive(false);
+        return login;
+    }
+
+    /// <summary>A guest in the lobby, whose alert box starts hidden as the scene holds it.</summary>
+    UILobby Lobby()
+    {
+        UILobby lobby = LoginAsGuest();
+        GameCenter.ALERT.closeAlertBox();
+        return lobby;
+    }
+
+    static readonly FieldInfo quitting = typeof(Application).GetField("quitting", BindingFlags.Static | BindingFlags.NonPublic);
+
+    static bool Quitting() => (bool)quitting.GetValue(null);
+
+    static string Stored(string key) => Zalretec.EncryptIssue.DesDecrypt(PlayerPrefs.GetString(key), GameCenter.GS.LocalStorageMD5Key);
+
+    int Calls(string method) => Regex.Matches(Log.ToString(), @"\[Android\] \S+\." + method + @"\(").Count;
+
+    string[] OpenedUrls() => Regex.Matches(Log.ToString(), @"\[Application\] OpenURL (\S+)").Select(m => m.Groups[1].Value).ToArray();
 }

@@ -88,6 +88,15 @@ namespace GameServer
             lock (Gate) { string c; return Users.PhoneCodes.TryGetValue(phone, out c) ? c : null; }
         }
 
+        /// <summary>
+        /// An account the login server already holds (made by the web registration the client has closed),
+        /// with the phone it is bound to, if any.
+        /// </summary>
+        public void AddAccount(string name, string password, string phone = null)
+        {
+            lock (Gate) Users.Create(name, password, "1", null, Data).Phone = phone;
+        }
+
         /// <summary>The ids of the orders not paid yet, oldest first.</summary>
         public string[] PendingOrders()
         {

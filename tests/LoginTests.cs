@@ -391,8 +391,8 @@ public class LoginTests : GameTest
         Assert.False(GameCenter.WINDOW.IsOnLoading());
     }
 
-    // The game server takes the socket but does not answer the token: its host is blacklisted and the login screen
-    // comes back; the next login (blacklist cleared there) gets in.
+    // The game server the login names takes the socket but never answers the token (here a listener of the test's
+    // own): its host is blacklisted and the login screen comes back; the next login (blacklist cleared there) gets in.
     [Fact]
     public void SilentGameServerIsBlacklisted()
     {
@@ -415,7 +415,8 @@ public class LoginTests : GameTest
         finally { silent.Stop(); }
     }
 
-    // The game server refuses the token (it expired before the socket presented it): a warning, then the login screen.
+    // The game server refuses the token (the test makes it stale before the socket presents it): a warning, then the
+    // login screen.
     [Fact]
     public void RefusedTokenWarns()
     {

@@ -40,11 +40,11 @@ public class QRCodeScan : MonoBehaviour
 
 	void qrScanFinished(string dataText)
 	{
-		// Only text with this prefix is taken as a phone binding; the nine characters of the
+		// Only text with this prefix is taken as a phone binding; the eight characters of the
 		// prefix are cut off before use.
 		if (dataText.StartsWith("EVROTIX:"))
 		{
-			string tel = dataText.Substring(9);
+			string tel = dataText.Substring(8);
 			GameCenter.UILOBBY.QRcodeFinishResult(tel);
 		}
 		else

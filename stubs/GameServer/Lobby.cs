@@ -109,22 +109,24 @@ namespace GameServer
             on["offby_setting"] = (s, m) =>
             {
                 int id = m.I("id");
-                if (id < 1 || id > 3) { s.Send("offby_setting", "status", 1); return; }
+                // -1 is no level: the client clears its choice so.
+                if (id != -1 && (id < 1 || id > 3)) { s.Send("offby_setting", "status", 1); return; }
                 s.User.Offby = id;
                 s.User.OffbyAuto = m.I("every_switch");
                 s.Send("offby_setting", "status", 0, "id", id, "every_switch", m.I("every_switch"));
             };
 
-            // Tomorrow prize: after a charge, a prize to take the next day.
+            // Tomorrow prize: once a user has charged, a prize a day.
             on["tomorrow_prize"] = (s, m) => s.Send("tomorrow_prize", "data", Session.Json(Tomorrow(s.User)));
             on["tomorrow_receive"] = (s, m) =>
             {
                 var t = Tomorrow(s.User);
-                if (t.state != 0) { s.Send("tomorrow_receive", "status", 1, "desc", t.state < 0 ? "充值后次日可领取" : "今日已领取"); return; }
+                if (t.recState != 1) { s.Send("tomorrow_receive", "status", 1, "desc", t.state < 0 ? "充值后可领取" : "今日已领取"); return; }
                 s.User.SetMark("tomorrow", 1);
                 var prize = new[] { P("COIN", 20000), P("TOOLSLOCK", 1) };
                 Give(s.User, prize);
                 s.Send("tomorrow_receive", "status", 0, "prize", IdCounts(prize));
+                s.Send("tomorrow_prize", "data", Session.Json(Tomorrow(s.User)));
                 Purse(s);
             };
             on["week_card_status"] = (s, m) => s.Send("week_card_status", "status", 0, "data", Session.Json(new
@@ -172,18 +174,21 @@ namespace GameServer
             on["my_exchange_list"] = (s, m) => s.Send("my_exchange_list", "status", 0, "my_exchange_list", Session.Json(s.User.Exchanges
                 .Select(g => new { item_id = g[0], exchange_desc = g[1], status = 0, status_desc = "待发货", time = g[2], error_desc = "" })));
 
-            // Seven-day newbie events: one login prize a day for the first week.
+            // Seven-day newbie events: a login prize and a fish-catching mission for each of the first seven days.
             on["seven_init"] = (s, m) => s.Send("seven_init", "seven_switch", Days(s.User) <= 7 ? 1 : 0, "login_progress", Math.Min(7, Days(s.User)),
-                "seven_makeup_count", 0, "data", Session.Json(Enumerable.Range(1, 7).Select(i => Seven(s.User, i))));
+                "seven_makeup_count", 0, "data", Session.Json(Enumerable.Range(1, 7).SelectMany(i => new[] { Seven(s.User, "SEVENLOGIN", i), Seven(s.User, "SEVENDROPFISH", i) })));
             on["seven_oper"] = (s, m) =>
             {
                 string id = m.S("seven_event_id", "");
-                int seq = id.StartsWith("SEVENLOGIN_") ? int.Parse(id.Substring(11)) : 0;
-                if (seq < 1 || seq > 7 || seq > Days(s.User) || s.User.Done.Contains(id)) { s.Send("seven_oper", "status", 1, "desc", "还不能领取"); return; }
+                string[] part = id.Split('_');
+                string type = part[0];
+                int seq = 0;
+                if (part.Length != 2 || (type != "SEVENLOGIN" && type != "SEVENDROPFISH") || !int.TryParse(part[1], out seq) || seq < 1 || seq > 7
+                    || SevenButton(s.User, type, seq) != 2) { s.Send("seven_oper", "status", 1, "desc", "还不能领取"); return; }
                 s.User.Done.Add(id);
-                Give(s.User, "COIN", 3000 * seq);
+                Give(s.User, "COIN", SevenCoin(type, seq));
                 s.Send("seven_oper", "status", 0, "desc", "领取成功", "seven_makeup_count", 0);
-                s.Send("seven_update", "data", Session.Json(Seven(s.User, seq)));
+                s.Send("seven_update", "data", Session.Json(Seven(s.User, type, seq)));
                 Purse(s);
             };
 
@@ -214,14 +219,29 @@ namespace GameServer
 
         static int Days(User u) { return (int)(DateTime.Today - u.Registered.Date).TotalDays + 1; }
 
-        static object Seven(User u, int i)
+        static int SevenCoin(string type, int i) { return (type == "SEVENLOGIN" ? 3000 : 5000) * i; }
+
+        static int SevenTarget(int i) { return 20 * i; }
+
+        static int SevenProgress(User u, string type, int i) { return i != Days(u) ? 0 : type == "SEVENLOGIN" ? 1 : Math.Min(SevenTarget(i), u.Mark("kills")); }
+
+        /// <summary>As the client shows it: 0 not yet, 1 today's mission under way, 2 can take, 4 taken.</summary>
+        static int SevenButton(User u, string type, int i)
         {
-            string id = "SEVENLOGIN_" + i;
+            if (u.Done.Contains(type + "_" + i)) return 4;
+            if (type == "SEVENLOGIN") return i <= Days(u) ? 2 : 0;
+            return i != Days(u) ? 0 : SevenProgress(u, type, i) >= SevenTarget(i) ? 2 : 1;
+        }
+
+        /// <summary>One event of day i; seq counts from 0.</summary>
+        static object Seven(User u, string type, int i)
+        {
+            bool login = type == "SEVENLOGIN";
             return new
             {
-                sevenEventType = "SEVENLOGIN", seq = i, isUse = u.Done.Contains(id) ? 1 : 0, buttonType = u.Done.Contains(id) ? 2 : i <= Days(u) ? 1 : 0,
-                prize = new[] { new { id = "COIN", count = 3000 * i } }, isActivity = i <= Days(u) ? 1 : 0, makeupCost = new object[0],
-                progressBar = Math.Min(i, Days(u)), target = i, sevenEventId = id, loginPrize = ""
+                sevenEventType = type, seq = i - 1, isUse = i <= Days(u) ? 1 : 0, buttonType = SevenButton(u, type, i), prize = new[] { new { id = "COIN", count = SevenCoin(type, i) } },
+                isActivity = i <= Days(u) ? 1 : 0, makeupCost = new object[0], progressBar = SevenProgress(u, type, i), target = login ? 1 : SevenTarget(i),
+                sevenEventId = type + "_" + i, loginPrize = login ? SevenCoin(type, i) + "金币" : ""
             };
         }
 
@@ -246,7 +266,8 @@ namespace GameServer
             int taken = u.Mark("tomorrow");
             return new TomorrowInfo
             {
-                state = !charged ? -1 : taken == 1 ? 1 : 0, recState = taken, remainTime = taken == 1 ? SecondsToTomorrow : 0,
+                // recState as the client reads it: 0 nothing to show, 1 ready to take, 2 taken today (counting down to tomorrow's).
+                state = !charged ? -1 : taken == 1 ? 1 : 0, recState = !charged ? 0 : taken == 1 ? 2 : 1, remainTime = taken == 1 ? SecondsToTomorrow : 0,
                 prizes = new[] { new { id = "COIN", desc = "20000" }, new { id = "TOOLSLOCK", desc = "1" } }, first = u.SumRecharge >= 60 ? 1 : 0
             };
         }

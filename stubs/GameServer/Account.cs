@@ -19,6 +19,9 @@ namespace GameServer
                 s.User = u;
                 s.Send("login", "status", 0, "desc", "", "login_flag", u.Fresh ? 1 : 0);
                 u.Fresh = false;
+                // A bot (its token check names its game) logged in to the PK server waits for a free PK match at once.
+                s.Droid = m.S("game_id") != null;
+                if (s.Droid && u.PkServer) QueuePk(s, 11);
             };
             on["login"] = (s, m) =>
             {

@@ -168,6 +168,7 @@ namespace GameServer
                 if (u == null || u.PlatType != plat) u = srv.Users.Create(name, pass, plat, q["nickname"], srv.Data);
             }
             u.Fails = 0;
+            u.PkServer = loginType == "1";
             u.Token = Guid.NewGuid().ToString("N");
             u.CrossPass = u.CrossPass ?? Guid.NewGuid().ToString("N");
             return J(new

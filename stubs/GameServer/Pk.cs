@@ -176,6 +176,8 @@ namespace GameServer
                     p.Match = room;
                     room.Pk.Matched.Add(p);
                     p.Send("pk_match_apply", "status", 0, "player_count", 4);
+                    // A bot neither asks to enter nor says it is ready: it is seated and counted ready.
+                    if (p.Droid) { room.Join(p); p.Match = null; room.Pk.Ready.Add(p); }
                 }
             }
             foreach (var q in srv.PvpQueue.ToList())
@@ -198,11 +200,7 @@ namespace GameServer
                 int type = m.I("room_type");
                 if (!PkTicket.ContainsKey(type) || s.Room != null) { s.Send("pk_match_apply", "status", 2, "desc", "不能报名"); return; }
                 if (PkTicket[type] != null && s.User.ItemCount(PkTicket[type]) < 1) { s.Send("pk_match_apply", "status", 5, "desc", "入场券不足"); return; }
-                foreach (var other in s.Srv.PkQueue.Values) other.Remove(s);
-                Dictionary<Session, DateTime> q;
-                if (!s.Srv.PkQueue.TryGetValue(type, out q)) s.Srv.PkQueue[type] = q = new Dictionary<Session, DateTime>();
-                q[s] = DateTime.Now;
-                foreach (Session p in q.Keys) p.Send("pk_match_apply", "status", 0, "player_count", q.Count);
+                QueuePk(s, type);
             };
             on["pk_match_cancel"] = (s, m) =>
             {
@@ -254,6 +252,15 @@ namespace GameServer
                     "week_champ_name", Name(0), "week_champ_score", top.Count > 0 ? top[0].PkScore : 0, "month", DateTime.Today.Month, "day", DateTime.Today.Day,
                     "day_name_list", string.Join(",", Enumerable.Range(0, 3).Select(Name)), "day_score_list", string.Join(",", Enumerable.Range(0, 3).Select(i => i < top.Count ? top[i].PkScore : 0)));
             };
+        }
+
+        static void QueuePk(Session s, int type)
+        {
+            foreach (var other in s.Srv.PkQueue.Values) other.Remove(s);
+            Dictionary<Session, DateTime> q;
+            if (!s.Srv.PkQueue.TryGetValue(type, out q)) s.Srv.PkQueue[type] = q = new Dictionary<Session, DateTime>();
+            q[s] = DateTime.Now;
+            foreach (Session p in q.Keys) p.Send("pk_match_apply", "status", 0, "player_count", q.Count);
         }
 
         static int GrandFeeOf(Server srv) { var info = srv.Data.PvpOfRoom(8); return info == null ? 10000 : (int)info["signUpFee"]["count"]; }

@@ -64,7 +64,7 @@ namespace GameServer
         public Room Room, Match;
         public int Seat = -1, Shots, PvpLeft, SmallGame;
         public long PvpScore;
-        public bool Greeted, OffTable;
+        public bool Greeted, OffTable, Droid;
         public DateTime OnlineAt, HelpAt;
         public string HelpToken;
         public readonly Dictionary<int, DateTime> Skill = new Dictionary<int, DateTime>();

@@ -26,7 +26,7 @@ namespace GameServer
         public Dictionary<string, int> Marks = new Dictionary<string, int>();
         public DateTime Registered = DateTime.Now, LastDay = DateTime.Today;
         public long Spent;
-        public bool Fresh = true, Renamed;
+        public bool Fresh = true, Renamed, PkServer;
         public DateTime LastSeen;
         public Session Online;
 

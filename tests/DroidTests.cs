@@ -92,11 +92,17 @@ public class DroidTests : GameTest
     }
 
     [Fact]
-    public void DroidThatJoinsNoRoomRunsAsAGhost()
+    public void DroidOnSyncLoginConnectsAtItsStartLoginFlagAndAsAGhostJoinsNoRoom()
     {
-        DroidControl dc = Droid(d => d.notJoinShip = true);
+        DroidControl dc = Droid(d => { d.syncLogin = true; d.notJoinShip = true; });
         DroidUIStatusInfo panel = Panel(dc);
         dc.restart = true;
+        // Logged in over HTTP, the bot holds its socket back until startLogin is set, so many bots can go in at once.
+        Reach(() => dc.myState == DroidStatus.ConnectServer, 20);
+        Frames(60);
+        Assert.Equal(DroidStatus.ConnectServer, dc.myState);
+        Assert.False(dc.POST.GetNetStatus());
+        dc.startLogin = true;
         Reach(() => dc.myState == DroidStatus.GhostInGame, 20);
         Frames(1);
         Assert.Contains("正在阴影运行中", panel.statusInfo.text);

@@ -61,7 +61,7 @@ public class MiscTests : GameTest
     }
 
     [Fact]
-    public void NewbeeMissionIsTakenOnlyOnceItsFishAreCaught()
+    public void NewbeeMissionUnderWayOrNotBegunCannotBeTaken()
     {
         Lobby();
         UINewbeePromotion np = Newbee();
@@ -71,11 +71,11 @@ public class MiscTests : GameTest
         Assert.Equal("0/20", today.missionProgressLabel.text);
         Assert.True(today.todayEffect.activeSelf && today.buttonGet.gameObject.activeSelf && !today.buttonGet.isEnabled);
         Assert.Equal("未开始", tomorrow.buttonUnUsedLabel.text);
-        // A mission under way (buttonType 1) or not begun (0) sends nothing.
+        // A mission under way (buttonType 1) or not begun (0) sends nothing: the server's refusal never comes.
         np.newbeeInterface.onEventOper(today.nowEventId);
         np.newbeeInterface.onEventOper(tomorrow.nowEventId);
         Frames(30);
-        Assert.False(GameCenter.WINDOW.loading.activeSelf);
+        Assert.NotEqual("还不能领取", GameCenter.ALERT.alertLabel.text);
         Assert.Equal("0/20", today.missionProgressLabel.text);
     }
 
@@ -130,6 +130,11 @@ public class MiscTests : GameTest
         lobby.OpenBuyuHelper();
         Frames(30);
         Assert.False(GameCenter.WINDOW.loading.activeSelf);
+        // So is the cat chat link (IsMaoLiaoOpen is never set): its button hides and does nothing.
+        UICatChatControl cat = Make<UICatChatControl>(ui);
+        Frames(1);
+        Assert.False(cat.button.activeSelf);
+        cat.GotoMaoLiao();
         Assert.DoesNotContain("OpenURL", Log.ToString());
         UIBCYCourse course = Make<UIBCYCourse>(ui, components: typeof(PostOfficeClientForBCYCourse));
         Frames(2);
@@ -155,6 +160,23 @@ public class MiscTests : GameTest
         Assert.Equal(GameCenter.NowUser.puid, UniClipboard.GetText());
         Assert.Contains("currentActivity.OpenWechat()", Log.ToString());
         Assert.True(GameCenter.IsOnBackStageAction);
+    }
+
+    [Fact]
+    public void WeChatOfficialAccountShowsAWeChatAccountAsBound()
+    {
+        Lobby(l =>
+        {
+            l.WXLogin();
+            // What the native side hands back once WeChat has signed the user in.
+            GameCenter.UserOnWechatAuthResult("{\"result\":0,\"access_token\":\"wx-token\",\"openid\":\"wx-open-1\",\"nick_name\":\"wx\"}");
+        });
+        UIWeChatAuthorControl wx = GameCenter.WINDOW.weChatAuthorControl;
+        wx.CloseWeChatOfficialAccount();
+        GameCenter.WINDOW.OpenWeChatOfficialAccount();
+        Reach(() => wx.weChatIsBindHolder.activeSelf);
+        Assert.False(wx.weChatNotBindHolder.activeSelf || wx.weChatBindLoading.activeSelf);
+        Assert.Equal("0", GameCenter.wxBindRes);
     }
 
     [Fact]
@@ -266,7 +288,7 @@ public class MiscTests : GameTest
 public abstract partial class GameTest
 {
     /// <summary>Boots with the windows that carry their server client on the window's own object, logs in as a guest and returns in the lobby.</summary>
-    protected UILobby Lobby()
+    protected UILobby Lobby(System.Action<UILogin> login = null)
     {
         Boot();
         GameObject p = Prefab<UIOfflineSalingControl>();
@@ -275,7 +297,7 @@ public abstract partial class GameTest
         c.offlineSalingClient = Own(c, c.offlineSalingClient);
         c.holder.SetActive(false);
         GameCenter.GD.perfabCollection.perfabForOfflineSaling = p;
-        LoginScene().RandomLogin();
+        (login ?? (l => l.RandomLogin()))(LoginScene());
         return LobbyScene();
     }
 

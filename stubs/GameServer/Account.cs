@@ -43,7 +43,7 @@ namespace GameServer
                 s.Send("task_init", "task_list", Session.Json(Tasks(u)), "task_category", Session.Json(new[] { new { type = 1, desc = "每日任务", weight = 1 } }));
                 s.Send("pvp_opening", "game_type", 0, "is_open", 1);
                 s.Send("pvp_opening", "game_type", 1, "is_open", 1);
-                if (u.OffbyAuto == 1 && u.LastSeen.Date < DateTime.Today && u.LastSeen != default(DateTime))
+                if (u.OffbyAuto == 1 && u.Offby > 0 && u.LastSeen.Date < DateTime.Today && u.LastSeen != default(DateTime))
                 {
                     int pay = 1000 * u.Offby * Math.Max(1, u.MaxGunValue);
                     u.Bullet += pay;

@@ -7,7 +7,7 @@ public class DebugTests : GameTest
     [Fact]
     public void DebugerTicksRunTheirActionOnce()
     {
-        Lobby();
+        GuestInLobby();
         GameControlDebuger d = Make<GameControlDebuger>();
         int vip = GameCenter.NowUser.vipLevel;
         d.switchRobotOn = true;
@@ -31,7 +31,7 @@ public class DebugTests : GameTest
     [Fact]
     public void DataViewerCopiesTheGameStateOnlyWhileWatching()
     {
-        Lobby();
+        GuestInLobby();
         GameControlDataViewer v = Make<GameControlDataViewer>();
         Frames(2);
         Assert.Equal(SystemLoginStatus.ConnectToServer, v.myLoginState);
@@ -50,7 +50,7 @@ public class DebugTests : GameTest
     [InlineData(6, "ravineInitDone recevied")]
     public void SmallGameTesterEntersAGameAndAddsItsClientInTestMode(int game, string initDone)
     {
-        Lobby();
+        GuestInLobby();
         SmallGameTester t = Make<SmallGameTester>(keep: true, setup: x => x.testGameId = game);
         Frames(1);
         t.startTest = true;
@@ -61,7 +61,7 @@ public class DebugTests : GameTest
     [Fact]
     public void SmallGameTesterAddsNothingForAGameTheServerRefuses()
     {
-        Lobby();
+        GuestInLobby();
         SmallGameTester t = Make<SmallGameTester>(keep: true, setup: x => x.testGameId = 3);
         Frames(1);
         t.startTest = true;

@@ -9,7 +9,7 @@ public class DroidTests : GameTest
     [Fact]
     public void DroidLogsInEntersARoomLocksAndShoots()
     {
-        DroidControl dc = Droid();
+        DroidControl dc = DroidScene();
         DroidUIStatusInfo panel = Panel(dc);
         Frames(1);
         // The form's rooms need a bigger gun than a new account's: the bot is set to the newbie room directly.
@@ -39,7 +39,7 @@ public class DroidTests : GameTest
     [Fact]
     public void DroidFormFillsTheBotAndARefusedLoginLeavesItIdle()
     {
-        DroidControl dc = Droid();
+        DroidControl dc = DroidScene();
         DroidUIStatusInfo panel = Panel(dc);
         DroidUIBeforeLogin form = panel.DCLOGIN;
         Frames(2);
@@ -80,7 +80,7 @@ public class DroidTests : GameTest
     [Fact]
     public void DroidRefusedByItsRoomKeepsWaitingForIt()
     {
-        DroidControl dc = Droid(d => d.joinShipType = SceneDetailType.PVEMasterI);
+        DroidControl dc = DroidScene(d => d.joinShipType = SceneDetailType.PVEMasterI);
         DroidUIStatusInfo panel = Panel(dc);
         Frames(1);
         dc.restart = true;
@@ -94,7 +94,7 @@ public class DroidTests : GameTest
     [Fact]
     public void DroidOnSyncLoginConnectsAtItsStartLoginFlagAndAsAGhostJoinsNoRoom()
     {
-        DroidControl dc = Droid(d => { d.syncLogin = true; d.notJoinShip = true; });
+        DroidControl dc = DroidScene(d => { d.syncLogin = true; d.notJoinShip = true; });
         DroidUIStatusInfo panel = Panel(dc);
         dc.restart = true;
         // Logged in over HTTP, the bot holds its socket back until startLogin is set, so many bots can go in at once.
@@ -114,7 +114,7 @@ public class DroidTests : GameTest
     public void DroidOnThePkServerIsMatchedAndPlaysTheMatch()
     {
         string[] cross = CrossServerPass("droid-pk");
-        DroidControl dc = Droid(d =>
+        DroidControl dc = DroidScene(d =>
         {
             d.loginToPKServer = true;
             d.droidUser.userId = cross[0];
@@ -155,7 +155,7 @@ public abstract partial class GameTest
     /// What the bot's scene holds: a camera, the bot's object with its seats and path sets (paths P001..P004 of three lanes
     /// across the screen), fish prefabs in the database, and the form's settings for a guest account on this test's server.
     /// </summary>
-    protected DroidControl Droid(Action<DroidControl> setup = null)
+    protected DroidControl DroidScene(Action<DroidControl> setup = null)
     {
         GameDatabase gd = Resources.Load("Database/GameDatabase") as GameDatabase;
         GameObject fish = Prefab<FishControl>();

@@ -9,7 +9,7 @@ public class MiscTests : GameTest
     [Fact]
     public void OfflineSalingOpensAtFirstLobbyAndSetsALevel()
     {
-        UILobby lobby = Lobby();
+        UILobby lobby = GuestInLobby();
         Reach(() => lobby.offlineSalingControl != null && lobby.offlineSalingControl.holder.activeSelf);
         UIOfflineSalingControl win = lobby.offlineSalingControl;
         Assert.Equal("高收益高风险", win.items[2].label.text);
@@ -24,7 +24,7 @@ public class MiscTests : GameTest
     [Fact]
     public void OfflineSalingLevelChosenAgainIsClearedAndTheAutoSwitchIsKept()
     {
-        UILobby lobby = Lobby();
+        UILobby lobby = GuestInLobby();
         Reach(() => lobby.offlineSalingControl != null && lobby.offlineSalingControl.holder.activeSelf);
         UIOfflineSalingControl win = lobby.offlineSalingControl;
         win.onUserChangeAuto();
@@ -45,7 +45,7 @@ public class MiscTests : GameTest
     [Fact]
     public void NewbeePromotionShowsTheWeekAndTakesTodaysLoginPrize()
     {
-        Lobby();
+        GuestInLobby();
         UINewbeePromotion np = Newbee();
         Reach(() => np.buttonNewbeePromotion.activeSelf);
         np.ShowNewbeePromotion();
@@ -63,7 +63,7 @@ public class MiscTests : GameTest
     [Fact]
     public void NewbeeMissionUnderWayOrNotBegunCannotBeTaken()
     {
-        Lobby();
+        GuestInLobby();
         UINewbeePromotion np = Newbee();
         Reach(() => np.buttonNewbeePromotion.activeSelf);
         np.ShowNewbeePromotion();
@@ -82,7 +82,7 @@ public class MiscTests : GameTest
     [Fact]
     public void TomorrowPrizeAfterAChargeIsTakenOnceADay()
     {
-        Lobby();
+        GuestInLobby();
         UnionGoodsInfo goods = GameCenter.NowBranchSetting.androidGoodsList[0];
         GameCenter.onEvroTixUserChargeUnionGoodsCoin(goods, ChargePlatType.Ali);
         Reach(() => Server.PendingOrders().Length == 1);
@@ -109,7 +109,7 @@ public class MiscTests : GameTest
     [Fact]
     public void TomorrowPrizeStaysHiddenWithoutACharge()
     {
-        Lobby();
+        GuestInLobby();
         UITomorrowPrize tp = Tomorrow();
         Reach(() => tp.postClient.isInit);
         Frames(2);
@@ -125,7 +125,7 @@ public class MiscTests : GameTest
     [Fact]
     public void BuyuHelperIsOffAndTheCourseGoesBackToLoginAndOpensItsPage()
     {
-        UILobby lobby = Lobby();
+        UILobby lobby = GuestInLobby();
         // The helper's web link is turned off at every login (IsSupportBCY is cleared), so its buttons do nothing.
         lobby.OpenBuyuHelper();
         Frames(30);
@@ -148,7 +148,7 @@ public class MiscTests : GameTest
     [Fact]
     public void WeChatOfficialAccountShowsTheBindCodeAndOpensWeChat()
     {
-        Lobby();
+        GuestInLobby();
         UIWeChatAuthorControl wx = GameCenter.WINDOW.weChatAuthorControl;
         wx.CloseWeChatOfficialAccount();
         GameCenter.WINDOW.OpenWeChatOfficialAccount();
@@ -165,7 +165,7 @@ public class MiscTests : GameTest
     [Fact]
     public void WeChatOfficialAccountShowsAWeChatAccountAsBound()
     {
-        Lobby(l =>
+        GuestInLobby(l =>
         {
             l.WXLogin();
             // What the native side hands back once WeChat has signed the user in.
@@ -182,7 +182,7 @@ public class MiscTests : GameTest
     [Fact]
     public void CustomerServiceShowsTheBranchContactsAndOpensTheServiceView()
     {
-        Lobby();
+        GuestInLobby();
         ServiceBranchControl sc = Make<ServiceBranchControl>(ui);
         Frames(2);
         CustomServiceBranchSetting cbs = GameCenter.NowBranchSetting.customServiceSetting;
@@ -196,7 +196,7 @@ public class MiscTests : GameTest
     [Fact]
     public void QRCodeScanForAPcLoginReachesTheLobbyWhichIsOff()
     {
-        UILobby lobby = Lobby();
+        UILobby lobby = GuestInLobby();
         QRCodeScan scan = lobby.codeScan;
         // The lobby's own QR entries are empty: its button opens nothing.
         scan.CloseQRCode();
@@ -215,7 +215,7 @@ public class MiscTests : GameTest
     [Fact]
     public void SettingsSwitchTheSoundsAndTheScreen()
     {
-        Lobby();
+        GuestInLobby();
         WindowSetting w = GameCenter.WINDOW.windowSetting = SettingWindow();
         Frames(2);
         GameCenter.WINDOW.openWindowSetting();
@@ -246,7 +246,7 @@ public class MiscTests : GameTest
     {
         PlayerPrefs.SetInt("SoundMusicOn", 0);
         PlayerPrefs.SetInt("SoundBulletOn", 0);
-        Lobby();
+        GuestInLobby();
         WindowSetting w = GameCenter.WINDOW.windowSetting = SettingWindow();
         Frames(2);
         GameCenter.WINDOW.openWindowSetting();
@@ -261,14 +261,14 @@ public class MiscTests : GameTest
     // The lobby scene's panels, hidden until used, each with its server client on its own object.
     UINewbeePromotion Newbee() => Make<UINewbeePromotion>(ui, setup: u =>
     {
-        u.newbeeInterface = Own(u, u.newbeeInterface);
+        u.newbeeInterface = OnOwnObject(u, u.newbeeInterface);
         u.holder.SetActive(false);
         u.buttonNewbeePromotion.SetActive(false);
     }, components: typeof(NewbeePromotionInterface));
 
     UITomorrowPrize Tomorrow() => Make<UITomorrowPrize>(ui, setup: u =>
     {
-        u.postClient = Own(u, u.postClient);
+        u.postClient = OnOwnObject(u, u.postClient);
         u.holder.SetActive(false);
     }, components: typeof(PostOfficeClientForTomorrowPrize));
 
@@ -288,13 +288,13 @@ public class MiscTests : GameTest
 public abstract partial class GameTest
 {
     /// <summary>Boots with the windows that carry their server client on the window's own object, logs in as a guest and returns in the lobby.</summary>
-    protected UILobby Lobby(System.Action<UILogin> login = null)
+    protected UILobby GuestInLobby(System.Action<UILogin> login = null)
     {
         Boot();
         GameObject p = Prefab<UIOfflineSalingControl>();
         p.AddComponent<PostOfficeClientForOfflineSaling>();
         UIOfflineSalingControl c = p.GetComponent<UIOfflineSalingControl>();
-        c.offlineSalingClient = Own(c, c.offlineSalingClient);
+        c.offlineSalingClient = OnOwnObject(c, c.offlineSalingClient);
         c.holder.SetActive(false);
         GameCenter.GD.perfabCollection.perfabForOfflineSaling = p;
         (login ?? (l => l.RandomLogin()))(LoginScene());
@@ -302,7 +302,7 @@ public abstract partial class GameTest
     }
 
     /// <summary>A part that sits on its owner's own object: drops the child the filling made for it and returns the owner's.</summary>
-    protected static C Own<C>(Component owner, C filled) where C : Component
+    protected static C OnOwnObject<C>(Component owner, C filled) where C : Component
     {
         Object.DestroyImmediate(filled.gameObject);
         return owner.GetComponent<C>();

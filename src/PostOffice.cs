@@ -669,9 +669,12 @@ public class PostOffice : MonoBehaviour
 		case "evrotix_buy":
 		case "sollaren_buy":
 		case "sollaren_ios_pay_money":
-			// A failed check is retried by the order timer, so it shows nothing.
+			// A failed check shows nothing: it is counted, and the order timer retries it with back-off.
+			string checkedOrder = getHashtableValue (msg, "order", getHashtableValue (msg, "order_id"));
 			if (num (msg, "status") == 0) {
-				GameCenter.onCheckOrderSuccess (getHashtableValue (msg, "order", getHashtableValue (msg, "order_id")));
+				GameCenter.onCheckOrderSuccess (checkedOrder);
+			} else {
+				GameCenter.onCheckOrderFail (checkedOrder, null);
 			}
 			break;
 		case "sollaren_goods_list":

@@ -149,4 +149,83 @@ public class ShopTests : GameTest
         Assert.True(Server.ConfirmOrder(Server.PendingOrders()[0]));
         Reach(() => GameCenter.NowUser.diamond == diamonds + 10);
     }
+
+    // The first-charge, gift-package and week-card pay targets are empty in GameCenter, and the gift reader forces
+    // its status off: none of these offers sells anything.
+    [Fact]
+    public void FirstChargeGiftAndWeekCardOffersStayOff()
+    {
+        LoginAsGuest();
+        LobbyWindowControl w = LobbyWindows();
+        Transform ui = UICamera.mainCamera.transform;
+        UIGiftChargeControl gift = Make<UIGiftChargeControl>(ui, components: typeof(PostOfficeClientForGiftCharge),
+            setup: g => { g.giftChargeClient.gameObject.SetActive(false); g.giftChargeClient = g.GetComponent<PostOfficeClientForGiftCharge>(); });
+        UIWeekCard week = Make<UIWeekCard>(ui, components: typeof(PostOfficeClientForWeekCard),
+            setup: c => { c.postClient.gameObject.SetActive(false); c.postClient = c.GetComponent<PostOfficeClientForWeekCard>(); });
+        Reach(() => gift.giftChargeClient.giftList != null);
+        Assert.Empty(gift.giftChargeClient.giftList);
+        Assert.False(w.giftChargeButton.activeSelf);
+
+        w.OpenShopCoin();
+        Assert.True(w.firstPayHolder.activeSelf);
+        Assert.False(w.windowShop.gameObject.activeSelf);
+        w.OnEvroTixUserChargeFirstChargePackage();
+        Assert.True(w.firstPayMentHolder.activeSelf);
+        w.FirstPW();
+        Assert.False(w.firstPayHolder.activeSelf);
+        Frames(60);
+        Assert.Empty(Server.PendingOrders());
+        Assert.DoesNotContain("EvroTixChargeMoney", Log.ToString());
+        Assert.False(week.menuButtonWeekCard.activeSelf);
+    }
+
+    [Fact]
+    public void ShopVipPrizesComeWithTheChargeOnce()
+    {
+        LoginAsGuest();
+        LobbyWindowControl w = LobbyWindows();
+        WindowShop shop = w.windowShop;
+        Server.ConfirmOrder(BuyCoins(w, 1));
+        // The VIP page opens on the next level; the user's own level, with its prizes, is one to the left.
+        Reach(() => GameCenter.NowUser.vipLevel == 1 && shop.nowVipTag.spriteName == "VIP1");
+        shop.clickLeftArrow();
+        Assert.True(shop.buttonDayReward.isEnabled);
+        Assert.True(shop.buttonGift.isEnabled);
+        long coins = GameCenter.NowUser.coin, diamonds = GameCenter.NowUser.diamond;
+        // Each claim clears its flag (and the page goes back to the next level).
+        shop.OnUserGetVipDayPrize();
+        Reach(() => GameCenter.NowUser.vipDayPrize == 0 && GameCenter.NowUser.coin == coins + 1000);
+        shop.clickLeftArrow();
+        Assert.False(shop.buttonDayReward.isEnabled);
+        shop.OnUserGetVipUpPrize();
+        Reach(() => GameCenter.NowUser.vipUpPrize == 0 && GameCenter.NowUser.diamond == diamonds + 10);
+        shop.clickLeftArrow();
+        Assert.False(shop.buttonGift.isEnabled);
+    }
+
+    [Fact]
+    public void NewVipPanelGivesEachPrizeOnce()
+    {
+        LoginAsGuest();
+        LobbyWindowControl w = LobbyWindows();
+        UIVipControl vip = Make<UIVipControl>(UICamera.mainCamera.transform, components: typeof(PostOfficeClientForNewVIP), setup: v => v.holder.SetActive(false));
+        Reach(() => GameCenter.VIPStatus != null);
+        Assert.Equal(-1, GameCenter.VIPStatus.upPrizeStatus);
+        Server.ConfirmOrder(BuyCoins(w, 1));
+        Reach(() => GameCenter.NowUser.vipLevel == 1);
+        w.windowShop.CloseShop();
+        GameCenter.ALERT.closeAlertBox();
+
+        vip.OpenVip();
+        Reach(() => GameCenter.VIPStatus.upPrizeStatus == 0 && vip.btnPrizeUp.gameObject.activeSelf);
+        long diamonds = GameCenter.NowUser.diamond;
+        vip.onClickPrizeUp();
+        Reach(() => GameCenter.NowUser.diamond == diamonds + 10);
+        // The panel keeps its flags until reopened: a second claim is refused by the server.
+        vip.onClickPrizeUp();
+        Reach(() => Alert == "不满足领取条件");
+        vip.CloseVip();
+        vip.OpenVip();
+        Reach(() => vip.btnPrizeDay.gameObject.activeSelf && !vip.btnPrizeUp.gameObject.activeSelf);
+    }
 }

@@ -142,6 +142,13 @@ namespace GameServer
             if (u.Online == null) return;
             Session s = u.Online;
             Purse(s);
+            VipUpdate(s);
+        }
+
+        /// <summary>The VIP level and its prize flags, after a charge or a prize taken.</summary>
+        static void VipUpdate(Session s)
+        {
+            User u = s.User;
             s.Send("vip_update", "sum_recharge", u.SumRecharge, "vip", u.Vip, "vip_day_prize", VipPrize(u, "vip_day"), "vip_up_prize", VipPrize(u, "vip_up"), "friend_number", 10 + u.Vip * 5);
         }
 

@@ -136,6 +136,7 @@ namespace GameServer
                 Give(u, prize);
                 s.Send("cl_rec_day_vip", "status", 0, "items", IdCounts(prize));
                 Purse(s);
+                VipUpdate(s);
             };
             on["cl_rec_vip_up"] = (s, m) =>
             {
@@ -147,6 +148,7 @@ namespace GameServer
                 Give(u, prize);
                 s.Send("cl_rec_vip_up", "status", 0, "items", IdCounts(prize));
                 Purse(s);
+                VipUpdate(s);
             };
 
             on["promo_events_init"] = (s, m) =>

@@ -24,6 +24,21 @@ public abstract partial class GameTest
             foreach (var f in typeof(LobbyWindowControl).GetFields())
                 if (f.GetValue(c) is MonoBehaviour m && m && m.GetType().Assembly == typeof(GameControl).Assembly) m.gameObject.SetActive(false);
         });
+        // The bag's twelve slots and the item prefab the bag and the friend window grow from.
+        GameObject slot = Prefab<UIItem>();
+        w.windowBag.itemPrefab = w.windowFriend.itemPrefab = slot;
+        for (int i = 0; i < 12; i++) w.windowBag.items.Add(Make<UIItem>(w.windowBag.grid.transform));
+        foreach (UIHandleItem h in new[] { w.windowBag.handleItem, w.windowFriend.handleItem })
+        {
+            h.item = Make<UIItem>(h.transform);
+            h.giveItem = Make<UIItem>(h.giveHolder.transform);
+            h.saleItem = Make<UIItem>(h.saleHolder.transform);
+        }
+        // NGUI keeps a scroll view's panel on its own object, and the annex row is a grid.
+        foreach (UIScrollView v in w.GetComponentsInChildren<UIScrollView>(true))
+            if (v.GetComponent<UIPanel>() == null) v.gameObject.AddComponent<UIPanel>();
+        w.windowMail.annexManager.gameObject.AddComponent<UIGrid>();
+        foreach (UIMailItem m in w.windowMail.items.Concat(w.windowMail.recordItems).Concat(w.windowFriend.messageItems)) m.bgr.spriteName = "mail_bg2";
         Frames(2);
         return w;
     }

@@ -131,12 +131,11 @@ namespace GameServer
                 string id = m.S("item_id", "");
                 int n = m.I("item_num");
                 Tables.Item info = s.Srv.Data.ItemInfo(id);
-                long fee = 1000L * Math.Max(0, n);
-                int st = to == null || to == u ? 222 : info == null || !info.CanGive || n <= 0 || u.ItemCount(id) < n ? 223 : u.Bullet < fee ? 224 : 0;
+                // No fee: the game's give-fee rate is never set, and it tells the user the gift is free.
+                int st = to == null || to == u ? 222 : info == null || !info.CanGive || n <= 0 || u.ItemCount(id) < n ? 223 : 0;
                 s.Send("item_give", "status", st, "item_id", id, "item_num", n);
                 if (st != 0) return;
                 u.UseItem(id, n);
-                u.Bullet -= fee;
                 to.AddItem(id, n);
                 u.Gives.Add(new[] { id, n.ToString(), to.Nick, to.Puid, "1", Now });
                 to.Gives.Add(new[] { id, n.ToString(), u.Nick, u.Puid, "0", Now });

@@ -77,16 +77,16 @@ public abstract partial class GameTest : IDisposable
         return login;
     }
 
-    /// <summary>What the Lobby scene holds; returns once the lobby is entered.</summary>
-    protected UILobby LobbyScene()
+    /// <summary>What the Lobby scene holds; returns once the lobby is entered (or reaches the given step).</summary>
+    protected UILobby LobbyScene(SystemLobbyStatus reach = SystemLobbyStatus.InLobby)
     {
         Reach(() => SceneManager.GetActiveScene().name == "Lobby");
         Transform ui = UIRootWithCamera();
-        Make<SoundManager>(ui);
+        Make<SoundManager>(); // a root object: it outlives scene loads (DontDestroyOnLoad), the UI does not
         Make<WindowControl>(ui);
         Make<AlertBox>(ui);
         UILobby lobby = Make<UILobby>(ui, components: typeof(LobbyBranchControl));
-        Reach(() => GameCenter.SystemLobbyState == SystemLobbyStatus.InLobby);
+        Reach(() => GameCenter.SystemLobbyState == reach);
         return lobby;
     }
 
@@ -96,7 +96,7 @@ public abstract partial class GameTest : IDisposable
         Reach(() => SceneManager.GetActiveScene().name == "Game");
         Transform ui = UIRootWithCamera();
         new GameObject("System");
-        Make<SoundManager>(ui);
+        Make<SoundManager>(); // a root object: it outlives scene loads (DontDestroyOnLoad), the UI does not
         Make<WindowControl>(ui);
         Make<AlertBox>(ui);
         Make<PathControl>();

@@ -192,7 +192,8 @@ namespace GameServer
             };
             on["newtask"] = (s, m) =>
             {
-                int seq = m.I("seq", -1);
+                // seq counts from 1: the game sends 2 for flag [1] (bag), 5 for [4] (tutorial done), 4 for [3] (a new user to guide).
+                int seq = m.I("seq", -1) - 1;
                 if (seq < 0 || seq >= s.User.NewTask.Length) { s.Send("newtask", "status", 2); return; }
                 s.User.NewTask = s.User.NewTask.Substring(0, seq) + "1" + s.User.NewTask.Substring(seq + 1);
                 s.Send("newtask", "status", 0);

@@ -83,7 +83,7 @@ public abstract partial class GameTest : IDisposable
         Reach(() => SceneManager.GetActiveScene().name == "Lobby");
         Transform ui = UIRootWithCamera();
         Make<SoundManager>(); // a root object: it outlives scene loads (DontDestroyOnLoad), the UI does not
-        Make<WindowControl>(ui);
+        Make<LobbyWindowControl>(ui);
         Make<AlertBox>(ui);
         UILobby lobby = Make<UILobby>(ui, components: typeof(LobbyBranchControl));
         Reach(() => GameCenter.SystemLobbyState == reach);

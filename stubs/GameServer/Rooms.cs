@@ -206,12 +206,16 @@ namespace GameServer
 
         static void RoomCommands(Dictionary<string, Handler> on)
         {
-            on["check_into_ship"] = (s, m) => s.Send("check_into_ship", "status", IntoShipCheck(s, m.I("room_type")), "room_type", m.I("room_type"));
+            on["check_into_ship"] = (s, m) =>
+            {
+                int st = IntoShipCheck(s, m.I("room_type"));
+                s.Send("check_into_ship", "status", st, "room_type", m.I("room_type"), "desc", Refusal(st));
+            };
             on["into_ship"] = (s, m) =>
             {
                 int type = m.I("room_type");
                 int st = IntoShipCheck(s, type);
-                if (st != 0) { s.Send("into_ship", "status", st, "room_type", type, "desc", st == 311 ? "炮值不在本房间范围内" : "房间不可进入"); return; }
+                if (st != 0) { s.Send("into_ship", "status", st, "room_type", type, "desc", Refusal(st)); return; }
                 LeaveGames(s);
                 if (s.Room != null) s.Room.Leave(s);
                 (s.Match ?? Room.For(s.Srv, type)).Join(s);
@@ -311,6 +315,8 @@ namespace GameServer
                 Tell(s, "bullet_update", "user_id", s.User.Id, "value", s.User.Bullet);
             };
         }
+
+        static string Refusal(int status) { return status == 0 ? "" : status == 311 ? "炮值不在本房间范围内" : "房间不可进入"; }
 
         /// <summary>0 if the user may sit in this room type; PK rooms need a made match.</summary>
         static int IntoShipCheck(Session s, int type)

@@ -1,9 +1,48 @@
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Net.Sockets;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 public class RoomEntryTests : GameTest
 {
+    /// <summary>Another player, a guest of its own, on the game socket (it never reads what comes).</summary>
+    sealed class Neighbour : IDisposable
+    {
+        public readonly string Nick;
+        readonly TcpClient socket;
+        readonly StreamWriter writer;
+
+        public Neighbour(GameServer.Server server, string name)
+        {
+            using HttpClient http = new HttpClient();
+            JObject login = JObject.Parse(http.GetStringAsync($"http://127.0.0.1:{server.HttpPort}/login?user_name={name}&password=x&plat_type=3&mac={name}").Result);
+            Nick = (string)login["second_login"]["nickname"];
+            socket = new TcpClient("127.0.0.1", server.TcpPort);
+            writer = new StreamWriter(socket.GetStream()) { AutoFlush = true, NewLine = "\n" };
+            Send("check_token", "token", (string)login["token"]);
+        }
+
+        public void Send(string type, params string[] kv)
+        {
+            JObject o = new JObject { ["type"] = type, ["ACTION_NAME"] = "SHIP_ACTION" };
+            for (int i = 0; i + 1 < kv.Length; i += 2) o[kv[i]] = kv[i + 1];
+            writer.WriteLine(o.ToString(Formatting.None));
+        }
+
+        public void Dispose() => socket.Close();
+    }
+
+    static GameVariable.BatteryControl SeatOf(string nick)
+    {
+        int seat = Array.FindIndex(GameCenter.ShipUserList, u => u != null && u.userNickname == nick);
+        return seat < 0 ? null : (GameVariable.BatteryControl)GameCenter.BatteryAll[seat];
+    }
+
     /// <summary>A room button of the lobby's scene list.</summary>
     UIDefaultScene RoomButton(UILobby lobby, SceneDetailType type)
     {
@@ -70,5 +109,74 @@ public class RoomEntryTests : GameTest
         GameCenter.GotoGameScene(type);
         Assert.Contains("Not Send Message: INTOSHIPCHECK", Log.ToString());
         Assert.True(GameCenter.IsState(SystemStatus.Lobby));
+    }
+
+    [Fact]
+    public void InARoomOtherPlayersComeAndGo()
+    {
+        LoginAsGuest();
+        using Neighbour early = new Neighbour(Server, "early"), late = new Neighbour(Server, "late");
+        early.Send("into_ship", "room_type", "1");
+        Frames(30);
+        GameCenter.GotoGameScene(SceneDetailType.PVENewbie);
+        GameScene();
+        // Who sat before us is told with our own seat and shown once the room is set up.
+        Assert.Equal(early.Nick, SeatOf(early.Nick).nameLabel.text);
+        Assert.True(SeatOf(early.Nick).userHolder.activeSelf);
+        late.Send("into_ship", "room_type", "1");
+        Reach(() => SeatOf(late.Nick) != null && SeatOf(late.Nick).nameLabel.text == late.Nick);
+        GameVariable.BatteryControl seat = SeatOf(early.Nick);
+        early.Send("left_ship");
+        Reach(() => SeatOf(early.Nick) == null);
+        Assert.True(seat.waitJoin.activeSelf && !seat.userHolder.activeSelf);
+        Assert.Same(GameCenter.NowUser, GameCenter.ShipUserList[GameCenter.ShipNowUserIndex]);
+    }
+
+    [Fact]
+    public void LeavingARoomGoesBackToTheLobby()
+    {
+        LoginAsGuest();
+        using Neighbour stays = new Neighbour(Server, "stays");
+        stays.Send("into_ship", "room_type", "1");
+        GameCenter.GotoGameScene(SceneDetailType.PVENewbie);
+        GameScene().GotoLobby();
+        UILobby lobby = LobbyScene();
+        // Back in the lobby the room counts are asked again: only the one who stayed is in the room now.
+        UIDefaultScene room = RoomButton(lobby, SceneDetailType.PVENewbie);
+        Reach(() => room.peopleNumLabel.text == "1");
+        Assert.True(GameCenter.TIMER.IsInvoking("checkRoomCount"));
+        Assert.True(GameCenter.POST.GetNetStatus());
+    }
+
+    [Fact]
+    public void DroppedInARoomTheNextLoginGoesBackToIt()
+    {
+        LoginAsGuest();
+        GameCenter.GotoGameScene(SceneDetailType.PVENewbie);
+        GameScene();
+        Server.Stop();
+        Reach(() => GameCenter.IsOnStateOffline, 5);
+        Assert.Equal("Connection lost. Please log in again.", GameCenter.ALERT.alertLabel.text);
+        // The server comes back; the user confirms and logs in again.
+        Server = GameServer.Server.Start(Server.HttpPort, Server.TcpPort);
+        GameCenter.ALERT.OnAction();
+        LoginScene().RandomLogin();
+        GameScene();
+        Assert.Equal(SceneDetailType.PVENewbie, GameCenter.NowSceneInfo.type);
+        Assert.False(GameCenter.SystemConnectionStatus.isOnOffline);
+    }
+
+    [Fact]
+    public void MasterRoomLogsInAgainAndBackWhenRefused()
+    {
+        UILobby lobby = LoginAsGuest();
+        GameCenter.NowUser.maxGunValue = 1000;
+        lobby.GotoSceneMaster1();
+        // The master room is on a server of its own: the client logs in there with the pass the first login
+        // gave, and on a refusal logs in back again, all by itself.
+        Reach(() => SceneManager.GetActiveScene().name == "Login");
+        LobbyScene();
+        Assert.Equal("炮值不在本房间范围内", GameCenter.ALERT.alertLabel.text);
+        Assert.False(GameCenter.IsUserMasterLogin);
     }
 }

@@ -34,7 +34,8 @@ public class LobbyTests : GameTest
         layout.buttonCenterClick();
         Assert.False(lobby.sceneControl.classicHolder.activeSelf);
 
-        // A layout as the server gives it: classic rooms in the centre, a web event left, a small game right.
+        // A layout in the format of GameConstant's defaults (what would send one is not in the tree): classic rooms
+        // in the centre, a web event left, a small game right.
         string page = "http://127.0.0.1:" + Server.HttpPort + "/event";
         GameCenter.lobbyLayoutSet = new LobbyLayoutSet(JsonUtility.FromJson<LobbyLayoutItemList>("{\"list\":["
             + "{\"action\":3,\"gameType\":-1,\"isMain\":1,\"position\":0,\"image\":\"" + page + "\"},"

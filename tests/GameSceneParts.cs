@@ -14,14 +14,6 @@ public abstract partial class GameTest
         return GameScene();
     }
 
-    /// <summary>A prefab whose T is then set up as the project holds it (setup adds components, no objects).</summary>
-    protected static GameObject Prefab<T>(Action<T> setup) where T : Component
-    {
-        GameObject go = Prefab<T>();
-        setup(go.GetComponent<T>());
-        return go;
-    }
-
     /// <summary>The sound manager's clips (music, shots, rage, torpedo...): one each.</summary>
     static void Sounds(SoundManager s)
     {

@@ -78,16 +78,16 @@ public abstract partial class GameTest : IDisposable
         return login;
     }
 
-    /// <summary>What the Lobby scene holds; returns once the lobby is entered.</summary>
-    protected UILobby LobbyScene()
+    /// <summary>What the Lobby scene holds; returns once the lobby is entered (or reaches the given step).</summary>
+    protected UILobby LobbyScene(SystemLobbyStatus reach = SystemLobbyStatus.InLobby)
     {
         Reach(() => SceneManager.GetActiveScene().name == "Lobby");
         Transform ui = UIRootWithCamera();
-        Make<SoundManager>(setup: Sounds);
-        Make<WindowControl>(ui);
+        Make<SoundManager>(setup: Sounds); // a root object: it outlives scene loads (DontDestroyOnLoad), the UI does not
+        Make<LobbyWindowControl>(ui);
         Make<AlertBox>(ui);
         UILobby lobby = Make<UILobby>(ui, components: typeof(LobbyBranchControl));
-        Reach(() => GameCenter.SystemLobbyState == SystemLobbyStatus.InLobby);
+        Reach(() => GameCenter.SystemLobbyState == reach);
         return lobby;
     }
 
@@ -148,7 +148,7 @@ public abstract partial class GameTest : IDisposable
     }
 
     /// <summary>A prefab, as a project would hold it: T and its parts on an object outside the scene, cloned into the scene by Instantiate.</summary>
-    protected static GameObject Prefab<T>() where T : Component
+    protected static GameObject Prefab<T>(Action<T> setup = null) where T : Component
     {
         FieldInfo building = typeof(GameObject).Assembly.GetType("UnityEngine.Scene").GetField("building", BindingFlags.Static | BindingFlags.NonPublic);
         building.SetValue(null, true);
@@ -157,6 +157,7 @@ public abstract partial class GameTest : IDisposable
             GameObject go = new GameObject(typeof(T).Name);
             T c = go.AddComponent<T>();
             Fill(c, go.transform);
+            setup?.Invoke(c);
             return go;
         }
         finally { building.SetValue(null, false); }

@@ -136,6 +136,7 @@ namespace GameServer
                 Give(u, prize);
                 s.Send("cl_rec_day_vip", "status", 0, "items", IdCounts(prize));
                 Purse(s);
+                VipUpdate(s);
             };
             on["cl_rec_vip_up"] = (s, m) =>
             {
@@ -147,6 +148,7 @@ namespace GameServer
                 Give(u, prize);
                 s.Send("cl_rec_vip_up", "status", 0, "items", IdCounts(prize));
                 Purse(s);
+                VipUpdate(s);
             };
 
             on["promo_events_init"] = (s, m) =>
@@ -190,7 +192,8 @@ namespace GameServer
             };
             on["newtask"] = (s, m) =>
             {
-                int seq = m.I("seq", -1);
+                // seq counts from 1: the game sends 2 for flag [1] (bag), 5 for [4] (tutorial done), 4 for [3] (a new user to guide).
+                int seq = m.I("seq", -1) - 1;
                 if (seq < 0 || seq >= s.User.NewTask.Length) { s.Send("newtask", "status", 2); return; }
                 s.User.NewTask = s.User.NewTask.Substring(0, seq) + "1" + s.User.NewTask.Substring(seq + 1);
                 s.Send("newtask", "status", 0);

@@ -715,12 +715,12 @@ public class UIGameScene : MonoBehaviour
     public void ShowDragonDeadEffect(int registIndex, int coin, IdWithCount[] items)
     {
         // Only the first item whose id is a torpedo is passed on; when none matches, torpedoId
-        // stays null.
+        // stays null. A torpedo's kill (FishManager.KillTorpedoFishes) has no items (null).
         string torpedoId = null;
         string[] torpedos = { "TORPEDO_1", "TORPEDO_2", "TORPEDO_3"
                            ,"TORPEDO_4", "TORPEDO_5", "TORPEDO_6"};
 
-        if (items.Length > 0)
+        if (items != null && items.Length > 0)
         {
             foreach (var item in items)
             {

@@ -106,7 +106,7 @@ public abstract partial class GameTest
         }
     }
 
-    /// <summary>A battery seat: bottom two seats, top two turned round; the lock bar shows only with a locked fish.</summary>
+    /// <summary>A battery seat: bottom two seats, top two turned round; the lock bar shows only with a locked fish; level-up prizes sparkle.</summary>
     static void Seat(GameVariable.BatteryControl b, int seat)
     {
         b.registIndex = seat;
@@ -114,6 +114,7 @@ public abstract partial class GameTest
         if (seat > 1) b.transform.localEulerAngles = new Vector3(0, 0, 180);
         b.lockBarControl.gameObject.AddComponent<UISprite>();
         b.lockBarControl.gameObject.SetActive(false);
+        foreach (UIItem prize in b.levelEffect.items) new GameObject("Sparkle").AddComponent<ParticleSystem>().transform.SetParent(prize.transform);
     }
 
     /// <summary>The HUD links the four seats; its windows, alerts and the jackpot reels are hidden until shown.</summary>

@@ -295,10 +295,10 @@ public class RoomTests : GameTest
         Vector3 at = fish.transform.position;
         Frames(30);
         Assert.NotEqual(at, fish.transform.position);
-        // A boss fish is announced as it comes.
-        lock (Server.Gate) ServerRoom.Send("refresh_dragon", "fish_id", "F018", "path", "P001", "ids", "boss_1", "signs", "0");
+        // A boss fish (the dragon) is announced as it comes.
+        lock (Server.Gate) ServerRoom.Send("refresh_dragon", "fish_id", "F101", "path", "P001", "ids", "boss_1", "signs", "0");
         Reach(() => GameCenter.FM.GetFish("boss_1") != null);
-        Assert.True(game.LKComming.activeSelf);
+        Assert.True(game.JLComming.activeSelf);
         // The server's clock brings the fish tide, and later ends it.
         lock (Server.Gate) ServerRoom.FormationAt = DateTime.Now;
         Reach(() => GameCenter.SceneOnFormaiton);

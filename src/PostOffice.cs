@@ -626,6 +626,13 @@ public class PostOffice : MonoBehaviour
 				MsgOut (NetMessageType.ItemList);
 			}
 			break;
+		case "safe_left":
+			// Leaving the bank starts its cool-down (GameSetting.BankCoolDownDuration, in seconds) and goes back to the lobby.
+			if (GameCenter.IsState (SystemStatus.Bank)) {
+				GameCenter.BankCoolDownETA = DateTime.Now.AddSeconds (GameCenter.GS.BankCoolDownDuration);
+				GameCenter.GotoLobbyScene ();
+			}
+			break;
 		case "chests_activity":
 			if (GameCenter.InterfaceForEventBox != null) {
 				GameCenter.InterfaceForEventBox.onMsgEventBoxStatus (num (msg, "is_open") == 1, JsonUtility.FromJson<EventBoxStatus> (getHashtableValue (msg, "chests_info", "{}")));

@@ -53,6 +53,7 @@ namespace GameServer
                 string err = n <= 0 || n > s.User.Bullet ? "存入金额不正确" : null;
                 if (err == null) { s.User.Bullet -= n; s.User.Bank += n; }
                 s.Send("safe_coin_in", "result", Safe(s.User, err ?? "存入成功"));
+                if (err == null) Purse(s);
             };
             on["safe_coin_out"] = (s, m) =>
             {
@@ -60,6 +61,7 @@ namespace GameServer
                 string err = !Users.SameMd5(Users.Md5(m.S("pwd")), s.User.SecondPassMd5) ? "二级密码错误" : n <= 0 || n > s.User.Bank ? "取出金额不正确" : null;
                 if (err == null) { s.User.Bank -= n; s.User.Bullet += n; }
                 s.Send("safe_coin_out", "result", Safe(s.User, err ?? "取出成功"));
+                if (err == null) Purse(s);
             };
             Handler setSecond = (s, m) =>
             {

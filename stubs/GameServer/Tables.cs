@@ -124,7 +124,7 @@ namespace GameServer
             {
                 { "domain", "127.0.0.1" }, { "version", Version }, { "sdkversion", Version }, { "activeloginnotice", "true" }, { "dailydialinterface", "0" },
                 { "frozengunvalue", "0" }, { "allowsystembroadcastinlobby", "true" }, { "openmasterinew", "true" }, { "openmasteriinew", "true" }, { "bank", "true" },
-                { "bankcooldownduration", "0" }, { "itemexchange", "true" }, { "androidmarketexchange", "true" }, { "maxrobotcount", "2" }, { "publicloginserver", login },
+                { "bankcooldownduration", "3" }, { "itemexchange", "true" }, { "androidmarketexchange", "true" }, { "maxrobotcount", "2" }, { "publicloginserver", login },
             }) x.Append('<').Append(kv.Key).Append('>').Append(SecurityElement.Escape(kv.Value)).Append("</").Append(kv.Key).Append('>');
             x.Append("<fork><ori><dailydialA>true</dailydialA><scancode>false</scancode><promoevents>true</promoevents><eventbox>true</eventbox></ori></fork>");
             x.Append("<publicloginserverbackup><loginserver>").Append(login).Append("</loginserver></publicloginserverbackup>");

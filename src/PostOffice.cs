@@ -176,6 +176,9 @@ public class PostOffice : MonoBehaviour
 		case "skill_info":
 			GameCenter.SetSkillInfoFromServer (new ServerSkillInfoList { infos = list<ServerSkillInfo> (msg, "infos") });
 			break;
+		case "charm_gift_list":
+			GameCenter.NowCharmGiftList = list<CharmGiftInfo> (msg, "list");
+			break;
 		case "is_bind_wx3D":
 			GameCenter.wxBindRes = getHashtableValue (msg, "res", "-1");
 			GameCenter.wxBindTip = getHashtableValue (msg, "desc", string.Empty);
@@ -609,6 +612,12 @@ public class PostOffice : MonoBehaviour
 		case "charm_gift":
 			if (ok (typeId == "charm_gift" ? NetMessageType.CharmGift : NetMessageType.MarketExchange, msg)) {
 				GameCenter.WINDOW.LoadingEnd ();
+				GameCenter.ALERT.CreatWarningBox (getHashtableValue (msg, "desc"), null, GameCenter.DD.GetText ("T_NormalAlert"), "确定");
+			}
+			break;
+		case "sec_pwd_modify":
+			if (ok (NetMessageType.LobbyQuickModifyPass, msg)) {
+				GameCenter.NowUser.secondPwdState = true;
 				GameCenter.ALERT.CreatWarningBox (getHashtableValue (msg, "desc"), null, GameCenter.DD.GetText ("T_NormalAlert"), "确定");
 			}
 			break;

@@ -38,6 +38,7 @@ namespace GameServer
                 s.Greeted = true;
                 s.Send("skill_info", "infos", Session.Json(Skills.Select(k => new { ts = k.Value[0], diamond = k.Value[1], itemId = k.Key, desc = k.Key, server = 1, renew = 0, asSwitch = k.Key == "TOOLSAUTO" ? 1 : 0 })));
                 s.Send("task_init", "task_list", Session.Json(Tasks(u)), "task_category", Session.Json(new[] { new { type = 1, desc = "每日任务", weight = 1 } }));
+                s.Send("charm_gift_list", "list", CharmGiftList());
                 s.Send("pvp_opening", "game_type", 0, "is_open", 1);
                 s.Send("pvp_opening", "game_type", 1, "is_open", 1);
                 if (u.OffbyAuto == 1 && u.LastSeen.Date < DateTime.Today && u.LastSeen != default(DateTime))

@@ -159,13 +159,14 @@ namespace GameServer
             on["charm_gift"] = (s, m) =>
             {
                 User u = s.User, to = s.Srv.Users.ByPuid(m.S("receive_puid"));
-                int n = m.I("num"), gift = Math.Max(1, m.I("gift_id"));
-                long cost = 1000L * gift * n;
-                string err = to == null || to == u ? "玩家不存在" : n <= 0 ? "数量不正确" : !Users.SameMd5(Users.Md5(m.S("pwd")), u.SecondPassMd5) ? "二级密码错误" : u.Bullet < cost ? "金币不足" : null;
+                int n = m.I("num");
+                var gift = CharmGifts.FirstOrDefault(g => g.id == m.S("gift_id"));
+                string err = to == null || to == u ? "玩家不存在" : gift.id == null ? "礼物不存在" : n < gift.limitNum ? "数量不正确"
+                    : !Users.SameMd5(Users.Md5(m.S("pwd")), u.SecondPassMd5) ? "二级密码错误" : u.Bullet < (long)gift.worth * n ? "金币不足" : null;
                 s.Send("charm_gift", "status", err == null ? 0 : 2, "desc", err ?? "赠送成功");
                 if (err != null) return;
-                u.Bullet -= cost;
-                to.Charm += gift * n;
+                u.Bullet -= (long)gift.worth * n;
+                to.Charm += gift.worth / 1000 * n;
                 Purse(s);
             };
             on["laba"] = (s, m) =>
@@ -200,5 +201,10 @@ namespace GameServer
         }
 
         const int SpeakerCost = 2;
+
+        // Charm gifts: coins each, the fewest given at once; the receiver gets a charm point per 1000 coins.
+        static readonly (string id, int worth, int limitNum, string desc)[] CharmGifts = { ("1", 1000, 1, "玫瑰"), ("2", 5000, 1, "香水"), ("3", 10000, 1, "钻戒"), ("4", 50000, 1, "跑车") };
+
+        static string CharmGiftList() { return Session.Json(CharmGifts.Select(g => new { g.id, g.worth, g.limitNum, g.desc })); }
     }
 }

@@ -1,0 +1,129 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Sockets;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+public abstract partial class GameTest
+{
+    /// <summary>
+    /// Another user of the same server, as a second client would be: signed in as a guest over HTTP and, once it
+    /// sends, on the game socket. Only the test's own thread uses it.
+    /// </summary>
+    protected sealed class OtherPlayer : IDisposable
+    {
+        public readonly string Puid, Nick;
+        readonly string token;
+        readonly int port;
+        TcpClient socket;
+        StreamWriter writer;
+
+        public OtherPlayer(GameServer.Server server, string name)
+        {
+            using HttpClient http = new HttpClient();
+            JObject login = JObject.Parse(http.GetStringAsync($"http://127.0.0.1:{server.HttpPort}/login?user_name={name}&password=x&plat_type=3&mac={name}").Result);
+            Puid = (string)login["puid"];
+            Nick = (string)login["second_login"]["nickname"];
+            token = (string)login["token"];
+            port = server.TcpPort;
+        }
+
+        /// <summary>One message to the game server (the first one after the token check).</summary>
+        public void Send(string type, params string[] kv)
+        {
+            if (socket == null)
+            {
+                socket = new TcpClient("127.0.0.1", port);
+                writer = new StreamWriter(socket.GetStream()) { AutoFlush = true, NewLine = "\n" };
+                Send("check_token", "token", token);
+            }
+            JObject o = new JObject { ["type"] = type, ["ACTION_NAME"] = "USER_ACTION" };
+            for (int i = 0; i + 1 < kv.Length; i += 2) o[kv[i]] = kv[i + 1];
+            writer.WriteLine(o.ToString(Formatting.None));
+        }
+
+        public void Dispose() => socket?.Close();
+    }
+}
+
+public class SocialTests : GameTest
+{
+    static string Alert => GameCenter.ALERT.alertLabel.text;
+
+    /// <summary>The friend panel opened on a user found by puid in the friend window, as the find view's look button does.</summary>
+    UIFriendInfoControl LookUpFriend(string puid)
+    {
+        LobbyWindowControl window = (LobbyWindowControl)GameCenter.WINDOW;
+        WindowFriend friends = window.windowFriend;
+        if (friends.type != FriendViewType.AddFriend)
+        {
+            // The scene's panel has a gift slot for each gift the server lists.
+            UnityEngine.Object.Destroy(friends.friendInfoControl.gameObject);
+            friends.friendInfoControl = Make<UIFriendInfoControl>(window.holder.transform, setup: c => c.items = c.items.Take(GameCenter.NowCharmGiftList.Length).ToArray());
+            window.openWindowFriend();
+            Reach(() => friends.nowFriendInfos != null);
+            friends.toggleAdd.value = true;
+            friends.ShowAdd();
+        }
+        friends.findFriendItem.idLable.text = string.Empty;
+        friends.idInputLable.value = puid;
+        friends.FindUser();
+        Reach(() => friends.findFriendItem.idLable.text == puid);
+        friends.findFriendItem.OnUserLookFriend();
+        return friends.friendInfoControl;
+    }
+
+    /// <summary>Sets the second password on the friend panel, as its change-password view does.</summary>
+    void SetSecondPass(UIFriendInfoControl panel, string pass)
+    {
+        panel.ShowChangePass();
+        panel.passwordInput.value = panel.passwordInputRepeat.value = pass;
+        panel.OnUserChangeSecondPass();
+        Reach(() => GameCenter.NowUser.secondPwdState);
+    }
+
+    [Fact]
+    public void CharmGiftToAFriend()
+    {
+        LoginAsGuest();
+        using OtherPlayer friend = new OtherPlayer(Server, "friend");
+        UIFriendInfoControl panel = LookUpFriend(friend.Puid);
+        Assert.Equal(friend.Nick, panel.nameLabel.text);
+        Assert.Equal("0", panel.charmLabel.text);
+        Assert.Equal("香水", panel.items[1].titleLabel.text);
+        SetSecondPass(panel, "secret1");
+        panel.GiftItmOnClick(panel.items[1].gameObject);
+        panel.AddCount();
+        Assert.True(panel.buttonGive.isEnabled);
+        panel.bankPassInput.value = "secret1";
+        panel.OnUserGiveCharmGift();
+        Reach(() => Alert == "赠送成功");
+        Reach(() => GameCenter.NowUser.coin == 0);
+        Assert.Equal("10", LookUpFriend(friend.Puid).charmLabel.text);
+    }
+
+    [Fact]
+    public void CharmGiftNeedsTheSecondPasswordAndTheCoins()
+    {
+        LoginAsGuest();
+        using OtherPlayer friend = new OtherPlayer(Server, "friend");
+        UIFriendInfoControl panel = LookUpFriend(friend.Puid);
+        SetSecondPass(panel, "secret1");
+        panel.GiftItmOnClick(panel.items[0].gameObject);
+        panel.AddCount10();
+        Assert.Equal("11", panel.giveCountInput.value);
+        Assert.False(panel.buttonGive.isEnabled);
+        panel.MinusCount();
+        Assert.True(panel.buttonGive.isEnabled);
+        panel.bankPassInput.value = "secret2";
+        panel.OnUserGiveCharmGift();
+        Reach(() => Alert == "二级密码错误");
+        Frames(10);
+        Assert.Equal(10000, GameCenter.NowUser.coin);
+        Assert.Equal("0", LookUpFriend(friend.Puid).charmLabel.text);
+    }
+}

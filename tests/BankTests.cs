@@ -116,4 +116,30 @@ public class BankTests : GameTest
         lobby.OnUserJoinBank();
         BankScene();
     }
+
+    [Fact]
+    public void CharmDialSpendsCharmGiven()
+    {
+        LoginAsGuest();
+        using OtherPlayer fan = new OtherPlayer(Server, "fan");
+        fan.Send("sec_pwd_modify", "pwd", "fanpass");
+        fan.Send("charm_gift", "receive_puid", GameCenter.NowUser.puid, "gift_id", "3", "num", "1", "pwd", "fanpass");
+        Assert.Equal("0", (string)fan.Read("charm_gift")["status"]);
+        UIBank bank = OpenBankWithPass("secret1");
+        Assert.Equal("10", bank.bankCharm.charmLabel.text);
+        bank.bankCharm.exchangeCharmInput.value = "5";
+        bank.bankCharm.passInput.value = "secret1";
+        bank.bankCharm.CorrectInput();
+        Assert.True(bank.bankCharm.buttonExchange.isEnabled);
+        bank.bankCharm.onUserClickChramDail();
+        Reach(() => bank.turnTable.holder.activeSelf && !GameCenter.WINDOW.IsOnLoading());
+        // The wheel turns for 5 s before its prize shows; closing it asks the bank again.
+        Frames(400);
+        bank.turnTable.onFinished();
+        Reach(() => bank.bankCharm.charmLabel.text == "5");
+        Assert.Equal("1", bank.bankCharm.leftCountLabel.text);
+        // The second password was not kept, so the field comes back empty.
+        Assert.Equal(string.Empty, bank.bankCharm.passInput.value);
+        Assert.False(bank.bankCharm.buttonExchange.isEnabled);
+    }
 }

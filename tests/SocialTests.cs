@@ -21,6 +21,7 @@ public abstract partial class GameTest
         readonly int port;
         TcpClient socket;
         StreamWriter writer;
+        StreamReader reader;
 
         public OtherPlayer(GameServer.Server server, string name)
         {
@@ -38,12 +39,24 @@ public abstract partial class GameTest
             if (socket == null)
             {
                 socket = new TcpClient("127.0.0.1", port);
+                socket.ReceiveTimeout = 10000;
                 writer = new StreamWriter(socket.GetStream()) { AutoFlush = true, NewLine = "\n" };
+                reader = new StreamReader(socket.GetStream());
                 Send("check_token", "token", token);
             }
             JObject o = new JObject { ["type"] = type, ["ACTION_NAME"] = "USER_ACTION" };
             for (int i = 0; i + 1 < kv.Length; i += 2) o[kv[i]] = kv[i + 1];
             writer.WriteLine(o.ToString(Formatting.None));
+        }
+
+        /// <summary>The next message of this type the server sends it (others are passed over).</summary>
+        public JObject Read(string type)
+        {
+            for (; ; )
+            {
+                JObject o = JObject.Parse(reader.ReadLine());
+                if ((string)o["type"] == type) return o;
+            }
         }
 
         public void Dispose() => socket?.Close();

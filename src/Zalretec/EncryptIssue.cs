@@ -20,7 +20,9 @@ namespace Zalretec {
             }
         }
 
+        /// <summary>An empty text (a cleared entry, as the bank's saved second password) stays empty.</summary>
         public static string DesDecrypt(string text, string key) {
+            if (text.Length == 0) return text;
             byte[] k = MD5.HashData(Encoding.UTF8.GetBytes(key));
             using (DES des = DES.Create()) {
                 des.Key = k[..8];

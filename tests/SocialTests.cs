@@ -139,4 +139,38 @@ public class SocialTests : GameTest
         Assert.Equal(10000, GameCenter.NowUser.coin);
         Assert.Equal("0", LookUpFriend(friend.Puid).charmLabel.text);
     }
+
+    // The chat window's world channel (WindowChat.onUserChat) is in the game scene; in the lobby the speakers of
+    // others and one's own come in from the server, and the send is the GameCenter call that channel makes.
+    [Fact]
+    public void WorldSpeakerReachesEveryone()
+    {
+        UILobby lobby = LoginAsGuest();
+        using OtherPlayer fan = new OtherPlayer(Server, "fan");
+        fan.Send("ping");
+        fan.Read("ping");
+        GameCenter.onUserUseWorldSpeaker("大家好");
+        Reach(() => Alert == GameCenter.DD.GetText("S_WorldSpeakerFinish"));
+        Reach(() => GameCenter.WINDOW.worldMessage.PlayerTitleLabel.text == "大家好");
+        Assert.Equal("18", lobby.diamondLabel.text);
+        JObject heard = fan.Read("laba");
+        Assert.Equal("大家好", (string)heard["content"]);
+        Assert.Equal(GameCenter.NowUser.userNickname, (string)heard["user_name"]);
+        fan.Send("laba", "content", "欢迎");
+        Reach(() => GameCenter.WINDOW.worldMessage.PlayerTitleLabel.text == "欢迎", 20);
+        Assert.True(GameCenter.WINDOW.worldMessage.PlayerHolder.activeSelf);
+    }
+
+    [Fact]
+    public void WorldSpeakerNeedsDiamonds()
+    {
+        UILobby lobby = LoginAsGuest();
+        for (int i = 0; i < 10; i++)
+            GameCenter.onUserUseWorldSpeaker("第" + i + "声");
+        Reach(() => lobby.diamondLabel.text == "0");
+        GameCenter.onUserUseWorldSpeaker("再来一声");
+        Reach(() => Alert == GameCenter.DD.GetErrorText(ErrorDefine.WORLD_SPEAKER_LESS_DIAMOND));
+        Assert.Equal(GameCenter.DD.GetText("B_Buy"), GameCenter.ALERT.buttonActionLabel.text);
+        Assert.Equal(0, GameCenter.NowUser.diamond);
+    }
 }

@@ -212,6 +212,7 @@ public abstract partial class GameTest : IDisposable
         if (t == typeof(Transform)) return go.transform;
         Component c = go.AddComponent(t);
         if (c is UIWidget w) w.gameObject.AddComponent<BoxCollider>();
+        if (c is UIScrollView) go.AddComponent<UIPanel>();
         if (t.Assembly == typeof(GameControl).Assembly) Fill(c, go.transform, depth - 1);
         return c;
     }

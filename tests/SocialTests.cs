@@ -173,4 +173,45 @@ public class SocialTests : GameTest
         Assert.Equal(GameCenter.DD.GetText("B_Buy"), GameCenter.ALERT.buttonActionLabel.text);
         Assert.Equal(0, GameCenter.NowUser.diamond);
     }
+
+    [Fact]
+    public void RankBoardsListTheUsers()
+    {
+        LoginAsGuest();
+        using OtherPlayer rich = new OtherPlayer(Server, "rich");
+        rich.Send("mail_get", "mail_id", "1");
+        rich.Read("mail_get");
+        LobbyWindowControl window = (LobbyWindowControl)GameCenter.WINDOW;
+        WindowRank rank = window.windowRank;
+        window.openWindowRank();
+        Reach(() => rank.selfTorpedoItem.nameLabel.text == GameCenter.NowUser.userNickname);
+        rank.toggleCoin.value = true;
+        rank.ClickCoinBox();
+        Reach(() => rank.coinItems[0].nameLabel.text == rich.Nick);
+        Assert.Equal("15000", rank.coinItems[0].valueLabel.text);
+        Assert.Equal(GameCenter.NowUser.userNickname, rank.coinItems[1].nameLabel.text);
+        Assert.False(rank.coinItems[2].gameObject.activeSelf);
+        Assert.Equal("PVPranking2", rank.selfCoinItem.rankSp.spriteName);
+        Assert.Equal("10000", rank.selfCoinItem.valueLabel.text);
+    }
+
+    [Fact]
+    public void RankBoardSeenWithinTheProtectTimeComesFromTheCache()
+    {
+        LoginAsGuest();
+        LobbyWindowControl window = (LobbyWindowControl)GameCenter.WINDOW;
+        WindowRank rank = window.windowRank;
+        rank.toggleCoin.value = true;
+        rank.ClickCoinBox();
+        Reach(() => rank.selfCoinItem.valueLabel.text == "10000");
+        // Coins change on the server, but within MessageProtectTimeInSecond the board is shown again as it was.
+        GameCenter.onUserGetMailItem(GameCenter.GetUserMailList()[0].id);
+        Reach(() => GameCenter.NowUser.coin == 15000);
+        rank.toggleTorpedo.value = true;
+        rank.ClickTorpedoBox();
+        rank.toggleCoin.value = true;
+        rank.selfCoinItem.valueLabel.text = string.Empty;
+        rank.ClickCoinBox();
+        Assert.Equal("10000", rank.selfCoinItem.valueLabel.text);
+    }
 }

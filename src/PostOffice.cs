@@ -481,6 +481,8 @@ public class PostOffice : MonoBehaviour
 			}
 			break;
 		case "task_receive":
+			// UITaskItem.GetTaskReward opened the loading overlay for this reply.
+			GameCenter.WINDOW.LoadingEnd ();
 			if (ok (NetMessageType.TaskDraw, msg)) {
 				GameCenter.WINDOW.GetVipItemResult (list<IdWithCount> (msg, "prize"));
 				MsgOut (NetMessageType.ItemList);

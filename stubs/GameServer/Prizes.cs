@@ -185,6 +185,7 @@ namespace GameServer
                 var prize = (KeyValuePair<string, int>)t[3];
                 Give(s.User, prize.Key, prize.Value);
                 s.Send("task_receive", "status", 0, "task_id", t[0], "prize", IdCounts(new[] { prize }));
+                s.Send("task_update", "id", t[0], "status", 2, "progress", t[1]);
                 Purse(s);
                 Bag(s);
             };

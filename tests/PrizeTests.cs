@@ -46,4 +46,60 @@ public class PrizeTests : GameTest
         Assert.False(GameCenter.WINDOW.IsOnLoading());
         Assert.Equal("领取奖励", shots.buttonLabel.text);
     }
+
+    /// <summary>
+    /// Logs in with the seven-day panel's prefab laid out as its art is: a sign item a day of the week and its
+    /// three views (charge, sign-in, login), each a list of the panel's objects.
+    /// </summary>
+    UISevenDayDialRollControl LoginWithSevenDial()
+    {
+        Boot();
+        UISevenDayDialRollControl c = GameCenter.GD.perfabCollection.perfabForSevenDayDailRoll.GetComponent<UISevenDayDialRollControl>();
+        c.sevenDaySignItems = c.sevenDaySignItems.Take(7).ToArray();
+        foreach (UISevenDaySignItem day in c.sevenDaySignItems) day.buttonSign.AddComponent<BoxCollider>();
+        c.otherUI = Enumerable.Range(0, 3).Select(_ => new UIActiveInfo { uiList = new[] { Prefab<UISprite>() } }).ToArray();
+        LoginScene().RandomLogin();
+        UISevenDayDialRollControl dial = LobbyScene().sevenDayRollControl;
+        Reach(() => dial.sevenDialLabel.text == "免费");
+        return dial;
+    }
+
+    [Fact]
+    public void SevenDayDialOpensOnEntryAndRollsFree()
+    {
+        UISevenDayDialRollControl dial = LoginWithSevenDial();
+        Assert.True(dial.holder.activeSelf);
+        Assert.True(dial.otherUI[1].uiList[0].activeSelf && !dial.otherUI[0].uiList[0].activeSelf);
+        Assert.Equal("1", dial.leftCountLabel.text);
+        Assert.Equal("COIN", GameCenter.SevenDialLocalData.dialData[0].desc[1].itemName);
+        // Days of this week gone by unsigned are marked for make-up, and only they take clicks.
+        foreach (UISevenDaySignItem day in dial.sevenDaySignItems)
+        {
+            bool missed = string.CompareOrdinal(day.nowInfo.time, System.DateTime.Today.ToString("yyyy-MM-dd")) < 0;
+            Assert.Equal(missed, day.supplementSign.activeSelf);
+            Assert.Equal(missed, day.buttonSign.GetComponent<BoxCollider>().enabled);
+        }
+        dial.rewardHolder.SetActive(false);
+        dial.onUserRollSevenDial();
+        Reach(() => dial.leftCountLabel.text == "0");
+        Assert.False(dial.buttonLuckDraw.isEnabled);
+        // The wheel turns 5 s; the prize shows a second after.
+        Reach(() => dial.rewardHolder.activeSelf, 8);
+        Assert.False(GameCenter.UILOBBY.waiting.activeSelf);
+        Assert.NotEqual(string.Empty, dial.rewardItem.countLabel.text);
+    }
+
+    [Fact]
+    public void SevenDayDialPaidWheelAndBoxAreRefused()
+    {
+        UISevenDayDialRollControl dial = LoginWithSevenDial();
+        dial.RightArrow();
+        Assert.Equal("20000", dial.sevenDialLabel.text);
+        dial.onUserRollSevenDial();
+        Reach(() => Alert == "金币不足！");
+        Assert.Equal(10000, GameCenter.NowUser.coin);
+        dial.onUserOpenSevenBox(null);
+        Reach(() => Alert == "连续签到七天后才能开启");
+        Assert.False(GameCenter.WINDOW.IsOnLoading());
+    }
 }

@@ -18,7 +18,11 @@ namespace GameServer
 
         static object SignData(User u)
         {
-            return Enumerable.Range(0, 7).Select(i => WeekStart.AddDays(i).ToString("yyyy-MM-dd")).Select(d => new { time = d, status = u.Done.Contains("sign_" + d) ? 1 : 0 });
+            // 1 signed, -1 missed (may be made up), 0 not due yet.
+            return Enumerable.Range(0, 7).Select(i => WeekStart.AddDays(i)).Select(d => new
+            {
+                time = d.ToString("yyyy-MM-dd"), status = u.Done.Contains("sign_" + d.ToString("yyyy-MM-dd")) ? 1 : d < DateTime.Today ? -1 : 0
+            });
         }
 
         static int SevenBox(User u)

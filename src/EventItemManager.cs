@@ -50,6 +50,9 @@ public class EventItemManager : UIWrapContent
 	}
 
 	public void InitItem(GameObject go, int index, int realIndex){
+		// Rows past the end of a list shorter than the pool are hidden.
+		go.SetActive(Mathf.Abs(realIndex) < events.Length);
+		if (!go.activeSelf) return;
 		UIEventButton bt = go.GetComponentInChildren<UIEventButton>();
 		// realIndex is zero or negative here, so Abs turns it into the array index.
 		bt.UpdateItem(go, index, realIndex, events[Mathf.Abs(realIndex)], this.selectIndex);

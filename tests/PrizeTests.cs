@@ -102,4 +102,90 @@ public class PrizeTests : GameTest
         Reach(() => Alert == "连续签到七天后才能开启");
         Assert.False(GameCenter.WINDOW.IsOnLoading());
     }
+
+    /// <summary>
+    /// The lobby's events window as the scene holds it, closed: its list is a vertical scroll panel whose wrapped
+    /// content has a row (UIEventButton) a slot.
+    /// </summary>
+    WindowEvent EventWindow()
+    {
+        LobbyWindowControl window = (LobbyWindowControl)GameCenter.WINDOW;
+        UnityEngine.Object.Destroy(window.windowEvent.gameObject);
+        window.windowEvent = Make<WindowEvent>(window.holder.transform, setup: w =>
+        {
+            GameObject panel = new GameObject("EventList");
+            panel.transform.SetParent(w.transform);
+            panel.AddComponent<UIPanel>();
+            panel.AddComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+            w.eventManager.transform.SetParent(panel.transform);
+            for (int i = 0; i < 4; i++)
+                Make<UIEventButton>(w.eventManager.transform).transform.localPosition = new Vector3(0, -i * 100);
+        });
+        window.windowEvent.gameObject.SetActive(false);
+        return window.windowEvent;
+    }
+
+    /// <summary>Picks a row of the list as its toggle does.</summary>
+    static UIEventView View(WindowEvent w, int row)
+    {
+        UIEventButton button = w.eventManager.GetComponentsInChildren<UIEventButton>()[row];
+        button.buttonTog.value = true;
+        w.eventView.ShowView(button);
+        return w.eventView;
+    }
+
+    [Fact]
+    public void PromoEventsOpenAfterTheDialAndShowTheirProgress()
+    {
+        UISevenDayDialRollControl dial = LoginWithSevenDial();
+        WindowEvent events = EventWindow();
+        // Closing the day's dial brings up the events held back behind it.
+        dial.CloseSevenDayDialRoll();
+        Assert.True(events.gameObject.activeSelf);
+        Frames(1);
+        UIEventButton row = events.eventManager.GetComponentsInChildren<UIEventButton>()[0];
+        Assert.Equal("累计充值领奖励", row.buttonLabel.text);
+        Assert.True(row.hotTag.activeSelf && row.hasNewTag.activeSelf);
+        UIEventView view = View(events, 0);
+        Assert.Equal("充值有礼", view.titleLabel.text);
+        Assert.Equal("0/30", view.progressLabel.text);
+        Assert.False(view.actionButton.isEnabled);
+        Assert.True(GameCenter.GetPromoEvent("E2").isReaded);
+        // The draw is refused until the charge reaches the target.
+        view.onUserDealPromoEvent();
+        Reach(() => Alert == GameCenter.DD.GetErrorText((ErrorDefine)2));
+        events.noticTog.value = true;
+        events.ShowNotic();
+        Assert.Equal("本地服务器", events.eventManager.GetComponentsInChildren<UIEventButton>()[0].buttonLabel.text);
+        Assert.False(events.eventManager.GetComponentsInChildren<UIEventButton>(true)[1].gameObject.activeSelf);
+        Assert.Equal("公告", View(events, 0).titleLabel.text);
+        Assert.False(view.actionButton.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void EventBoxOpensForItsPrice()
+    {
+        LoginAsGuest();
+        LobbyWindowControl window = (LobbyWindowControl)GameCenter.WINDOW;
+        // The lobby scene's event-box bridge, and its window (closed, a slot a box).
+        EventBoxInterface bridge = Make<EventBoxInterface>(window.holder.transform);
+        UnityEngine.Object.Destroy(window.windowEventBox.gameObject);
+        window.windowEventBox = Make<WindowEventBox>(window.holder.transform, setup: w => w.items = w.items.Take(2).ToArray());
+        window.windowEventBox.gameObject.SetActive(false);
+        Reach(() => bridge.isInit && GameCenter.EventBoxInfo != null);
+        window.openWindowEventBox();
+        UIEventBoxItem gold = window.windowEventBox.items[1];
+        Assert.Equal("金宝箱", gold.nameLabel.text);
+        Assert.Equal("40000", gold.costItem.countLabel.text);
+        UIEventBoxItem silver = window.windowEventBox.items[0];
+        silver.onActionOpenBox();
+        Reach(() => Alert == GameCenter.DD.GetErrorText((ErrorDefine)3) && !GameCenter.WINDOW.IsOnLoading());
+        Assert.False(window.windowEventBox.eventBoxTip.activeSelf);
+        GameCenter.onUserOpenPackage("WELCOME");
+        Reach(() => GameCenter.NowUser.coin == 20000);
+        silver.onActionOpenBox();
+        Reach(() => GameCenter.NowUser.coin == 0 && !GameCenter.WINDOW.IsOnLoading());
+        Assert.True(GameCenter.WINDOW.getItemControl.getItemHolder.activeSelf);
+        Assert.Single(GameCenter.NowUser.itemList);
+    }
 }

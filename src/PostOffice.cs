@@ -209,6 +209,11 @@ public class PostOffice : MonoBehaviour
 				GameCenter.SceneOnFormaiton = GameCenter.SceneStartWithFormaiton = num (msg, "formation") == 1;
 				GameCenter.FormationETA = DateTime.Now.AddMilliseconds (num (msg, "next_time"));
 				GameCenter.SceneFishStore = new List<Hashtable> ();
+				// The room's skill buttons by SkillType name: -1 hidden, 0 on, n cooling down n s (UISkillManager.showSkill).
+				GameCenter.NowSceneSkillLayout = new Dictionary<SkillType, int> ();
+				foreach (SceneSkillLayoutInfo layout in list<SceneSkillLayoutInfo> (msg, "skill_layout")) {
+					GameCenter.NowSceneSkillLayout [(SkillType)Enum.Parse (typeof (SkillType), layout.propId)] = layout.status;
+				}
 				GameCenter.IsPvpEnd = false;
 				GameCenter.ShipUserJoin (GameCenter.ShipNowUserIndex, GameCenter.NowUser);
 				GameCenter.intoShipReady = true;
@@ -687,9 +692,12 @@ public class PostOffice : MonoBehaviour
 		case "evrotix_buy":
 		case "sollaren_buy":
 		case "sollaren_ios_pay_money":
-			// A failed check is retried by the order timer, so it shows nothing.
+			// A failed check shows nothing: it is counted, and the order timer retries it with back-off.
+			string checkedOrder = getHashtableValue (msg, "order", getHashtableValue (msg, "order_id"));
 			if (num (msg, "status") == 0) {
-				GameCenter.onCheckOrderSuccess (getHashtableValue (msg, "order", getHashtableValue (msg, "order_id")));
+				GameCenter.onCheckOrderSuccess (checkedOrder);
+			} else {
+				GameCenter.onCheckOrderFail (checkedOrder, null);
 			}
 			break;
 		case "sollaren_goods_list":

@@ -19,6 +19,9 @@ namespace GameServer
                 s.User = u;
                 s.Send("login", "status", 0, "desc", "", "login_flag", u.Fresh ? 1 : 0);
                 u.Fresh = false;
+                // A bot (its token check names its game) logged in to the PK server waits for a free PK match at once.
+                s.Droid = m.S("game_id") != null;
+                if (s.Droid && u.PkServer) QueuePk(s, 11);
             };
             on["login"] = (s, m) =>
             {
@@ -41,7 +44,7 @@ namespace GameServer
                 s.Send("charm_gift_list", "list", CharmGiftList());
                 s.Send("pvp_opening", "game_type", 0, "is_open", 1);
                 s.Send("pvp_opening", "game_type", 1, "is_open", 1);
-                if (u.OffbyAuto == 1 && u.LastSeen.Date < DateTime.Today && u.LastSeen != default(DateTime))
+                if (u.OffbyAuto == 1 && u.Offby > 0 && u.LastSeen.Date < DateTime.Today && u.LastSeen != default(DateTime))
                 {
                     int pay = 1000 * u.Offby * Math.Max(1, u.MaxGunValue);
                     u.Bullet += pay;
@@ -143,6 +146,13 @@ namespace GameServer
             if (u.Online == null) return;
             Session s = u.Online;
             Purse(s);
+            VipUpdate(s);
+        }
+
+        /// <summary>The VIP level and its prize flags, after a charge or a prize taken.</summary>
+        static void VipUpdate(Session s)
+        {
+            User u = s.User;
             s.Send("vip_update", "sum_recharge", u.SumRecharge, "vip", u.Vip, "vip_day_prize", VipPrize(u, "vip_day"), "vip_up_prize", VipPrize(u, "vip_up"), "friend_number", 10 + u.Vip * 5);
         }
 

@@ -140,27 +140,40 @@ public class SocialTests : GameTest
         Assert.Equal("0", LookUpFriend(friend.Puid).charmLabel.text);
     }
 
-    // The chat window's world channel (WindowChat.onUserChat) is in the game scene; in the lobby the speakers of
-    // others and one's own come in from the server, and the send is the GameCenter call that channel makes.
     [Fact]
-    public void WorldSpeakerReachesEveryone()
+    public void WorldChatFromARoomReachesEveryone()
     {
-        UILobby lobby = LoginAsGuest();
+        LoginAsGuest();
         using OtherPlayer fan = new OtherPlayer(Server, "fan");
         fan.Send("ping");
         fan.Read("ping");
-        GameCenter.onUserUseWorldSpeaker("大家好");
+        GameCenter.GotoGameScene(SceneDetailType.PVENewbie);
+        GameWindowControl window = GameScene().gameWindowControl;
+        window.openWindowChat();
+        WindowChat chat = window.windowChat;
+        chat.channelTog.value = false;
+        chat.SwitchChannelChange();
+        chat.chatInputLabel.value = "大家好";
+        chat.onUserChat();
+        Assert.False(chat.gameObject.activeSelf);
         Reach(() => Alert == GameCenter.DD.GetText("S_WorldSpeakerFinish"));
-        Reach(() => GameCenter.WINDOW.worldMessage.PlayerTitleLabel.text == "大家好");
-        Assert.Equal("18", lobby.diamondLabel.text);
+        Reach(() => window.worldMessage.PlayerTitleLabel.text == "大家好");
         JObject heard = fan.Read("laba");
         Assert.Equal("大家好", (string)heard["content"]);
         Assert.Equal(GameCenter.NowUser.userNickname, (string)heard["user_name"]);
+    }
+
+    [Fact]
+    public void OthersWorldSpeakerShowsInTheLobby()
+    {
+        LoginAsGuest();
+        using OtherPlayer fan = new OtherPlayer(Server, "fan");
         fan.Send("laba", "content", "欢迎");
-        Reach(() => GameCenter.WINDOW.worldMessage.PlayerTitleLabel.text == "欢迎", 20);
+        Reach(() => GameCenter.WINDOW.worldMessage.PlayerTitleLabel.text == "欢迎");
         Assert.True(GameCenter.WINDOW.worldMessage.PlayerHolder.activeSelf);
     }
 
+    /// <summary>The send is the GameCenter call the chat window's world channel makes.</summary>
     [Fact]
     public void WorldSpeakerNeedsDiamonds()
     {

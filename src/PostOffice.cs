@@ -171,6 +171,8 @@ public class PostOffice : MonoBehaviour
 			}
 			if (GameCenter.WINDOW != null) {
 				GameCenter.WINDOW.OnRefresh (WindowType.BagWindow);
+				// The mart's prizes are bought with items (WindowMart.UpdateItems: "call when beans change").
+				GameCenter.WINDOW.OnRefresh (WindowType.MartWindow);
 			}
 			break;
 		case "skill_info":

@@ -14,8 +14,6 @@ public class BankTests : GameTest
         return Make<UIBank>(ui);
     }
 
-    static string Alert => GameCenter.ALERT.alertLabel.text;
-
     /// <summary>From the lobby into the bank, where a guest must first set the second password.</summary>
     UIBank OpenBankWithPass(string pass)
     {
@@ -121,10 +119,9 @@ public class BankTests : GameTest
     public void CharmDialSpendsCharmGiven()
     {
         LoginAsGuest();
-        using OtherPlayer fan = new OtherPlayer(Server, "fan");
-        fan.Send("sec_pwd_modify", "pwd", "fanpass");
-        fan.Send("charm_gift", "receive_puid", GameCenter.NowUser.puid, "gift_id", "3", "num", "1", "pwd", "fanpass");
-        Assert.Equal("0", (string)fan.Read("charm_gift")["status"]);
+        using Peer fan = new Peer(Server, "fan");
+        fan.Ask("sec_pwd_modify", "pwd", "fanpass");
+        Assert.Equal("0", (string)fan.Ask("charm_gift", "receive_puid", GameCenter.NowUser.puid, "gift_id", "3", "num", "1", "pwd", "fanpass")["status"]);
         UIBank bank = OpenBankWithPass("secret1");
         Assert.Equal("10", bank.bankCharm.charmLabel.text);
         bank.bankCharm.exchangeCharmInput.value = "5";

@@ -4,8 +4,6 @@ using Xunit;
 
 public class PrizeTests : GameTest
 {
-    static string Alert => GameCenter.ALERT.alertLabel.text;
-
     /// <summary>The task window as its lobby button opens it; returns the row showing the task titled so.</summary>
     UITaskItem OpenTask(string title)
     {

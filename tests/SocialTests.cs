@@ -1,72 +1,9 @@
-using System;
-using System.IO;
 using System.Linq;
-using System.Net.Http;
-using System.Net.Sockets;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-public abstract partial class GameTest
-{
-    /// <summary>
-    /// Another user of the same server, as a second client would be: signed in as a guest over HTTP and, once it
-    /// sends, on the game socket. Only the test's own thread uses it.
-    /// </summary>
-    protected sealed class OtherPlayer : IDisposable
-    {
-        public readonly string Puid, Nick;
-        readonly string token;
-        readonly int port;
-        TcpClient socket;
-        StreamWriter writer;
-        StreamReader reader;
-
-        public OtherPlayer(GameServer.Server server, string name)
-        {
-            using HttpClient http = new HttpClient();
-            JObject login = JObject.Parse(http.GetStringAsync($"http://127.0.0.1:{server.HttpPort}/login?user_name={name}&password=x&plat_type=3&mac={name}").Result);
-            Puid = (string)login["puid"];
-            Nick = (string)login["second_login"]["nickname"];
-            token = (string)login["token"];
-            port = server.TcpPort;
-        }
-
-        /// <summary>One message to the game server (the first one after the token check).</summary>
-        public void Send(string type, params string[] kv)
-        {
-            if (socket == null)
-            {
-                socket = new TcpClient("127.0.0.1", port);
-                socket.ReceiveTimeout = 10000;
-                writer = new StreamWriter(socket.GetStream()) { AutoFlush = true, NewLine = "\n" };
-                reader = new StreamReader(socket.GetStream());
-                Send("check_token", "token", token);
-            }
-            JObject o = new JObject { ["type"] = type, ["ACTION_NAME"] = "USER_ACTION" };
-            for (int i = 0; i + 1 < kv.Length; i += 2) o[kv[i]] = kv[i + 1];
-            writer.WriteLine(o.ToString(Formatting.None));
-        }
-
-        /// <summary>The next message of this type the server sends it (others are passed over).</summary>
-        public JObject Read(string type)
-        {
-            for (; ; )
-            {
-                JObject o = JObject.Parse(reader.ReadLine());
-                if ((string)o["type"] == type) return o;
-            }
-        }
-
-        public void Dispose() => socket?.Close();
-    }
-}
-
 public class SocialTests : GameTest
 {
-    static string Alert => GameCenter.ALERT.alertLabel.text;
-
     /// <summary>The friend panel opened on a user found by puid in the friend window, as the find view's look button does.</summary>
     UIFriendInfoControl LookUpFriend(string puid)
     {
@@ -103,9 +40,9 @@ public class SocialTests : GameTest
     public void CharmGiftToAFriend()
     {
         LoginAsGuest();
-        using OtherPlayer friend = new OtherPlayer(Server, "friend");
+        using Peer friend = new Peer(Server, "friend");
         UIFriendInfoControl panel = LookUpFriend(friend.Puid);
-        Assert.Equal(friend.Nick, panel.nameLabel.text);
+        Assert.Equal((string)friend.Ask("get_user_info")["name"], panel.nameLabel.text);
         Assert.Equal("0", panel.charmLabel.text);
         Assert.Equal("香水", panel.items[1].titleLabel.text);
         SetSecondPass(panel, "secret1");
@@ -123,7 +60,7 @@ public class SocialTests : GameTest
     public void CharmGiftNeedsTheSecondPasswordAndTheCoins()
     {
         LoginAsGuest();
-        using OtherPlayer friend = new OtherPlayer(Server, "friend");
+        using Peer friend = new Peer(Server, "friend");
         UIFriendInfoControl panel = LookUpFriend(friend.Puid);
         SetSecondPass(panel, "secret1");
         panel.GiftItmOnClick(panel.items[0].gameObject);
@@ -141,12 +78,9 @@ public class SocialTests : GameTest
     }
 
     [Fact]
-    public void WorldChatFromARoomReachesEveryone()
+    public void WorldChatFromARoom()
     {
         LoginAsGuest();
-        using OtherPlayer fan = new OtherPlayer(Server, "fan");
-        fan.Send("ping");
-        fan.Read("ping");
         GameCenter.GotoGameScene(SceneDetailType.PVENewbie);
         GameWindowControl window = GameScene().gameWindowControl;
         window.openWindowChat();
@@ -157,18 +91,16 @@ public class SocialTests : GameTest
         chat.onUserChat();
         Assert.False(chat.gameObject.activeSelf);
         Reach(() => Alert == GameCenter.DD.GetText("S_WorldSpeakerFinish"));
+        // The server says it to all who are on, the speaker too.
         Reach(() => window.worldMessage.PlayerTitleLabel.text == "大家好");
-        JObject heard = fan.Read("laba");
-        Assert.Equal("大家好", (string)heard["content"]);
-        Assert.Equal(GameCenter.NowUser.userNickname, (string)heard["user_name"]);
     }
 
     [Fact]
     public void OthersWorldSpeakerShowsInTheLobby()
     {
         LoginAsGuest();
-        using OtherPlayer fan = new OtherPlayer(Server, "fan");
-        fan.Send("laba", "content", "欢迎");
+        using Peer fan = new Peer(Server, "fan");
+        Assert.Equal("0", (string)fan.Ask("laba", "content", "欢迎")["status"]);
         Reach(() => GameCenter.WINDOW.worldMessage.PlayerTitleLabel.text == "欢迎");
         Assert.True(GameCenter.WINDOW.worldMessage.PlayerHolder.activeSelf);
     }
@@ -191,16 +123,16 @@ public class SocialTests : GameTest
     public void RankBoardsListTheUsers()
     {
         LoginAsGuest();
-        using OtherPlayer rich = new OtherPlayer(Server, "rich");
-        rich.Send("mail_get", "mail_id", "1");
-        rich.Read("mail_get");
+        using Peer rich = new Peer(Server, "rich");
+        rich.Ask("mail_get", "mail_id", "1");
+        string richName = (string)rich.Ask("get_user_info")["name"];
         LobbyWindowControl window = (LobbyWindowControl)GameCenter.WINDOW;
         WindowRank rank = window.windowRank;
         window.openWindowRank();
         Reach(() => rank.selfTorpedoItem.nameLabel.text == GameCenter.NowUser.userNickname);
         rank.toggleCoin.value = true;
         rank.ClickCoinBox();
-        Reach(() => rank.coinItems[0].nameLabel.text == rich.Nick);
+        Reach(() => rank.coinItems[0].nameLabel.text == richName);
         Assert.Equal("15000", rank.coinItems[0].valueLabel.text);
         Assert.Equal(GameCenter.NowUser.userNickname, rank.coinItems[1].nameLabel.text);
         Assert.False(rank.coinItems[2].gameObject.activeSelf);

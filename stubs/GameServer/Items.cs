@@ -147,6 +147,7 @@ namespace GameServer
         static readonly Dictionary<string, KeyValuePair<string, int>> GiftCodes = new Dictionary<string, KeyValuePair<string, int>>
         {
             { "WELCOME", new KeyValuePair<string, int>("COIN", 10000) }, { "TORPEDO", new KeyValuePair<string, int>("TORPEDO_1", 1) },
+            { "VOUCHER", new KeyValuePair<string, int>("VOUCHER", 100) }, { "MART", new KeyValuePair<string, int>("TORPEDO_5", 1) },
         };
     }
 }

@@ -171,6 +171,7 @@ namespace GameServer
                 if (string.IsNullOrEmpty(m.S("name")) || string.IsNullOrEmpty(m.S("telephone"))) { s.Send("item_exchange", "status", 1, "desc", "请填写姓名和电话"); return; }
                 s.User.Voucher -= e.Value;
                 s.User.Exchanges.Add(new[] { m.S("item_id"), e.Key, DateTime.Now.ToString("yyyy-MM-dd HH:mm") });
+                Purse(s);
                 s.Send("item_exchange", "status", 0, "desc", "兑换成功，等待发货");
             };
             on["my_exchange_list"] = (s, m) => s.Send("my_exchange_list", "status", 0, "my_exchange_list", Session.Json(s.User.Exchanges

@@ -186,4 +186,27 @@ public class PrizeTests : GameTest
         Assert.True(GameCenter.WINDOW.getItemControl.getItemHolder.activeSelf);
         Assert.Single(GameCenter.NowUser.itemList);
     }
+
+    [Fact]
+    public void ChargeRewardIsDrawnOnceTheChargeReachesItsTarget()
+    {
+        LoginAsGuest();
+        LobbyWindowControl window = LobbyWindows();
+        Assert.True(Server.ConfirmOrder(BuyCoins(window)));
+        Reach(() => GameCenter.GetPromoEvent("E2").isReady);
+        int coins = GameCenter.NowUser.coin;
+        window.CloseShop();
+        WindowEvent events = EventWindow();
+        window.openWindowEventDefault();
+        Frames(1);
+        UIEventView view = View(events, 0);
+        Assert.Equal("6/30", view.progressLabel.text);
+        Assert.True(view.actionButton.isEnabled);
+        view.onUserDealPromoEvent();
+        Reach(() => GameCenter.NowUser.coin == coins + 10000);
+        // The first target is taken; the next one waits for 30.
+        Reach(() => view.starLabels[0].text == "已领取");
+        Assert.False(view.actionButton.isEnabled);
+        Assert.False(GameCenter.GetPromoEvent("E2").isReady);
+    }
 }

@@ -147,6 +147,7 @@ namespace GameServer
             Session s = u.Online;
             Purse(s);
             VipUpdate(s);
+            PromoUpdate(s, "promo_event_update");
         }
 
         /// <summary>The VIP level and its prize flags, after a charge or a prize taken.</summary>

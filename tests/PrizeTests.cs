@@ -2,6 +2,31 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
+public abstract partial class GameTest
+{
+    /// <summary>
+    /// The lobby's events window as the scene holds it, closed: its list is a vertical scroll panel whose wrapped
+    /// content has a row (UIEventButton) a slot.
+    /// </summary>
+    protected WindowEvent EventWindow()
+    {
+        LobbyWindowControl window = (LobbyWindowControl)GameCenter.WINDOW;
+        UnityEngine.Object.Destroy(window.windowEvent.gameObject);
+        window.windowEvent = Make<WindowEvent>(window.holder.transform, setup: w =>
+        {
+            GameObject panel = new GameObject("EventList");
+            panel.transform.SetParent(w.transform);
+            panel.AddComponent<UIPanel>();
+            panel.AddComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+            w.eventManager.transform.SetParent(panel.transform);
+            for (int i = 0; i < 4; i++)
+                Make<UIEventButton>(w.eventManager.transform).transform.localPosition = new Vector3(0, -i * 100);
+        });
+        window.windowEvent.gameObject.SetActive(false);
+        return window.windowEvent;
+    }
+}
+
 public class PrizeTests : GameTest
 {
     /// <summary>The task window as its lobby button opens it; returns the row showing the task titled so.</summary>
@@ -99,28 +124,6 @@ public class PrizeTests : GameTest
         dial.onUserOpenSevenBox(null);
         Reach(() => Alert == "连续签到七天后才能开启");
         Assert.False(GameCenter.WINDOW.IsOnLoading());
-    }
-
-    /// <summary>
-    /// The lobby's events window as the scene holds it, closed: its list is a vertical scroll panel whose wrapped
-    /// content has a row (UIEventButton) a slot.
-    /// </summary>
-    WindowEvent EventWindow()
-    {
-        LobbyWindowControl window = (LobbyWindowControl)GameCenter.WINDOW;
-        UnityEngine.Object.Destroy(window.windowEvent.gameObject);
-        window.windowEvent = Make<WindowEvent>(window.holder.transform, setup: w =>
-        {
-            GameObject panel = new GameObject("EventList");
-            panel.transform.SetParent(w.transform);
-            panel.AddComponent<UIPanel>();
-            panel.AddComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
-            w.eventManager.transform.SetParent(panel.transform);
-            for (int i = 0; i < 4; i++)
-                Make<UIEventButton>(w.eventManager.transform).transform.localPosition = new Vector3(0, -i * 100);
-        });
-        window.windowEvent.gameObject.SetActive(false);
-        return window.windowEvent;
     }
 
     /// <summary>Picks a row of the list as its toggle does.</summary>

@@ -159,4 +159,21 @@ public class SocialTests : GameTest
         rank.ClickCoinBox();
         Assert.Equal("10000", rank.selfCoinItem.valueLabel.text);
     }
+
+    [Fact]
+    public void ExpenseRankShowsDayAndWeek()
+    {
+        LoginAsGuest();
+        WindowEvent events = EventWindow();
+        ((LobbyWindowControl)GameCenter.WINDOW).openWindowEvent(EventViewType.ExpendRank);
+        UIExpendRankControl rank = events.expendRankControl;
+        Reach(() => rank.dayResult && rank.weekResult && !GameCenter.WINDOW.IsOnLoading());
+        Assert.Equal(GameCenter.NowUser.userNickname, rank.selfItem.nameLabel.text);
+        Assert.Equal(GameCenter.NowUser.userNickname, rank.items[0].nameLabel.text);
+        Assert.False(rank.items[1].gameObject.activeSelf);
+        rank.weekTog.value = true;
+        rank.UpdateWeekExpendRank();
+        Assert.Equal(ExpendRankType.Week, rank.rankType);
+        Assert.Equal(GameCenter.NowUser.puid, rank.selfItem.idLabel.text);
+    }
 }

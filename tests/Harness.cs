@@ -56,7 +56,7 @@ public abstract partial class GameTest : IDisposable
         p.perfabForWeChatAuthor = Prefab<UIWeChatAuthorControl>();
         p.perfabForGetItemEffect = Prefab<UIGetItemControl>();
         p.perfabForOfflineSaling = Prefab<UIOfflineSalingControl>();
-        p.perfabForSevenDayDailRoll = Prefab<UISevenDayDialRollControl>();
+        p.perfabForSevenDayDailRoll = Prefab<UISevenDayDialRollControl>(SevenDialParts);
         GameCenter.GD.nowLobbyInterface = Prefab<UISceneControl>();
         foreach (WeaponInfo w in GameCenter.GD.branchDatabase.weaponInfoes)
         {

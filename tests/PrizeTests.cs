@@ -25,6 +25,18 @@ public abstract partial class GameTest
         window.windowEvent.gameObject.SetActive(false);
         return window.windowEvent;
     }
+
+    /// <summary>
+    /// The seven-day panel's prefab as its art is laid out: a sign item (a button) a day of the week, and its three
+    /// views (charge, sign-in, login), each a list of the panel's objects.
+    /// </summary>
+    static void SevenDialParts(UISevenDayDialRollControl c)
+    {
+        c.sevenDaySignItems = c.sevenDaySignItems.Take(7).ToArray();
+        foreach (UISevenDaySignItem day in c.sevenDaySignItems) day.buttonSign.AddComponent<BoxCollider>();
+        c.otherUI = Enumerable.Range(0, 3).Select(i => new UIActiveInfo { uiList = new[] { new GameObject("View" + i) } }).ToArray();
+        foreach (UIActiveInfo v in c.otherUI) v.uiList[0].transform.SetParent(c.transform);
+    }
 }
 
 public class PrizeTests : GameTest
@@ -70,19 +82,10 @@ public class PrizeTests : GameTest
         Assert.Equal("领取奖励", shots.buttonLabel.text);
     }
 
-    /// <summary>
-    /// Logs in with the seven-day panel's prefab laid out as its art is: a sign item a day of the week and its
-    /// three views (charge, sign-in, login), each a list of the panel's objects.
-    /// </summary>
+    /// <summary>Logs in; the seven-day panel opens on lobby entry.</summary>
     UISevenDayDialRollControl LoginWithSevenDial()
     {
-        Boot();
-        UISevenDayDialRollControl c = GameCenter.GD.perfabCollection.perfabForSevenDayDailRoll.GetComponent<UISevenDayDialRollControl>();
-        c.sevenDaySignItems = c.sevenDaySignItems.Take(7).ToArray();
-        foreach (UISevenDaySignItem day in c.sevenDaySignItems) day.buttonSign.AddComponent<BoxCollider>();
-        c.otherUI = Enumerable.Range(0, 3).Select(_ => new UIActiveInfo { uiList = new[] { Prefab<UISprite>() } }).ToArray();
-        LoginScene().RandomLogin();
-        UISevenDayDialRollControl dial = LobbyScene().sevenDayRollControl;
+        UISevenDayDialRollControl dial = LoginAsGuest().sevenDayRollControl;
         Reach(() => dial.sevenDialLabel.text == "免费");
         return dial;
     }

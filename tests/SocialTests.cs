@@ -146,6 +146,7 @@ public class SocialTests : GameTest
         LoginAsGuest();
         LobbyWindowControl window = (LobbyWindowControl)GameCenter.WINDOW;
         WindowRank rank = window.windowRank;
+        window.openWindowRank();
         rank.toggleCoin.value = true;
         rank.ClickCoinBox();
         Reach(() => rank.selfCoinItem.valueLabel.text == "10000");

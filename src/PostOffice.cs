@@ -171,10 +171,15 @@ public class PostOffice : MonoBehaviour
 			}
 			if (GameCenter.WINDOW != null) {
 				GameCenter.WINDOW.OnRefresh (WindowType.BagWindow);
+				// The mart's prizes are bought with items (WindowMart.UpdateItems: "call when beans change").
+				GameCenter.WINDOW.OnRefresh (WindowType.MartWindow);
 			}
 			break;
 		case "skill_info":
 			GameCenter.SetSkillInfoFromServer (new ServerSkillInfoList { infos = list<ServerSkillInfo> (msg, "infos") });
+			break;
+		case "charm_gift_list":
+			GameCenter.NowCharmGiftList = list<CharmGiftInfo> (msg, "list");
 			break;
 		case "is_bind_wx3D":
 			GameCenter.wxBindRes = getHashtableValue (msg, "res", "-1");
@@ -488,6 +493,8 @@ public class PostOffice : MonoBehaviour
 			}
 			break;
 		case "task_receive":
+			// UITaskItem.GetTaskReward opened the loading overlay for this reply.
+			GameCenter.WINDOW.LoadingEnd ();
 			if (ok (NetMessageType.TaskDraw, msg)) {
 				GameCenter.WINDOW.GetVipItemResult (list<IdWithCount> (msg, "prize"));
 				MsgOut (NetMessageType.ItemList);
@@ -622,6 +629,12 @@ public class PostOffice : MonoBehaviour
 				GameCenter.ALERT.CreatWarningBox (getHashtableValue (msg, "desc"), null, GameCenter.DD.GetText ("T_NormalAlert"), "确定");
 			}
 			break;
+		case "sec_pwd_modify":
+			if (ok (NetMessageType.LobbyQuickModifyPass, msg)) {
+				GameCenter.NowUser.secondPwdState = true;
+				GameCenter.ALERT.CreatWarningBox (getHashtableValue (msg, "desc"), null, GameCenter.DD.GetText ("T_NormalAlert"), "确定");
+			}
+			break;
 		case "password_update":
 		case "newtask":
 		case "pk_match_cancel":
@@ -634,6 +647,13 @@ public class PostOffice : MonoBehaviour
 			if (ok (NetMessageType.GetVipDayPrize, msg)) {
 				GameCenter.WINDOW.GetVipItemResult (list<IdWithCount> (msg, "items"));
 				MsgOut (NetMessageType.ItemList);
+			}
+			break;
+		case "safe_left":
+			// Leaving the bank starts its cool-down (GameSetting.BankCoolDownDuration, in seconds) and goes back to the lobby.
+			if (GameCenter.IsState (SystemStatus.Bank)) {
+				GameCenter.BankCoolDownETA = DateTime.Now.AddSeconds (GameCenter.GS.BankCoolDownDuration);
+				GameCenter.GotoLobbyScene ();
 			}
 			break;
 		case "chests_activity":
@@ -679,9 +699,12 @@ public class PostOffice : MonoBehaviour
 		case "evrotix_buy":
 		case "sollaren_buy":
 		case "sollaren_ios_pay_money":
-			// A failed check is retried by the order timer, so it shows nothing.
+			// A failed check shows nothing: it is counted, and the order timer retries it with back-off.
+			string checkedOrder = getHashtableValue (msg, "order", getHashtableValue (msg, "order_id"));
 			if (num (msg, "status") == 0) {
-				GameCenter.onCheckOrderSuccess (getHashtableValue (msg, "order", getHashtableValue (msg, "order_id")));
+				GameCenter.onCheckOrderSuccess (checkedOrder);
+			} else {
+				GameCenter.onCheckOrderFail (checkedOrder, null);
 			}
 			break;
 		case "sollaren_goods_list":

@@ -18,7 +18,11 @@ namespace GameServer
 
         static object SignData(User u)
         {
-            return Enumerable.Range(0, 7).Select(i => WeekStart.AddDays(i).ToString("yyyy-MM-dd")).Select(d => new { time = d, status = u.Done.Contains("sign_" + d) ? 1 : 0 });
+            // 1 signed, -1 missed (may be made up), 0 not due yet.
+            return Enumerable.Range(0, 7).Select(i => WeekStart.AddDays(i)).Select(d => new
+            {
+                time = d.ToString("yyyy-MM-dd"), status = u.Done.Contains("sign_" + d.ToString("yyyy-MM-dd")) ? 1 : d < DateTime.Today ? -1 : 0
+            });
         }
 
         static int SevenBox(User u)
@@ -136,6 +140,7 @@ namespace GameServer
                 Give(u, prize);
                 s.Send("cl_rec_day_vip", "status", 0, "items", IdCounts(prize));
                 Purse(s);
+                VipUpdate(s);
             };
             on["cl_rec_vip_up"] = (s, m) =>
             {
@@ -147,6 +152,7 @@ namespace GameServer
                 Give(u, prize);
                 s.Send("cl_rec_vip_up", "status", 0, "items", IdCounts(prize));
                 Purse(s);
+                VipUpdate(s);
             };
 
             on["promo_events_init"] = (s, m) =>
@@ -185,12 +191,14 @@ namespace GameServer
                 var prize = (KeyValuePair<string, int>)t[3];
                 Give(s.User, prize.Key, prize.Value);
                 s.Send("task_receive", "status", 0, "task_id", t[0], "prize", IdCounts(new[] { prize }));
+                s.Send("task_update", "id", t[0], "status", 2, "progress", t[1]);
                 Purse(s);
                 Bag(s);
             };
             on["newtask"] = (s, m) =>
             {
-                int seq = m.I("seq", -1);
+                // seq counts from 1: the game sends 2 for flag [1] (bag), 5 for [4] (tutorial done), 4 for [3] (a new user to guide).
+                int seq = m.I("seq", -1) - 1;
                 if (seq < 0 || seq >= s.User.NewTask.Length) { s.Send("newtask", "status", 2); return; }
                 s.User.NewTask = s.User.NewTask.Substring(0, seq) + "1" + s.User.NewTask.Substring(seq + 1);
                 s.Send("newtask", "status", 0);

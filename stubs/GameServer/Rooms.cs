@@ -210,12 +210,16 @@ namespace GameServer
 
         static void RoomCommands(Dictionary<string, Handler> on)
         {
-            on["check_into_ship"] = (s, m) => s.Send("check_into_ship", "status", IntoShipCheck(s, m.I("room_type")), "room_type", m.I("room_type"));
+            on["check_into_ship"] = (s, m) =>
+            {
+                int st = IntoShipCheck(s, m.I("room_type"));
+                s.Send("check_into_ship", "status", st, "room_type", m.I("room_type"), "desc", Refusal(st));
+            };
             on["into_ship"] = (s, m) =>
             {
                 int type = m.I("room_type");
                 int st = IntoShipCheck(s, type);
-                if (st != 0) { s.Send("into_ship", "status", st, "room_type", type, "desc", st == 311 ? "炮值不在本房间范围内" : "房间不可进入"); return; }
+                if (st != 0) { s.Send("into_ship", "status", st, "room_type", type, "desc", Refusal(st)); return; }
                 LeaveGames(s);
                 if (s.Room != null) s.Room.Leave(s);
                 (s.Match ?? Room.For(s.Srv, type)).Join(s);
@@ -230,9 +234,11 @@ namespace GameServer
                 Room r = s.Room;
                 int gun = m.I("bullet_type");
                 if (r == null || gun <= 0 || gun > Math.Max(s.User.MaxGunValue, r.Scene.Min) || (r.Pk != null && !r.PkRunning)) return;
+                // A shot costs what the client counts: the gun value times the room's and the battery's ratio, twice in rage, twice with the diamond gun.
+                int cost = gun * r.Scene.Ratio * (int)s.Srv.Data.Battery(s.User.BatteryIndex)["gunRatio"] * (SkillOn(s, 3) ? 2 : 1) * (SkillOn(s, 4) ? 2 : 1);
                 if (r.Scene.Pvp) { if (!r.PvpShot(s)) return; }
-                else if (s.User.Bullet < gun) { s.Send("bullet_update", "user_id", s.User.Id, "value", s.User.Bullet); return; }
-                else { s.User.Bullet -= gun; s.User.Spent += gun; r.Send("bullet_update", "user_id", s.User.Id, "value", s.User.Bullet); }
+                else if (s.User.Bullet < cost) { s.Send("bullet_update", "user_id", s.User.Id, "value", s.User.Bullet); return; }
+                else { s.User.Bullet -= cost; s.User.Spent += cost; r.Send("bullet_update", "user_id", s.User.Id, "value", s.User.Bullet); }
                 if (++s.Shots == 300) r.Bribery(s);
                 Commands.Count(s, "shots", 1);
                 Commands.Count(s, "water", gun);
@@ -315,6 +321,8 @@ namespace GameServer
                 Tell(s, "bullet_update", "user_id", s.User.Id, "value", s.User.Bullet);
             };
         }
+
+        static string Refusal(int status) { return status == 0 ? "" : status == 311 ? "炮值不在本房间范围内" : "房间不可进入"; }
 
         /// <summary>0 if the user may sit in this room type; PK rooms need a made match.</summary>
         static int IntoShipCheck(Session s, int type)

@@ -280,6 +280,14 @@ public class RoomExtraTests : GameTest
         Reach(() => GameCenter.ShipUserList[2] != null, 8);
         Assert.False(GameCenter.onCheckRobotNeed(out int seat));
         Assert.Null(GameCenter.ShipUserList[1]);
+        // Players take the free seat, then a robot's: that robot goes.
+        using Peer one = new Peer(Server, "one"), two = new Peer(Server, "two");
+        one.Ask("into_ship", "room_type", "1");
+        two.Ask("into_ship", "room_type", "1");
+        Reach(() => GameCenter.ShipUserList[2].userId == two.UserId);
+        Assert.Equal(one.UserId, GameCenter.ShipUserList[1].userId);
+        Assert.Single(GameCenter.ROBOT.robotDate);
+        Assert.Same(robot, GameCenter.ShipUserList[3]);
     }
 
     /// <summary>Enters the newbie room from the lobby; returns the room's HUD.</summary>

@@ -288,6 +288,10 @@ public class RoomExtraTests : GameTest
         Assert.Equal(one.UserId, GameCenter.ShipUserList[1].userId);
         Assert.Single(GameCenter.ROBOT.robotDate);
         Assert.Same(robot, GameCenter.ShipUserList[3]);
+        // Back in the lobby no robot is looked for.
+        GameCenter.GotoLobbyScene(null);
+        LobbyScene();
+        Assert.False(GameCenter.TIMER.IsInvoking("checkRobotNeed"));
     }
 
     /// <summary>Enters the newbie room from the lobby; returns the room's HUD.</summary>

@@ -143,16 +143,15 @@ public abstract partial class GameTest : IDisposable
         go.SetActive(false);
         if (parent != null) go.transform.SetParent(parent);
         T c = go.AddComponent<T>();
-        Fill(c, go.transform);
-        foreach (Type t in components) Fill(go.AddComponent(t), go.transform);
+        foreach (Component x in components.Select(go.AddComponent).Prepend(c).ToArray()) Fill(x, go.transform);
         setup?.Invoke(c);
         if (keep) UnityEngine.Object.DontDestroyOnLoad(go);
         go.SetActive(true);
         return c;
     }
 
-    /// <summary>A prefab, as a project would hold it: T and its parts on an object outside the scene, cloned into the scene by Instantiate.</summary>
-    protected static GameObject Prefab<T>() where T : Component
+    /// <summary>A prefab, as a project would hold it: T (and other components) and their parts on an object outside the scene, cloned into the scene by Instantiate.</summary>
+    protected static GameObject Prefab<T>(params Type[] components) where T : Component
     {
         FieldInfo building = typeof(GameObject).Assembly.GetType("UnityEngine.Scene").GetField("building", BindingFlags.Static | BindingFlags.NonPublic);
         building.SetValue(null, true);
@@ -160,7 +159,7 @@ public abstract partial class GameTest : IDisposable
         {
             GameObject go = new GameObject(typeof(T).Name);
             T c = go.AddComponent<T>();
-            Fill(c, go.transform);
+            foreach (Component x in components.Select(go.AddComponent).Prepend(c).ToArray()) Fill(x, go.transform);
             return go;
         }
         finally { building.SetValue(null, false); }
@@ -190,7 +189,8 @@ public abstract partial class GameTest : IDisposable
                     for (int i = 0; i < a.Length; i++) a.SetValue(Part(ft.GetElementType(), f.Name + i, parent, depth), i);
                     f.SetValue(target, a);
                 }
-                else if (IsPart(ft, depth)) f.SetValue(target, Part(ft, f.Name, parent, depth));
+                // A game component beside this one on its object is the one linked, as in a prefab.
+                else if (IsPart(ft, depth)) f.SetValue(target, ft.Assembly == typeof(GameControl).Assembly && parent.GetComponent(ft) is Component own ? own : Part(ft, f.Name, parent, depth));
             }
     }
 

@@ -1,0 +1,105 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class SmallGameTests : GameTest
+{
+    [Fact]
+    public void SlotMachinesBet()
+    {
+        LoginAsGuest();
+        SetCoins(1000000);
+        Make<WindowMiniGame>().gotoGame(1);
+        var slots = SmallGame<PostOfficeClientForSmallGameSlotMachines>(0);
+        Reach(() => slots.isInit && slots.isUserCanBet);
+        slots.onUserBet("FISH_3", 1);
+        Reach(() => GameCenter.NowUser.coin == 1000000 - 20000);
+        Assert.Equal(20000, slots.slotBetPostionList["FISH_3"]);
+    }
+
+    [Fact]
+    public void LabaSpin()
+    {
+        LoginAsGuest();
+        Make<WindowMiniGame>().gotoGame(4);
+        var laba = SmallGame<PostOfficeClientForSmallGameLaba>(1, typeof(SmallGameSlotMachinesLaBaControl));
+        Reach(() => laba.isNowMainActionAvialable && laba.nowUserCoin == 10000);
+        laba.onUserAction();
+        Reach(() => laba.nowMainActionType == SmallGameLabaActionType.Stop && laba.isNowMainActionAvialable);
+        laba.onUserAction();
+        Assert.Equal(Me.Bullet, laba.nowUserCoin);
+        Assert.Equal(10000 - 9000 + laba.nowBetScore, laba.nowUserCoin);
+    }
+
+    [Fact]
+    public void SharkBet()
+    {
+        LoginAsGuest();
+        Make<WindowMiniGame>().gotoGame(5);
+        var shark = SmallGame<PostOfficeClientForSmallGameShark>(2, typeof(SmallGameSlotMachinesJSYSControl));
+        Reach(() => shark.nowState == SmallGameSharkStateType.BetState);
+        shark.onUserChangeBetValue(2);
+        shark.onUserChangeBetType("FQ_2");
+        Reach(() => shark.getNowUserBetCount("FQ_2") == 10000 && GameCenter.NowUser.coin == 0);
+    }
+
+    [Fact]
+    public void RavineBet()
+    {
+        LoginAsGuest();
+        SetCoins(1000000);
+        Make<WindowMiniGame>().gotoGame(6);
+        var ravine = SmallGame<PostOfficeClientForRavine>(0, typeof(SmallGameSlotMachines1Control));
+        Reach(() => ravine.getStateDuration(SmallGameRavineStateType.BetState) == 15);
+        ravine.onUserChangeBetValue(2);
+        ravine.onUserChangeBetType("FISH_2");
+        Reach(() => ravine.getNowUserBetCount("FISH_2") == 100000 && GameCenter.NowUser.coin == 900000);
+    }
+
+    [Fact]
+    public void JinHuaBet()
+    {
+        LoginAsGuest();
+        Make<WindowMiniGame>().gotoGame(7);
+        var jinhua = SmallGame<PostOfficeClientForSmallGameJinHua>(3, typeof(SmallGameSlotMachinesJinHuaControl));
+        Reach(() => jinhua.nowState == SmallGameJinHuaStateType.BetState);
+        jinhua.onUserChangeBetValue(1);
+        jinhua.onUserChangeBetType("bet_3");
+        Reach(() => GameCenter.NowUser.coin == 9000);
+        Assert.Equal(1000, jinhua.getSelfBetValue("bet_3"));
+    }
+
+}
+
+public abstract partial class GameTest
+{
+    /// <summary>The logged-in user as the server stand-in keeps it.</summary>
+    internal GameServer.User Me => Server.Users.ById(GameCenter.NowUser.userId);
+
+    /// <summary>Sets the user's coins on the server and tells the client, as a coin change would.</summary>
+    protected void SetCoins(long coins)
+    {
+        lock (Server.Gate)
+        {
+            Me.Bullet = coins;
+            Me.Online.Send("bullet_update", "user_id", Me.Id, "value", coins);
+        }
+        Reach(() => GameCenter.NowUser.coin == coins);
+    }
+
+    /// <summary>What the MiniGames scene holds: the control that clones the chosen game's prefab (games[slot]); returns the clone's T.</summary>
+    protected T SmallGame<T>(int slot, params System.Type[] components) where T : Component
+    {
+        GameObject[] games = new GameObject[4];
+        games[slot] = Prefab<T>(components);
+        Reach(() => SceneManager.GetActiveScene().name == "MiniGames");
+        Transform ui = UIRootWithCamera();
+        Make<SoundManager>(ui);
+        Make<WindowControl>(ui);
+        Make<AlertBox>(ui);
+        Make<SmallGameControl>(ui, setup: c => c.games = games);
+        T game = null;
+        Reach(() => (game = Object.FindObjectOfType<T>()) != null);
+        return game;
+    }
+}

@@ -83,7 +83,7 @@ public abstract partial class GameTest : IDisposable
         Reach(() => SceneManager.GetActiveScene().name == "Lobby");
         Transform ui = UIRootWithCamera();
         Make<SoundManager>(ui);
-        Make<WindowControl>(ui);
+        Make<LobbyWindowControl>(ui);
         Make<AlertBox>(ui);
         UILobby lobby = Make<UILobby>(ui, components: typeof(LobbyBranchControl));
         Reach(() => GameCenter.SystemLobbyState == SystemLobbyStatus.InLobby);

@@ -41,6 +41,10 @@ public class SmallGameTests : GameTest
         shark.onUserChangeBetValue(2);
         shark.onUserChangeBetType("FQ_2");
         Reach(() => shark.getNowUserBetCount("FQ_2") == 10000 && GameCenter.NowUser.coin == 0);
+        // The round plays on: the result, then the prize shown and paid.
+        var view = shark.GetComponent<SmallGameSlotMachinesJSYSControl>();
+        Reach(() => shark.nowState == SmallGameSharkStateType.PrizeState && GameCenter.NowUser.coin == Me.Bullet, 30);
+        Reach(() => view.resultLabel.text == Me.Bullet.ToString());
     }
 
     [Fact]
@@ -69,6 +73,46 @@ public class SmallGameTests : GameTest
         Assert.Equal(1000, jinhua.getSelfBetValue("bet_3"));
     }
 
+
+    [Fact]
+    public void BetsOverTheCoinsOfferTheCharge()
+    {
+        LoginAsGuest();
+        // The slots check on the client: a guest's 10000 coins are short of the smallest chip (20000).
+        Make<WindowMiniGame>().gotoGame(1);
+        var slots = SmallGame<PostOfficeClientForSmallGameSlotMachines>(0);
+        Reach(() => slots.isInit && slots.isUserCanBet);
+        slots.onUserBet("FISH_1", 1);
+        Assert.True(GameCenter.WINDOW.firstPayView.activeSelf);
+        Frames(30);
+        Assert.Equal(0, slots.slotBetPostionList["FISH_1"]);
+        Assert.Equal(10000, Me.Bullet);
+        // Leaving goes back to the lobby and off the server's table.
+        slots.closeMiniGame();
+        LobbyScene();
+        Assert.Empty(Server.Games[1].Players);
+        // The laba leaves the check to the server, which refuses a spin of 9 lines x 1000 on 5000 coins.
+        SetCoins(5000);
+        Make<WindowMiniGame>().gotoGame(4);
+        var laba = SmallGame<PostOfficeClientForSmallGameLaba>(1, typeof(SmallGameSlotMachinesLaBaControl));
+        Reach(() => laba.isNowMainActionAvialable && laba.nowUserCoin == 5000);
+        laba.onUserAction();
+        Reach(() => GameCenter.WINDOW.firstPayView.activeSelf);
+        Assert.Equal(SmallGameLabaActionType.Start, laba.nowMainActionType);
+        Assert.Equal(5000, Me.Bullet);
+    }
+
+    [Fact]
+    public void BankerRefused()
+    {
+        LoginAsGuest();
+        Make<WindowMiniGame>().gotoGame(5);
+        var shark = SmallGame<PostOfficeClientForSmallGameShark>(2, typeof(SmallGameSlotMachinesJSYSControl));
+        Reach(() => shark.nowState == SmallGameSharkStateType.BetState);
+        shark.onUserBanker();
+        Reach(() => GameCenter.ALERT.alertLabel.text == "上庄需要至少 500 万金币");
+        Assert.Equal(-1, shark.nowUserBankerStatus);
+    }
 }
 
 public abstract partial class GameTest
@@ -95,7 +139,7 @@ public abstract partial class GameTest
         Reach(() => SceneManager.GetActiveScene().name == "MiniGames");
         Transform ui = UIRootWithCamera();
         Make<SoundManager>(ui);
-        Make<WindowControl>(ui);
+        Make<WindowControl>(ui, setup: w => w.firstPayHolder.SetActive(false));
         Make<AlertBox>(ui);
         Make<SmallGameControl>(ui, setup: c => c.games = games);
         T game = null;

@@ -135,10 +135,9 @@ public abstract partial class GameTest
     protected T SmallGame<T>(int slot, params System.Type[] components) where T : Component
     {
         GameObject[] games = new GameObject[4];
-        games[slot] = Prefab<T>(components);
+        games[slot] = Prefab<T>(components: components);
         Reach(() => SceneManager.GetActiveScene().name == "MiniGames");
         Transform ui = UIRootWithCamera();
-        Make<SoundManager>(ui);
         Make<WindowControl>(ui, setup: w => w.firstPayHolder.SetActive(false));
         Make<AlertBox>(ui);
         Make<SmallGameControl>(ui, setup: c => c.games = games);

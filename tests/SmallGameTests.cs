@@ -83,7 +83,7 @@ public class SmallGameTests : GameTest
         var slots = SmallGame<PostOfficeClientForSmallGameSlotMachines>(0);
         Reach(() => slots.isInit && slots.isUserCanBet);
         slots.onUserBet("FISH_1", 1);
-        Assert.True(GameCenter.WINDOW.firstPayView.activeSelf);
+        Assert.True(GameCenter.WINDOW.firstPayHolder.activeSelf);
         Frames(30);
         Assert.Equal(0, slots.slotBetPostionList["FISH_1"]);
         Assert.Equal(10000, Me.Bullet);
@@ -97,7 +97,7 @@ public class SmallGameTests : GameTest
         var laba = SmallGame<PostOfficeClientForSmallGameLaba>(1, typeof(SmallGameSlotMachinesLaBaControl));
         Reach(() => laba.isNowMainActionAvialable && laba.nowUserCoin == 5000);
         laba.onUserAction();
-        Reach(() => GameCenter.WINDOW.firstPayView.activeSelf);
+        Reach(() => GameCenter.WINDOW.firstPayHolder.activeSelf);
         Assert.Equal(SmallGameLabaActionType.Start, laba.nowMainActionType);
         Assert.Equal(5000, Me.Bullet);
     }

@@ -186,9 +186,16 @@ public abstract partial class GameTest : IDisposable
                     for (int i = 0; i < a.Length; i++) a.SetValue(Part(ft.GetElementType(), f.Name + i, parent, depth), i);
                     f.SetValue(target, a);
                 }
-                // A game component beside this one on its object is the one linked, as in a prefab.
-                else if (IsPart(ft, depth)) f.SetValue(target, ft.Assembly == typeof(GameControl).Assembly && parent.GetComponent(ft) is Component own ? own : Part(ft, f.Name, parent, depth));
+                else if (IsPart(ft, depth)) f.SetValue(target, Own(ft, parent) ?? Part(ft, f.Name, parent, depth));
             }
+    }
+
+    // A game component on this object or one above it is the one linked, as a prefab links its own parts.
+    static Component Own(Type t, Transform at)
+    {
+        for (; t.Assembly == typeof(GameControl).Assembly && at != null; at = at.parent)
+            if (at.GetComponent(t) is Component c) return c;
+        return null;
     }
 
     // Windows that the code makes from a prefab when it needs them are not linked in a scene.

@@ -223,9 +223,6 @@ namespace GameServer
             on["room_count_new"] = counts;
             on["room_count"] = counts;
 
-            // The old and new fish pools: no client code sends these, and the pools are not run here.
-            foreach (string t in new[] { "fry_init", "fry_oper", "fishpond_upgrade", "fry_new_init", "fry_new_use", "fry_new_feed_one", "fry_new_feed_all", "fry_new_sale", "fishpond_new_upgrade" })
-                on[t] = (s, m) => s.Send(m.S("type"), "status", 2, "desc", "鱼池暂未开放");
         }
 
         const int MakeupCost = 10000, JackpotSpend = 100000;

@@ -147,6 +147,7 @@ namespace GameServer
             Shop(d);
             Pk(d);
             SmallGames(d);
+            Ponds(d);
             return d;
         }
 

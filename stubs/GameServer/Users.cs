@@ -24,6 +24,7 @@ namespace GameServer
         public List<string[]> Gives = new List<string[]>(), Exchanges = new List<string[]>();
         public HashSet<string> Done = new HashSet<string>();
         public Dictionary<string, int> Marks = new Dictionary<string, int>();
+        public readonly Pond Pound = new Pond(), Pool = new Pond();
         public DateTime Registered = DateTime.Now, LastDay = DateTime.Today;
         public long Spent;
         public bool Fresh = true, Renamed;

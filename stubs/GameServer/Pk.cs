@@ -19,7 +19,7 @@ namespace GameServer
     internal partial class Room
     {
         public PkState Pk;
-        const int PkLength = 120, PkFinal = 30, PkCountdown = 3;
+        const int PkFinal = 30, PkCountdown = 3;
 
         public bool PkRunning { get { return Pk != null && !Pk.Over && DateTime.Now >= Pk.Start; } }
 
@@ -39,7 +39,7 @@ namespace GameServer
             {
                 if (Pk.Ready.Count < Pk.Matched.Count && now < Pk.Made.AddSeconds(10)) return false;
                 Pk.Start = now.AddSeconds(PkCountdown);
-                Pk.End = Pk.Start.AddSeconds(PkLength);
+                Pk.End = Pk.Start.AddSeconds(Srv.PkSeconds);
                 Send("pk_match_start", "expectation_time", PkCountdown, "energy_level", "100,300,600");
                 return false;
             }
@@ -158,7 +158,14 @@ namespace GameServer
     {
         public const int PkHp = 1000;
 
+        // Free PK: three free entries a day; PK and pro PK: a PK ticket a match. Both are taken when the match is made.
         static readonly Dictionary<int, string> PkTicket = new Dictionary<int, string> { { 11, null }, { 12, "TICKET_PK_ENTRY" }, { 13, "TICKET_PK_ENTRY" } };
+        const int PkFreeADay = 3;
+
+        static int PkEntries(User u, int type) { return PkTicket[type] == null ? PkFreeADay - u.Mark("pk_free") : u.ItemCount(PkTicket[type]); }
+
+        // As the PK window reads it: 0 may sign up, -2 no ticket, -3 no free entry left today.
+        static int PkStatus(User u, int type) { return PkEntries(u, type) > 0 ? 0 : PkTicket[type] == null ? -3 : -2; }
 
         /// <summary>Once a second: a PK queue makes a match at 4 players or after 10 s of waiting; PVP sign-ups go in after 5 s.</summary>
         public static void MatchTick(Server srv)
@@ -172,7 +179,7 @@ namespace GameServer
                 foreach (Session p in q.Value.Keys.Take(4).ToList())
                 {
                     q.Value.Remove(p);
-                    if (PkTicket[q.Key] != null) p.User.UseItem(PkTicket[q.Key], 1);
+                    if (PkTicket[q.Key] != null) p.User.UseItem(PkTicket[q.Key], 1); else p.User.SetMark("pk_free", p.User.Mark("pk_free") + 1);
                     p.Match = room;
                     room.Pk.Matched.Add(p);
                     p.Send("pk_match_apply", "status", 0, "player_count", 4);
@@ -190,14 +197,14 @@ namespace GameServer
         {
             on["pk_match_check_ticket"] = (s, m) => s.Send("pk_match_check_ticket", "index", 11, "list", Session.Json(PkTicket.Select(t => new
             {
-                roomType = t.Key, type = t.Key, tickets = t.Value == null ? new object[0] : new object[] { new { id = t.Value, count = 1 } }, status = 0,
-                pvpSignupInfoIndex = t.Key - 11, count = t.Value == null ? 0 : s.User.ItemCount(t.Value), desc = t.Value == null ? "免费场" : "需要入场券 1 张", roomMinDesc = "4 人开赛"
+                roomType = t.Key, type = t.Key, tickets = t.Value == null ? new object[0] : new object[] { new { id = t.Value, count = 1 } }, status = PkStatus(s.User, t.Key),
+                pvpSignupInfoIndex = (int)s.Srv.Data.PvpOfRoom(t.Key)["index"], count = PkEntries(s.User, t.Key), desc = t.Value == null ? "免费场" : "需要入场券 1 张", roomMinDesc = "4 人开赛"
             })));
             on["pk_match_apply"] = (s, m) =>
             {
                 int type = m.I("room_type");
                 if (!PkTicket.ContainsKey(type) || s.Room != null) { s.Send("pk_match_apply", "status", 2, "desc", "不能报名"); return; }
-                if (PkTicket[type] != null && s.User.ItemCount(PkTicket[type]) < 1) { s.Send("pk_match_apply", "status", 5, "desc", "入场券不足"); return; }
+                if (PkStatus(s.User, type) != 0) { s.Send("pk_match_apply", "status", 5, "desc", PkTicket[type] == null ? "今日免费次数已用完" : "入场券不足"); return; }
                 foreach (var other in s.Srv.PkQueue.Values) other.Remove(s);
                 Dictionary<Session, DateTime> q;
                 if (!s.Srv.PkQueue.TryGetValue(type, out q)) s.Srv.PkQueue[type] = q = new Dictionary<Session, DateTime>();

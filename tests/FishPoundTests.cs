@@ -95,8 +95,9 @@ public abstract partial class GameTest
     protected UIFishPound PoundScene()
     {
         Reach(() => SceneManager.GetActiveScene().name == "FishPound");
-        GameCenter.GD.perfabCollection.perfabForFishPoundInterface = Prefab<FishPoundInterface>(i => i.GetComponent<FishPoundWindowControl>().windowFishPound.gameObject.SetActive(false),
-            typeof(UIFishPound), typeof(FishPoundWindowControl));
+        GameObject prefab = Prefab<FishPoundInterface>(typeof(UIFishPound), typeof(FishPoundWindowControl));
+        prefab.GetComponent<FishPoundWindowControl>().windowFishPound.gameObject.SetActive(false);
+        GameCenter.GD.perfabCollection.perfabForFishPoundInterface = prefab;
         Transform ui = UIRootWithCamera();
         Make<AlertBox>(ui);
         Make<UIInterfaceControl>(ui, setup: c => c.type = SystemSceneType.FishPool);

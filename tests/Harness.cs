@@ -147,7 +147,7 @@ public abstract partial class GameTest : IDisposable
     }
 
     /// <summary>A prefab, as a project would hold it: T (and other components) and their parts on an object outside the scene, cloned into the scene by Instantiate.</summary>
-    protected static GameObject Prefab<T>(Action<T> setup = null, params Type[] components) where T : Component
+    protected static GameObject Prefab<T>(params Type[] components) where T : Component
     {
         FieldInfo building = typeof(GameObject).Assembly.GetType("UnityEngine.Scene").GetField("building", BindingFlags.Static | BindingFlags.NonPublic);
         building.SetValue(null, true);
@@ -156,7 +156,6 @@ public abstract partial class GameTest : IDisposable
             GameObject go = new GameObject(typeof(T).Name);
             T c = go.AddComponent<T>();
             foreach (Component x in components.Select(go.AddComponent).Prepend(c).ToArray()) Fill(x, go.transform);
-            setup?.Invoke(c);
             return go;
         }
         finally { building.SetValue(null, false); }

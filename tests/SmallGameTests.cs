@@ -135,7 +135,7 @@ public abstract partial class GameTest
     protected T SmallGame<T>(int slot, params System.Type[] components) where T : Component
     {
         GameObject[] games = new GameObject[4];
-        games[slot] = Prefab<T>(components: components);
+        games[slot] = Prefab<T>(components);
         Reach(() => SceneManager.GetActiveScene().name == "MiniGames");
         Transform ui = UIRootWithCamera();
         Make<WindowControl>(ui, setup: w => w.firstPayHolder.SetActive(false));

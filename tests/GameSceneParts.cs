@@ -120,6 +120,7 @@ public abstract partial class GameTest
     static void GameHud(UIGameScene g, GameVariable.BatteryControl[] seats)
     {
         Keep(g.batterys, 0);
+        g.prefabSetting.UISlefFish = Prefab<UIPKSelfFishControl>();
         g.batterys = seats;
         g.ruleTimeLabels = Keep(g.ruleTimeLabels, 4);
         foreach (JackPotControl j in g.GetComponentsInChildren<JackPotControl>(true)) j.RunPanel.gameObject.SetActive(false);

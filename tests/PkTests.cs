@@ -20,11 +20,19 @@ public class PkTests : GameTest
         pk.PKStart();
         UISignUpPK signup = SignupPKScene();
         Reach(() => signup.waitLabel.text.StartsWith(GameCenter.DD.GetText("S_SignupPKSignuped")));
-        UIGameScene game = GameScene();
-        Assert.True(GameCenter.IsPKGameScene());
+        UIGameScene game = PkRoom();
         Reach(() => GameCenter.IsPKStart);
-        Reach(() => GameCenter.IsPKEnd, 15);
-        Reach(() => Me.Bullet == 20000 && GameCenter.NowUser.coin == 20000);
+        // Alone in the match: first when its time is up, paid the first prize.
+        Reach(() => game.pkRankControl.holder.activeSelf, 15);
+        UIPKRankItem first = game.pkRankControl.items[0];
+        Assert.Equal(GameCenter.NowUser.userNickname, first.userNameLabel.text);
+        Assert.Equal("10000", first.rewardItems[0].countLabel.text);
+        Assert.Equal("100%", first.hpLabel.text);
+        game.OnUserPKEnd();
+        LoadWith("Login", LoginObjects);
+        LobbyScene();
+        Assert.Equal(20000, GameCenter.NowUser.coin);
+        Assert.Equal(1, Me.Mark("pk_free"));
     }
 }
 
@@ -69,16 +77,36 @@ public abstract partial class GameTest
         build();
     }
 
+    /// <summary>The Login scene's objects, for the re-logins into and out of PK.</summary>
+    protected static void LoginObjects()
+    {
+        Transform ui = UIRootWithCamera();
+        Make<WindowControl>(ui);
+        Make<AlertBox>(ui);
+        Make<UILogin>(ui);
+    }
+
+    /// <summary>The PK room: the Game scene with its rank board closed and its rows' reward items linked.</summary>
+    protected UIGameScene PkRoom()
+    {
+        UIGameScene game = GameScene();
+        Assert.True(GameCenter.IsPKGameScene());
+        UIPKRankControl rank = game.pkRankControl;
+        rank.holder.SetActive(false);
+        rank.items = Keep(rank.items, 4);
+        for (int i = 0; i < rank.items.Length; i++)
+        {
+            Fill(rank.items[i], rank.items[i].transform, 1);
+            rank.items[i].rewardItems = Keep(rank.items[i].rewardItems, 2);
+            rank.items[i].index = i + 1;
+        }
+        return game;
+    }
+
     /// <summary>The PK re-login (its Login scene) and the SignupPK scene that follows it.</summary>
     protected UISignUpPK SignupPKScene()
     {
-        LoadWith("Login", () =>
-        {
-            Transform ui = UIRootWithCamera();
-            Make<WindowControl>(ui);
-            Make<AlertBox>(ui);
-            Make<UILogin>(ui);
-        });
+        LoadWith("Login", LoginObjects);
         UISignUpPK signup = null;
         LoadWith("SignupPK", () =>
         {

@@ -20,6 +20,9 @@ namespace GameServer
     {
         public PkState Pk;
         const int PkFinal = 30, PkCountdown = 3;
+        static readonly int[] PkEnergy = { 100, 300, 600 };
+
+        double Energy(Session s) { return Math.Round(Math.Min(1000, Pk.Score[s.User.Id] / 10.0), 1); }
 
         public bool PkRunning { get { return Pk != null && !Pk.Over && DateTime.Now >= Pk.Start; } }
 
@@ -40,7 +43,7 @@ namespace GameServer
                 if (Pk.Ready.Count < Pk.Matched.Count && now < Pk.Made.AddSeconds(10)) return false;
                 Pk.Start = now.AddSeconds(PkCountdown);
                 Pk.End = Pk.Start.AddSeconds(Srv.PkSeconds);
-                Send("pk_match_start", "expectation_time", PkCountdown, "energy_level", "100,300,600");
+                Send("pk_match_start", "expectation_time", PkCountdown, "energy_level", string.Join(",", PkEnergy));
                 return false;
             }
             if (Pk.Over || now < Pk.Start) return false;
@@ -61,7 +64,7 @@ namespace GameServer
         void PkScore(Session s, long prize)
         {
             Pk.Score[s.User.Id] += prize;
-            Send("pk_match_update_energy", "user_id", s.User.Id, "energy", Math.Round(Math.Min(1000, Pk.Score[s.User.Id] / 10.0), 1));
+            Send("pk_match_update_energy", "user_id", s.User.Id, "energy", Energy(s));
             if (Srv.Rand.Next(8) != 0 || Srv.Data.PkSkills.Count == 0) return;
             List<string> mine = Pk.Skills[s.User.Id];
             mine.Add(Srv.Data.PkSkills.Keys.ElementAt(Srv.Rand.Next(Srv.Data.PkSkills.Count)));
@@ -80,11 +83,11 @@ namespace GameServer
                 p.User.PkScore += (int)Math.Min(int.MaxValue / 4, Pk.Score[p.User.Id]);
                 return new
                 {
-                    seq = i + 1, shipNum = p.Seat, pkScore = (int)Math.Min(int.MaxValue, Pk.Score[p.User.Id]), groove = p.User.MaxGunValue, userName = p.User.Nick,
+                    seq = i + 1, shipNum = p.Seat, pkScore = (int)Math.Min(int.MaxValue, Pk.Score[p.User.Id]), groove = PkEnergy.Count(e => Energy(p) >= e), userName = p.User.Nick,
                     userId = p.User.Id, prizes = prize > 0 ? new[] { new { id = "COIN", count = (int)prize } } : new object[0], hp = Pk.Hp[p.User.Id], isFirstWin = i == 0
                 };
             }).ToList();
-            Send("pk_match_end", "list", Session.Json(list), "show_dial", 0, "dial_info", "[]", "dial_result", "", "show_jp", 0);
+            Send("pk_match_end", "list", Session.Json(list), "show_dial", 0, "dial_info", "[]", "show_jp", 0);
             if (rank.Count > 0) foreach (Session o in Srv.Sessions.Where(x => x.User != null))
                 o.Send("barrage", "user_name", rank[0].User.Nick, "barrage_type", 2, "item_id", "COIN", "item_count", 10000 * Math.Max(1, Pk.Matched.Count), "desc", rank[0].User.Nick + " 赢得 PK 赛冠军");
             foreach (Session p in rank) Send("bullet_update", "user_id", p.User.Id, "value", p.User.Bullet);

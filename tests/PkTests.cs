@@ -34,6 +34,46 @@ public class PkTests : GameTest
         Assert.Equal(20000, GameCenter.NowUser.coin);
         Assert.Equal(1, Me.Mark("pk_free"));
     }
+
+    [Fact]
+    public void CancelledSignUp()
+    {
+        LoginAsGuest();
+        Refresh(u => u.MaxGunValue = 10);
+        OpenPK().PKStart();
+        UISignUpPK signup = SignupPKScene();
+        Reach(() => GameCenter.SystemSignupPKStatus == SystemSignupPKStatus.Waiting);
+        signup.CancelSignUp();
+        LoadWith("Login", LoginObjects);
+        LobbyScene();
+        // Off the queue and the free entry kept.
+        Assert.Empty(Server.PkQueue.SelectMany(q => q.Value));
+        Assert.Equal(GameCenter.DD.GetText("R_PKSignupFreeCount", "3"), OpenPK().freeCostItem.countLabel.text);
+    }
+
+    [Fact]
+    public void NoTicketNoSignUp()
+    {
+        LoginAsGuest();
+        Refresh(u => u.MaxGunValue = 100);
+        UIPKGame pk = OpenPK();
+        pk.UpdatePKInfo2();
+        Assert.True(pk.buttonJoin.isEnabled);
+        pk.PKStart();
+        Assert.Equal(GameCenter.DD.GetText("S_SignupPKLessItem"), GameCenter.ALERT.alertLabel.text);
+        Assert.True(GameCenter.IsState(SystemStatus.Lobby));
+        // A ticket shown in the window but gone by the sign-up: the PK server refuses it and the route goes back.
+        Stock(("TICKET_PK_ENTRY", 1));
+        pk = OpenPK();
+        pk.UpdatePKInfo2();
+        lock (Server.Gate) Me.UseItem("TICKET_PK_ENTRY", 1);
+        pk.PKStart();
+        SignupPKScene();
+        Reach(() => GameCenter.ALERT.alertLabel.text == "入场券不足");
+        LoadWith("Login", LoginObjects);
+        LobbyScene();
+        Assert.Empty(Server.PkQueue.SelectMany(q => q.Value));
+    }
 }
 
 public abstract partial class GameTest

@@ -13,7 +13,7 @@ public class PkTests : GameTest
     {
         LoginAsGuest();
         Refresh(u => u.MaxGunValue = 10);
-        Server.PkSeconds = 5;
+        Server.PkSeconds = 8;
         UIPKGame pk = OpenPK();
         Assert.True(pk.buttonJoin.isEnabled);
         Assert.Equal(GameCenter.DD.GetText("R_PKSignupFreeCount", "3"), pk.freeCostItem.countLabel.text);
@@ -22,6 +22,17 @@ public class PkTests : GameTest
         Reach(() => signup.waitLabel.text.StartsWith(GameCenter.DD.GetText("S_SignupPKSignuped")));
         UIGameScene game = PkRoom();
         Reach(() => GameCenter.IsPKStart);
+        // A shield skill dropped (as a catch drops it) and cast from its button.
+        lock (Server.Gate)
+        {
+            Me.Online.Room.Pk.Skills[Me.Id].Add("PKS_3");
+            Me.Online.Room.Send("pk_skill_update", "user_id", Me.Id, "skills", "PKS_3");
+        }
+        Reach(() => game.pkSkills[0].skillSp.spriteName == "PKSkill_3");
+        game.pkSkills[0].skillSp.gameObject.SendMessage("OnClick");
+        PKStatusControl me = GameCenter.ShipPKStatusList[GameCenter.ShipNowUserIndex];
+        Reach(() => me.bufferList.Values.Any(b => b.id == "PKS_3") && !game.pkSkills[0].holder.activeSelf);
+        Assert.Empty(Me.Online.Room.Pk.Skills[Me.Id]);
         // Alone in the match: first when its time is up, paid the first prize.
         Reach(() => game.pkRankControl.holder.activeSelf, 15);
         UIPKRankItem first = game.pkRankControl.items[0];

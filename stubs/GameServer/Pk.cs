@@ -93,7 +93,7 @@ namespace GameServer
             foreach (Session p in rank) Send("bullet_update", "user_id", p.User.Id, "value", p.User.Bullet);
         }
 
-        public const int PvpBullets = 300;
+        int PvpBullets { get { return Srv.PvpBullets; } }
 
         void PvpUpdate(Session s)
         {

@@ -44,7 +44,7 @@ namespace GameServer
         internal readonly Dictionary<int, Dictionary<Session, DateTime>> PkQueue = new Dictionary<int, Dictionary<Session, DateTime>>();
         internal readonly Dictionary<Session, DateTime> PvpQueue = new Dictionary<Session, DateTime>();
         internal long Pool;
-        internal int PkSeconds = 120;
+        internal int PkSeconds = 120, PvpBullets = 300;
         internal readonly List<Session> Sessions = new List<Session>();
         internal readonly Random Rand = new Random();
         internal Tables Data;

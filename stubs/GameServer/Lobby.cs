@@ -137,11 +137,11 @@ namespace GameServer
                 new { recharge_package_type = 1, recharge_package_value = 6, recharge_package_flag = 0, recharge_package_name = "首充礼包", item_list = new[] { new { id = "COIN", count = 60000 }, new { id = "TOOLSLOCK", count = 5 } }, weapon_list = new object[0] }
             }));
 
-            // JP stars: shooting fills them; a full star opens a wheel.
+            // JP stars: shooting fills them (Count tells when one fills); a full star opens a wheel. The client opens a star by its place in the list.
             on["jp_star_update_info"] = (s, m) => s.Send("jp_star_update_info", "jp_star_info", Stars(s.User), "count_down", SecondsToTomorrow);
             on["jp_star_open"] = (s, m) =>
             {
-                int i = m.I("open_index");
+                int i = m.I("open_index", -1) + 1;
                 long limit = 10000L * i;
                 if (i < 1 || i > 5 || s.User.Mark("star" + i) != 0 || s.User.Mark("water") < limit) { s.Send("jp_star_open", "status", 1, "desc", "能量未满"); return; }
                 s.User.SetMark("star" + i, 1);

@@ -64,6 +64,8 @@ namespace GameServer
             u.SetMark(counter, u.Mark(counter) + n);
             foreach (object[] t in TaskTable.Where(t => (string)t[2] == counter && u.Mark(counter) - n < (int)t[1] && u.Mark(counter) >= (int)t[1]))
                 s.Send("task_update", "id", t[0], "status", TaskStatus(u, t), "progress", t[1]);
+            if (counter == "water" && u.Mark(counter) / 10000 > (u.Mark(counter) - n) / 10000)
+                s.Send("jp_star_update_info", "jp_star_info", Stars(u), "count_down", SecondsToTomorrow);
         }
 
         static readonly KeyValuePair<string, int>[] ChestPrizes = { P("TORPEDO_1", 1), P("TORPEDO_2", 1), P("TOOLSRAGE", 2), P("TICKET_PK_FRAG", 2) };

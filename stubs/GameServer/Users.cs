@@ -27,7 +27,7 @@ namespace GameServer
         public readonly Pond Pound = new Pond(), Pool = new Pond();
         public DateTime Registered = DateTime.Now, LastDay = DateTime.Today;
         public long Spent;
-        public bool Fresh = true, Renamed;
+        public bool Fresh = true, Renamed, PkServer;
         public DateTime LastSeen;
         public Session Online;
 

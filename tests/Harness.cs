@@ -139,7 +139,8 @@ public abstract partial class GameTest : IDisposable
         go.SetActive(false);
         if (parent != null) go.transform.SetParent(parent);
         T c = go.AddComponent<T>();
-        foreach (Component x in components.Select(go.AddComponent).Prepend(c).ToArray()) Fill(x, go.transform);
+        Fill(c, go.transform);
+        foreach (Type t in components) Fill(go.AddComponent(t), go.transform);
         setup?.Invoke(c);
         if (keep) UnityEngine.Object.DontDestroyOnLoad(go);
         go.SetActive(true);
@@ -155,7 +156,7 @@ public abstract partial class GameTest : IDisposable
         {
             GameObject go = new GameObject(typeof(T).Name);
             T c = go.AddComponent<T>();
-            foreach (Component x in components.Select(go.AddComponent).Prepend(c).ToArray()) Fill(x, go.transform);
+            foreach (Component x in components.Select(go.AddComponent).Prepend(c).ToArray()) Fill(x, go.transform, own: components.Length > 0);
             return go;
         }
         finally { building.SetValue(null, false); }
@@ -172,7 +173,7 @@ public abstract partial class GameTest : IDisposable
         return cam.transform;
     }
 
-    static void Fill(object target, Transform parent, int depth = 2)
+    static void Fill(object target, Transform parent, int depth = 2, bool own = false)
     {
         for (Type t = target.GetType(); t != null && t.Assembly == typeof(GameControl).Assembly; t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -185,11 +186,11 @@ public abstract partial class GameTest : IDisposable
                     for (int i = 0; i < a.Length; i++) a.SetValue(Part(ft.GetElementType(), f.Name + i, parent, depth), i);
                     f.SetValue(target, a);
                 }
-                else if (IsPart(ft, depth)) f.SetValue(target, Own(ft, parent) ?? Part(ft, f.Name, parent, depth));
+                else if (IsPart(ft, depth)) f.SetValue(target, (own ? Own(ft, parent) : null) ?? Part(ft, f.Name, parent, depth, own));
             }
     }
 
-    // A game component on this object or one above it is the one linked, as a prefab links its own parts.
+    // In a prefab of several components, a game component on this object or one above it is the one linked.
     static Component Own(Type t, Transform at)
     {
         for (; t.Assembly == typeof(GameControl).Assembly && at != null; at = at.parent)
@@ -207,7 +208,7 @@ public abstract partial class GameTest : IDisposable
             || typeof(UIRect).IsAssignableFrom(t) || typeof(UIWidgetContainer).IsAssignableFrom(t) || t == typeof(UIInput)
             || t == typeof(UIScrollView) || t == typeof(UIPlayTween) || t == typeof(UISpriteAnimation) || typeof(UITweener).IsAssignableFrom(t)));
 
-    static object Part(Type t, string name, Transform parent, int depth)
+    static object Part(Type t, string name, Transform parent, int depth, bool own = false)
     {
         GameObject go = new GameObject(name);
         go.transform.SetParent(parent);
@@ -215,7 +216,7 @@ public abstract partial class GameTest : IDisposable
         if (t == typeof(Transform)) return go.transform;
         Component c = go.AddComponent(t);
         if (c is UIWidget w) w.gameObject.AddComponent<BoxCollider>();
-        if (t.Assembly == typeof(GameControl).Assembly) Fill(c, go.transform, depth - 1);
+        if (t.Assembly == typeof(GameControl).Assembly) Fill(c, go.transform, depth - 1, own);
         return c;
     }
 

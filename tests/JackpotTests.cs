@@ -65,7 +65,8 @@ public class JackpotTests : GameTest
     {
         UIJPStarControl stars = Make<PostOfficeClientForJPStarStatus>(game.transform.parent, setup: c =>
         {
-            UIJPStarControl s = c.GetComponent<UIJPStarControl>();
+            UIJPStarControl s = c.jpStarControl = OnOwnObject(c, c.jpStarControl);
+            s.jpStartClient = OnOwnObject(s, s.jpStartClient);
             s.jackPotControl = game.jackPotControl;
             s.holder.SetActive(false);
             s.holder.AddComponent<TweenScale>();

@@ -14,12 +14,11 @@ public abstract partial class GameTest
         return GameScene();
     }
 
-    /// <summary>A prefab whose T is then set up as the project holds it (setup adds components, no objects).</summary>
-    protected static GameObject Prefab<T>(Action<T> setup) where T : Component
+    /// <summary>The sound manager's clips (music, shots, rage, torpedo...): one each.</summary>
+    static void Sounds(SoundManager s)
     {
-        GameObject go = Prefab<T>();
-        setup(go.GetComponent<T>());
-        return go;
+        foreach (var f in typeof(SoundManager).GetFields())
+            if (f.FieldType == typeof(AudioClip[])) f.SetValue(s, new[] { new AudioClip() });
     }
 
     /// <summary>Fish pool prefabs: FishControl with its collider on the Fish layer; no animator controller to wait on.</summary>
@@ -78,6 +77,7 @@ public abstract partial class GameTest
         a.diamondPrefab = a.itemPrefab = a.pkSoulPrefab = a.pkSkillItemPrefab = Fly(typeof(tk2dSprite));
         a.scorePrefab = Fly(typeof(tk2dTextMesh));
         a.fishDeadParticles = new[] { Effect(), Effect(), Effect() };
+        a.uiAward.holder.SetActive(false);
     }
 
     /// <summary>The skill buttons: Lock, Auto, torpedo panel, Rage, Diamond; five torpedo levels; the triple battery.</summary>
@@ -106,7 +106,7 @@ public abstract partial class GameTest
         }
     }
 
-    /// <summary>A battery seat: bottom two seats, top two turned round; the lock bar shows only with a locked fish.</summary>
+    /// <summary>A battery seat: bottom two seats, top two turned round; the lock bar shows only with a locked fish; level-up prizes sparkle.</summary>
     static void Seat(GameVariable.BatteryControl b, int seat)
     {
         b.registIndex = seat;
@@ -114,6 +114,7 @@ public abstract partial class GameTest
         if (seat > 1) b.transform.localEulerAngles = new Vector3(0, 0, 180);
         b.lockBarControl.gameObject.AddComponent<UISprite>();
         b.lockBarControl.gameObject.SetActive(false);
+        foreach (UIItem prize in b.levelEffect.items) new GameObject("Sparkle").AddComponent<ParticleSystem>().transform.SetParent(prize.transform);
     }
 
     /// <summary>The HUD links the four seats; its windows, alerts and the jackpot reels are hidden until shown.</summary>
@@ -127,6 +128,9 @@ public abstract partial class GameTest
         foreach (GameObject alert in new[] { g.JLComming, g.LKComming, g.HYBossComming, g.fishTideTag.gameObject }) alert.SetActive(false);
         foreach (var f in typeof(GameWindowControl).GetFields())
             if (f.GetValue(g.gameWindowControl) is MonoBehaviour w && f.FieldType.Name.StartsWith("Window")) w.gameObject.SetActive(false);
+        WindowUpgrade upgrade = g.gameWindowControl.windowUpgrade;
+        Fill(upgrade, upgrade.transform, 1);
+        upgrade.items = Keep(upgrade.items, GameCenter.GD.weaponUpgradeInfoes.Length);
     }
 
     // Keeps the first n of the parts filled in for an array field and removes the others from the scene.

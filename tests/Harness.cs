@@ -83,7 +83,7 @@ public abstract partial class GameTest : IDisposable
     {
         Reach(() => SceneManager.GetActiveScene().name == "Lobby");
         Transform ui = UIRootWithCamera();
-        Make<SoundManager>(setup: s => s.bgMusic = new AudioClip[1]); // a root object: it outlives scene loads (DontDestroyOnLoad), the UI does not
+        Make<SoundManager>(setup: Sounds); // a root object: it outlives scene loads (DontDestroyOnLoad), the UI does not
         Make<LobbyWindowControl>(ui);
         Make<AlertBox>(ui);
         UILobby lobby = Make<UILobby>(ui, components: typeof(LobbyBranchControl));
@@ -148,7 +148,7 @@ public abstract partial class GameTest : IDisposable
     }
 
     /// <summary>A prefab, as a project would hold it: T (and other components) and their parts on an object outside the scene, cloned into the scene by Instantiate.</summary>
-    protected static GameObject Prefab<T>(params Type[] components) where T : Component
+    protected static GameObject Prefab<T>(Action<T> setup = null, params Type[] components) where T : Component
     {
         FieldInfo building = typeof(GameObject).Assembly.GetType("UnityEngine.Scene").GetField("building", BindingFlags.Static | BindingFlags.NonPublic);
         building.SetValue(null, true);
@@ -157,6 +157,7 @@ public abstract partial class GameTest : IDisposable
             GameObject go = new GameObject(typeof(T).Name);
             T c = go.AddComponent<T>();
             foreach (Component x in components.Select(go.AddComponent).Prepend(c).ToArray()) Fill(x, go.transform, own: components.Length > 0);
+            setup?.Invoke(c);
             return go;
         }
         finally { building.SetValue(null, false); }

@@ -39,6 +39,8 @@ public class PkTests : GameTest
         Assert.Equal(GameCenter.NowUser.userNickname, first.userNameLabel.text);
         Assert.Equal("10000", first.rewardItems[0].countLabel.text);
         Assert.Equal("100%", first.hpLabel.text);
+        // The play-again offer reads the tickets anew: two free entries left today.
+        Reach(() => GameCenter.RestartPKTicketInfo != null && GameCenter.RestartPKTicketInfo.count == 2);
         game.OnUserPKEnd();
         LoadWith("Login", LoginObjects);
         LobbyScene();

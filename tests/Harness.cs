@@ -56,7 +56,7 @@ public abstract partial class GameTest : IDisposable
         p.perfabForWeChatAuthor = Prefab<UIWeChatAuthorControl>();
         p.perfabForGetItemEffect = Prefab<UIGetItemControl>();
         p.perfabForOfflineSaling = Prefab<UIOfflineSalingControl>();
-        p.perfabForSevenDayDailRoll = Prefab<UISevenDayDialRollControl>();
+        p.perfabForSevenDayDailRoll = Prefab<UISevenDayDialRollControl>(SevenDialParts);
         GameCenter.GD.nowLobbyInterface = Prefab<UISceneControl>();
         foreach (WeaponInfo w in GameCenter.GD.branchDatabase.weaponInfoes)
         {
@@ -217,6 +217,7 @@ public abstract partial class GameTest : IDisposable
         if (t == typeof(Transform)) return go.transform;
         Component c = go.AddComponent(t);
         if (c is UIWidget w) w.gameObject.AddComponent<BoxCollider>();
+        if (c is UIScrollView) go.AddComponent<UIPanel>();
         if (t.Assembly == typeof(GameControl).Assembly) Fill(c, go.transform, depth - 1, own);
         return c;
     }

@@ -18,7 +18,11 @@ namespace GameServer
 
         static object SignData(User u)
         {
-            return Enumerable.Range(0, 7).Select(i => WeekStart.AddDays(i).ToString("yyyy-MM-dd")).Select(d => new { time = d, status = u.Done.Contains("sign_" + d) ? 1 : 0 });
+            // 1 signed, -1 missed (may be made up), 0 not due yet.
+            return Enumerable.Range(0, 7).Select(i => WeekStart.AddDays(i)).Select(d => new
+            {
+                time = d.ToString("yyyy-MM-dd"), status = u.Done.Contains("sign_" + d.ToString("yyyy-MM-dd")) ? 1 : d < DateTime.Today ? -1 : 0
+            });
         }
 
         static int SevenBox(User u)
@@ -189,6 +193,7 @@ namespace GameServer
                 var prize = (KeyValuePair<string, int>)t[3];
                 Give(s.User, prize.Key, prize.Value);
                 s.Send("task_receive", "status", 0, "task_id", t[0], "prize", IdCounts(new[] { prize }));
+                s.Send("task_update", "id", t[0], "status", 2, "progress", t[1]);
                 Purse(s);
                 Bag(s);
             };

@@ -147,8 +147,8 @@ public abstract partial class GameTest : IDisposable
         return c;
     }
 
-    /// <summary>A prefab, as a project would hold it: T and its parts on an object outside the scene, cloned into the scene by Instantiate.</summary>
-    protected static GameObject Prefab<T>(Action<T> setup = null) where T : Component
+    /// <summary>A prefab, as a project would hold it: T (and other components) and their parts on an object outside the scene, cloned into the scene by Instantiate.</summary>
+    protected static GameObject Prefab<T>(Action<T> setup = null, params Type[] components) where T : Component
     {
         FieldInfo building = typeof(GameObject).Assembly.GetType("UnityEngine.Scene").GetField("building", BindingFlags.Static | BindingFlags.NonPublic);
         building.SetValue(null, true);
@@ -156,7 +156,7 @@ public abstract partial class GameTest : IDisposable
         {
             GameObject go = new GameObject(typeof(T).Name);
             T c = go.AddComponent<T>();
-            Fill(c, go.transform);
+            foreach (Component x in components.Select(go.AddComponent).Prepend(c).ToArray()) Fill(x, go.transform, own: components.Length > 0);
             setup?.Invoke(c);
             return go;
         }
@@ -174,7 +174,7 @@ public abstract partial class GameTest : IDisposable
         return cam.transform;
     }
 
-    static void Fill(object target, Transform parent, int depth = 2)
+    static void Fill(object target, Transform parent, int depth = 2, bool own = false)
     {
         for (Type t = target.GetType(); t != null && t.Assembly == typeof(GameControl).Assembly; t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -187,8 +187,16 @@ public abstract partial class GameTest : IDisposable
                     for (int i = 0; i < a.Length; i++) a.SetValue(Part(ft.GetElementType(), f.Name + i, parent, depth), i);
                     f.SetValue(target, a);
                 }
-                else if (IsPart(ft, depth)) f.SetValue(target, Part(ft, f.Name, parent, depth));
+                else if (IsPart(ft, depth)) f.SetValue(target, (own ? Own(ft, parent) : null) ?? Part(ft, f.Name, parent, depth, own));
             }
+    }
+
+    // In a prefab of several components, a game component on this object or one above it is the one linked.
+    static Component Own(Type t, Transform at)
+    {
+        for (; t.Assembly == typeof(GameControl).Assembly && at != null; at = at.parent)
+            if (at.GetComponent(t) is Component c) return c;
+        return null;
     }
 
     // Windows that the code makes from a prefab when it needs them are not linked in a scene.
@@ -201,7 +209,7 @@ public abstract partial class GameTest : IDisposable
             || typeof(UIRect).IsAssignableFrom(t) || typeof(UIWidgetContainer).IsAssignableFrom(t) || t == typeof(UIInput)
             || t == typeof(UIScrollView) || t == typeof(UIPlayTween) || t == typeof(UISpriteAnimation) || typeof(UITweener).IsAssignableFrom(t)));
 
-    static object Part(Type t, string name, Transform parent, int depth)
+    static object Part(Type t, string name, Transform parent, int depth, bool own = false)
     {
         GameObject go = new GameObject(name);
         go.transform.SetParent(parent);
@@ -210,7 +218,7 @@ public abstract partial class GameTest : IDisposable
         Component c = go.AddComponent(t);
         if (c is UIWidget w) w.gameObject.AddComponent<BoxCollider>();
         if (c is UIScrollView) go.AddComponent<UIPanel>();
-        if (t.Assembly == typeof(GameControl).Assembly) Fill(c, go.transform, depth - 1);
+        if (t.Assembly == typeof(GameControl).Assembly) Fill(c, go.transform, depth - 1, own);
         return c;
     }
 

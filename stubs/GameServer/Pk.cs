@@ -19,7 +19,10 @@ namespace GameServer
     internal partial class Room
     {
         public PkState Pk;
-        const int PkLength = 120, PkFinal = 30, PkCountdown = 3;
+        const int PkFinal = 30, PkCountdown = 3;
+        static readonly int[] PkEnergy = { 100, 300, 600 };
+
+        double Energy(Session s) { return Math.Round(Math.Min(1000, Pk.Score[s.User.Id] / 10.0), 1); }
 
         public bool PkRunning { get { return Pk != null && !Pk.Over && DateTime.Now >= Pk.Start; } }
 
@@ -39,8 +42,8 @@ namespace GameServer
             {
                 if (Pk.Ready.Count < Pk.Matched.Count && now < Pk.Made.AddSeconds(10)) return false;
                 Pk.Start = now.AddSeconds(PkCountdown);
-                Pk.End = Pk.Start.AddSeconds(PkLength);
-                Send("pk_match_start", "expectation_time", PkCountdown, "energy_level", "100,300,600");
+                Pk.End = Pk.Start.AddSeconds(Srv.PkSeconds);
+                Send("pk_match_start", "expectation_time", PkCountdown, "energy_level", string.Join(",", PkEnergy));
                 return false;
             }
             if (Pk.Over || now < Pk.Start) return false;
@@ -61,7 +64,7 @@ namespace GameServer
         void PkScore(Session s, long prize)
         {
             Pk.Score[s.User.Id] += prize;
-            Send("pk_match_update_energy", "user_id", s.User.Id, "energy", Math.Round(Math.Min(1000, Pk.Score[s.User.Id] / 10.0), 1));
+            Send("pk_match_update_energy", "user_id", s.User.Id, "energy", Energy(s));
             if (Srv.Rand.Next(8) != 0 || Srv.Data.PkSkills.Count == 0) return;
             List<string> mine = Pk.Skills[s.User.Id];
             mine.Add(Srv.Data.PkSkills.Keys.ElementAt(Srv.Rand.Next(Srv.Data.PkSkills.Count)));
@@ -80,17 +83,17 @@ namespace GameServer
                 p.User.PkScore += (int)Math.Min(int.MaxValue / 4, Pk.Score[p.User.Id]);
                 return new
                 {
-                    seq = i + 1, shipNum = p.Seat, pkScore = (int)Math.Min(int.MaxValue, Pk.Score[p.User.Id]), groove = p.User.MaxGunValue, userName = p.User.Nick,
+                    seq = i + 1, shipNum = p.Seat, pkScore = (int)Math.Min(int.MaxValue, Pk.Score[p.User.Id]), groove = PkEnergy.Count(e => Energy(p) >= e), userName = p.User.Nick,
                     userId = p.User.Id, prizes = prize > 0 ? new[] { new { id = "COIN", count = (int)prize } } : new object[0], hp = Pk.Hp[p.User.Id], isFirstWin = i == 0
                 };
             }).ToList();
-            Send("pk_match_end", "list", Session.Json(list), "show_dial", 0, "dial_info", "[]", "dial_result", "", "show_jp", 0);
+            Send("pk_match_end", "list", Session.Json(list), "show_dial", 0, "dial_info", "[]", "show_jp", 0);
             if (rank.Count > 0) foreach (Session o in Srv.Sessions.Where(x => x.User != null))
                 o.Send("barrage", "user_name", rank[0].User.Nick, "barrage_type", 2, "item_id", "COIN", "item_count", 10000 * Math.Max(1, Pk.Matched.Count), "desc", rank[0].User.Nick + " 赢得 PK 赛冠军");
             foreach (Session p in rank) Send("bullet_update", "user_id", p.User.Id, "value", p.User.Bullet);
         }
 
-        public const int PvpBullets = 300;
+        int PvpBullets { get { return Srv.PvpBullets; } }
 
         void PvpUpdate(Session s)
         {
@@ -158,7 +161,14 @@ namespace GameServer
     {
         public const int PkHp = 1000;
 
+        // Free PK: three free entries a day; PK and pro PK: a PK ticket a match. Both are taken when the match is made.
         static readonly Dictionary<int, string> PkTicket = new Dictionary<int, string> { { 11, null }, { 12, "TICKET_PK_ENTRY" }, { 13, "TICKET_PK_ENTRY" } };
+        const int PkFreeADay = 3;
+
+        static int PkEntries(User u, int type) { return PkTicket[type] == null ? PkFreeADay - u.Mark("pk_free") : u.ItemCount(PkTicket[type]); }
+
+        // As the PK window reads it: 0 may sign up, -2 no ticket, -3 no free entry left today.
+        static int PkStatus(User u, int type) { return PkEntries(u, type) > 0 ? 0 : PkTicket[type] == null ? -3 : -2; }
 
         /// <summary>Once a second: a PK queue makes a match at 4 players or after 10 s of waiting; PVP sign-ups go in after 5 s.</summary>
         public static void MatchTick(Server srv)
@@ -172,7 +182,7 @@ namespace GameServer
                 foreach (Session p in q.Value.Keys.Take(4).ToList())
                 {
                     q.Value.Remove(p);
-                    if (PkTicket[q.Key] != null) p.User.UseItem(PkTicket[q.Key], 1);
+                    if (PkTicket[q.Key] != null) p.User.UseItem(PkTicket[q.Key], 1); else p.User.SetMark("pk_free", p.User.Mark("pk_free") + 1);
                     p.Match = room;
                     room.Pk.Matched.Add(p);
                     p.Send("pk_match_apply", "status", 0, "player_count", 4);
@@ -192,14 +202,14 @@ namespace GameServer
         {
             on["pk_match_check_ticket"] = (s, m) => s.Send("pk_match_check_ticket", "index", 11, "list", Session.Json(PkTicket.Select(t => new
             {
-                roomType = t.Key, type = t.Key, tickets = t.Value == null ? new object[0] : new object[] { new { id = t.Value, count = 1 } }, status = 0,
-                pvpSignupInfoIndex = t.Key - 11, count = t.Value == null ? 0 : s.User.ItemCount(t.Value), desc = t.Value == null ? "免费场" : "需要入场券 1 张", roomMinDesc = "4 人开赛"
+                roomType = t.Key, type = t.Key, tickets = t.Value == null ? new object[0] : new object[] { new { id = t.Value, count = 1 } }, status = PkStatus(s.User, t.Key),
+                pvpSignupInfoIndex = (int)s.Srv.Data.PvpOfRoom(t.Key)["index"], count = PkEntries(s.User, t.Key), desc = t.Value == null ? "免费场" : "需要入场券 1 张", roomMinDesc = "4 人开赛"
             })));
             on["pk_match_apply"] = (s, m) =>
             {
                 int type = m.I("room_type");
                 if (!PkTicket.ContainsKey(type) || s.Room != null) { s.Send("pk_match_apply", "status", 2, "desc", "不能报名"); return; }
-                if (PkTicket[type] != null && s.User.ItemCount(PkTicket[type]) < 1) { s.Send("pk_match_apply", "status", 5, "desc", "入场券不足"); return; }
+                if (PkStatus(s.User, type) != 0) { s.Send("pk_match_apply", "status", 5, "desc", PkTicket[type] == null ? "今日免费次数已用完" : "入场券不足"); return; }
                 QueuePk(s, type);
             };
             on["pk_match_cancel"] = (s, m) =>

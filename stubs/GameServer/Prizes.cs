@@ -68,6 +68,8 @@ namespace GameServer
             u.SetMark(counter, u.Mark(counter) + n);
             foreach (object[] t in TaskTable.Where(t => (string)t[2] == counter && u.Mark(counter) - n < (int)t[1] && u.Mark(counter) >= (int)t[1]))
                 s.Send("task_update", "id", t[0], "status", TaskStatus(u, t), "progress", t[1]);
+            if (counter == "water" && u.Mark(counter) / 10000 > (u.Mark(counter) - n) / 10000)
+                s.Send("jp_star_update_info", "jp_star_info", Stars(u), "count_down", SecondsToTomorrow);
         }
 
         static readonly KeyValuePair<string, int>[] ChestPrizes = { P("TORPEDO_1", 1), P("TORPEDO_2", 1), P("TOOLSRAGE", 2), P("TICKET_PK_FRAG", 2) };
@@ -231,9 +233,6 @@ namespace GameServer
             on["room_count_new"] = counts;
             on["room_count"] = counts;
 
-            // The old and new fish pools: no client code sends these, and the pools are not run here.
-            foreach (string t in new[] { "fry_init", "fry_oper", "fishpond_upgrade", "fry_new_init", "fry_new_use", "fry_new_feed_one", "fry_new_feed_all", "fry_new_sale", "fishpond_new_upgrade" })
-                on[t] = (s, m) => s.Send(m.S("type"), "status", 2, "desc", "鱼池暂未开放");
         }
 
         const int MakeupCost = 10000, JackpotSpend = 100000;

@@ -46,6 +46,7 @@ namespace GameServer
         internal long Pool;
         /// <summary>Seconds between a room's fish tides, and from taking a seat until its online prize is ready; a test may shorten them.</summary>
         public int TideEvery = 180, OnlinePrizeEvery = 180;
+        internal int PkSeconds = 120, PvpBullets = 300;
         internal readonly List<Session> Sessions = new List<Session>();
         internal readonly Random Rand = new Random();
         internal Tables Data;

@@ -1,42 +1,10 @@
 using System;
-using System.IO;
-using System.Net.Http;
-using System.Net.Sockets;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 public class RoomEntryTests : GameTest
 {
-    /// <summary>Another player, a guest of its own, on the game socket (it never reads what comes).</summary>
-    sealed class Neighbour : IDisposable
-    {
-        public readonly string Nick;
-        readonly TcpClient socket;
-        readonly StreamWriter writer;
-
-        public Neighbour(GameServer.Server server, string name)
-        {
-            using HttpClient http = new HttpClient();
-            JObject login = JObject.Parse(http.GetStringAsync($"http://127.0.0.1:{server.HttpPort}/login?user_name={name}&password=x&plat_type=3&mac={name}").Result);
-            Nick = (string)login["second_login"]["nickname"];
-            socket = new TcpClient("127.0.0.1", server.TcpPort);
-            writer = new StreamWriter(socket.GetStream()) { AutoFlush = true, NewLine = "\n" };
-            Send("check_token", "token", (string)login["token"]);
-        }
-
-        public void Send(string type, params string[] kv)
-        {
-            JObject o = new JObject { ["type"] = type, ["ACTION_NAME"] = "SHIP_ACTION" };
-            for (int i = 0; i + 1 < kv.Length; i += 2) o[kv[i]] = kv[i + 1];
-            writer.WriteLine(o.ToString(Formatting.None));
-        }
-
-        public void Dispose() => socket.Close();
-    }
-
     static GameVariable.BatteryControl SeatOf(string nick)
     {
         int seat = Array.FindIndex(GameCenter.ShipUserList, u => u != null && u.userNickname == nick);
@@ -115,18 +83,18 @@ public class RoomEntryTests : GameTest
     public void InARoomOtherPlayersComeAndGo()
     {
         LoginAsGuest();
-        using Neighbour early = new Neighbour(Server, "early"), late = new Neighbour(Server, "late");
-        early.Send("into_ship", "room_type", "1");
+        using Peer early = new Peer(Server, "early"), late = new Peer(Server, "late");
+        early.Ask("into_ship", "room_type", "1");
         Frames(30);
         GameCenter.GotoGameScene(SceneDetailType.PVENewbie);
         GameScene();
         // Who sat before us is told with our own seat and shown once the room is set up.
         Assert.Equal(early.Nick, SeatOf(early.Nick).nameLabel.text);
         Assert.True(SeatOf(early.Nick).userHolder.activeSelf);
-        late.Send("into_ship", "room_type", "1");
+        late.Ask("into_ship", "room_type", "1");
         Reach(() => SeatOf(late.Nick) != null && SeatOf(late.Nick).nameLabel.text == late.Nick);
         GameVariable.BatteryControl seat = SeatOf(early.Nick);
-        early.Send("left_ship");
+        early.Ask("left_ship");
         Reach(() => SeatOf(early.Nick) == null);
         Assert.True(seat.waitJoin.activeSelf && !seat.userHolder.activeSelf);
         Assert.Same(GameCenter.NowUser, GameCenter.ShipUserList[GameCenter.ShipNowUserIndex]);
@@ -136,8 +104,8 @@ public class RoomEntryTests : GameTest
     public void LeavingARoomGoesBackToTheLobby()
     {
         LoginAsGuest();
-        using Neighbour stays = new Neighbour(Server, "stays");
-        stays.Send("into_ship", "room_type", "1");
+        using Peer stays = new Peer(Server, "stays");
+        stays.Ask("into_ship", "room_type", "1");
         GameCenter.GotoGameScene(SceneDetailType.PVENewbie);
         GameScene().GotoLobby();
         UILobby lobby = LobbyScene();

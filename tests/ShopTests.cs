@@ -72,7 +72,7 @@ public abstract partial class GameTest
         readonly TcpClient tcp;
         readonly StreamReader reader;
         readonly StreamWriter writer;
-        public readonly string Puid, UserId;
+        public readonly string Puid, UserId, Nick;
 
         public Peer(GameServer.Server srv, string device)
         {
@@ -81,6 +81,7 @@ public abstract partial class GameTest
                 JObject j = JObject.Parse(http.GetStringAsync("http://127.0.0.1:" + srv.HttpPort + "/login?plat_type=3&password=LocalLogin&user_name=" + device + "&mac=" + device).Result);
                 Puid = (string)j["puid"];
                 UserId = (string)j["second_login"]["user_name"];
+                Nick = (string)j["second_login"]["nickname"];
                 tcp = new TcpClient("127.0.0.1", srv.TcpPort);
                 reader = new StreamReader(tcp.GetStream(), Encoding.UTF8);
                 writer = new StreamWriter(tcp.GetStream(), new UTF8Encoding(false)) { AutoFlush = true, NewLine = "\n" };

@@ -364,7 +364,7 @@ public class GameCenterHttpHelper
                 break;
             case ConnectionHTTPType.EvroTixYKBindSendPhoneCode:
                 string md5YKBind = EncryptIssue.Md5Sum ( GameCenter.SystemConnectionStatus.storeUserInfo.userPuid, GameCenter.SystemConnectionStatus.storeUserInfo.userPhoneNumber, "YK_BIND_KEY_PLACEHOLDER");
-                queryBuilder.Append ("http://mobile.mahjong-portal.example/api/api_YKBind.aspx")
+                queryBuilder.Append (GameCenter.NowBranchSetting.GetServerSetting ("YKBindUrl"))
                     .Append ( "?" )
                     .Append ("uid=").Append (GameCenter.SystemConnectionStatus.storeUserInfo.userPuid).Append ("&")
                     .Append ("phone=").Append (GameCenter.SystemConnectionStatus.storeUserInfo.userPhoneNumber).Append ("&")
@@ -401,11 +401,11 @@ public class GameCenterHttpHelper
                     .Append("?t=").Append(tnow2.Day.ToString()).Append(tnow2.Minute.ToString()).Append (UnityEngine.Random.Range(0, 10000));
                 break;
             case ConnectionHTTPType.EvroTixIDVerify:
-                queryBuilder.Append("https://web.game-portal.example/Web/3D_VerifiApi/BaiduVer.ashx")
+                queryBuilder.Append(GameCenter.NowBranchSetting.GetServerSetting ("IdVerifyUrl"))
                     .Append("?userid=").Append(GameCenter.SystemConnectionStatus.storeUserInfo.userPuid);
                 break;
             case ConnectionHTTPType.EvroTixIDVerifySubmit:
-                queryBuilder.Append("https://web.game-portal.example/Web/3D_VerifiApi/BaiduVer.ashx")
+                queryBuilder.Append(GameCenter.NowBranchSetting.GetServerSetting ("IdVerifyUrl"))
                     .Append("?userid=").Append(GameCenter.SystemConnectionStatus.storeUserInfo.userPuid)
                     .Append("&name=").Append(GameCenter.nowUserIdSubmitInfo.id)
                     .Append("&certid=").Append(GameCenter.nowUserIdSubmitInfo.desc);

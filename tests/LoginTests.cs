@@ -270,18 +270,21 @@ public class LoginTests : GameTest
         Assert.Equal(GameCenter.DD.GetErrorText(ErrorDefine.LOGIN_NAME_PASS_MISSMATCH), GameCenter.ALERT.alertLabel.text);
     }
 
-    // J12: a guest upgrades to an account with a phone code; the account is saved and logs in after logout.
-    // The package's own code service (onEvroTixUserSendPhoneCodeForYKBind) is a fixed outside address, so no
-    // run calls it: the code is sent by the phone-binding SMS service the settings name.
+    // J12: a guest upgrades to an account with the code the form's own button has sent; the account is saved and
+    // logs in after logout.
     [Fact]
     public void GuestUpgradesToAccountThatLogsIn()
     {
         UILobby lobby = Lobby();
         UIFastRegister reg = Make<UIFastRegister>(lobby.transform.parent);
-        GameCenter.onEvroTixUserSendPhoneCodeForBindPhone("13800000003");
-        Reach(() => GameCenter.ALERT.IsOnAlert());
-        GameCenter.ALERT.OnAction();
         reg.ShowRegFast();
+        reg.phoneInputRegFast.value = "13800000003";
+        reg.CorrectInput();
+        Assert.True(reg.buttonPhoneCodeRegFast.isEnabled);
+        reg.onEvroTixUserSendPhoneCodeForYKBind();
+        Reach(() => GameCenter.ALERT.IsOnAlert());
+        Assert.Equal("验证码已发送", GameCenter.ALERT.alertLabel.text);
+        GameCenter.ALERT.OnAction();
         string[] said = new[] { "000000", Server.PhoneCode("13800000003") }.Select(code =>
         {
             reg.phoneInputRegFast.value = "13800000003";
@@ -304,16 +307,17 @@ public class LoginTests : GameTest
         Assert.False(GameCenter.SystemConnectionStatus.isVisitorLogin);
     }
 
-    // J13: the ID check's service is a fixed outside address in the code (no setting names it), so no run calls it:
-    // the form's own checks run, and the service's answers (a refusal, no connection) are handed to the HTTP worker
-    // as its client hands them.
+    // J13: a package that needs ID verification stops the login at the ID form until the service accepts the
+    // name and resident ID; the form's own checks send nothing, an ID whose check digit is wrong is refused.
     [Fact]
-    public void IdVerifyFormChecksAndServiceAnswers()
+    public void IdVerifyFormHoldsLoginUntilIdAccepted()
     {
+        (Resources.Load("Database/PackageSetting") as PackageSetting).GetBranchSetting().systemSetting.needIdVerify = true;
         Boot();
         UILogin login = LoginScreen();
-        GameCenterLoginWorker.OnIdVerifyCheckFail();
-        Assert.True(login.idVerifyHolder.activeSelf);
+        login.RandomLogin();
+        Reach(() => login.idVerifyHolder.activeSelf);
+        Assert.Equal(GameCenterLoginStatus.IdVerify, GameCenterLoginWorker.workerState);
         login.submitIdVerify();
         Assert.Equal("姓名信息不正确！", GameCenter.ALERT.alertLabel.text);
         login.idVerifyName.value = "张三";
@@ -321,11 +325,15 @@ public class LoginTests : GameTest
         login.submitIdVerify();
         Assert.Equal("身份证信息不正确！", GameCenter.ALERT.alertLabel.text);
         Assert.DoesNotContain("EvroTixIDVerifySubmit", Log.ToString());
-        GameCenterHttpWorker.DealHttpResponse(ConnectionHTTPType.EvroTixIDVerifySubmit, "{\"code\":\"fail\",\"msg\":\"姓名与身份证号不符\"}");
-        Assert.Equal("姓名与身份证号不符", GameCenter.ALERT.alertLabel.text);
-        GameCenterHttpWorker.DealHttpException(ConnectionHTTPType.EvroTixIDVerifySubmit, new HttpRequestException("no route"));
-        Assert.Equal(GameCenter.DD.GetText("R_HttpConnctionFail", "no route"), GameCenter.ALERT.alertLabel.text);
+        login.idVerifyId.value = "110101199003071234";
+        login.submitIdVerify();
+        Reach(() => GameCenter.ALERT.alertLabel.text == "姓名与身份证号不符");
         Assert.False(GameCenter.WINDOW.IsOnLoading());
+        GameCenter.ALERT.OnAction();
+        login.idVerifyId.value = "110101199003071233";
+        login.submitIdVerify();
+        LobbyScene();
+        Assert.True(GameCenter.GetUserSignRecorder(UserSignRecorderType.IsUserPassedIDVerify));
     }
 
     // J14: logout from the lobby closes the socket and returns to the login screen; back there quits the game,

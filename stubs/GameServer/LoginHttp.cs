@@ -86,6 +86,8 @@ namespace GameServer
                     if (id == null) return J(new { status = -3 });
                     return J(new { status = 0, obj = new { accessToken = q["token"], expiresIn = 7200, nickName = "渔友" + id.Substring(id.Length - 4), platUniqueId = id } });
                 case "MobileLoginUrl": kind = "text/plain"; return SendCode(q);
+                case "YKBindUrl": return YKBindCode(q);
+                case "IdVerifyUrl": return IdVerify(q);
                 case "GetPhoneNumberUrl":
                     User pu = srv.Users.ByPuid(q["userid"]);
                     return J(new { phonenum = pu == null ? "" : pu.Phone ?? "", bind = pu != null && pu.Phone != null ? 1 : 0 });
@@ -192,6 +194,30 @@ namespace GameServer
             srv.Users.PhoneCodes[phone] = code;
             Console.WriteLine("[SERVER] SMS to " + phone + ": " + code);
             return "1|验证码已发送";
+        }
+
+        // The guest-upgrade code (up_user takes it), signed md5(uid + phone + key) with the key the client holds.
+        string YKBindCode(NameValueCollection q)
+        {
+            if (!Users.SameMd5(q["md5"], Users.Md5(q["uid"] + q["phone"] + "YK_BIND_KEY_PLACEHOLDER"))) return J(new { code = "sign", msg = "签名错误" });
+            string sent = SendCode(q);
+            return J(new { code = sent.StartsWith("1|") ? "ok" : "fail", msg = sent.Substring(sent.IndexOf('|') + 1) });
+        }
+
+        // The ID check (userid alone: has the user verified?) and its submit (name and 18-digit resident ID).
+        string IdVerify(NameValueCollection q)
+        {
+            User u = srv.Users.ByPuid(q["userid"]);
+            string id = (q["certid"] ?? "").ToUpperInvariant();
+            if (u == null) return J(new { code = "fail", msg = "用户不存在" });
+            if (q["certid"] == null) return J(u.IdCard != null ? new { code = "ok", msg = "已实名认证" } : new { code = "none", msg = "未实名认证" });
+            int[] w = { 7, 9, 10, 5, 8, 4, 2, 1, 6, 3, 7, 9, 10, 5, 8, 4, 2 };
+            bool digits = id.Length == 18 && id.Take(17).All(ch => ch >= '0' && ch <= '9');
+            if (string.IsNullOrWhiteSpace(q["name"]) || !digits || id[17] != "10X98765432"[Enumerable.Range(0, 17).Sum(i => (id[i] - '0') * w[i]) % 11])
+                return J(new { code = "fail", msg = "姓名与身份证号不符" });
+            u.IdName = q["name"];
+            u.IdCard = id;
+            return J(new { code = "ok", msg = "实名认证成功" });
         }
 
         string Charge(NameValueCollection q)

@@ -10,6 +10,7 @@ namespace GameServer
     internal class User
     {
         public string Id, Puid, Name, Nick, PassMd5, SecondPassMd5, Udid, Phone, PlatType, Token, CrossPass;
+        public string IdName, IdCard; // the resident ID the user verified with (LoginHttp.IdVerify)
         public long Bullet, Diamond, Exp, Bank;
         public int Level = 1, Vip, MaxGunValue = 1, Avatar, BatteryIndex, Charm, Voucher, SumRecharge, Fails;
         public int Offby = 1, OffbyAuto, VipUpTaken, LotteryHit, LotteryPrize, PkScore, OnlinePrizeId, DialCount;

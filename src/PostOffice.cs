@@ -159,6 +159,9 @@ public class PostOffice : MonoBehaviour
 		case "get_user_info":
 			GameCenter.NowUser = GameCenter.CreatUser (msg);
 			GameCenter.userLogined = true;
+			GameCenter.SmallGameSwitchList = Array.ConvertAll (csv (msg, "small_game_list"), int.Parse);
+			GameCenter.IsMaoLiaoOpen = getHashtableValue (msg, "maoliao_open") == "1";
+			GameCenter.MaoLiaoURL = getHashtableValue (msg, "maoliao_url");
 			GameCenter.SetLastShowFirstChargeTime ();
 			MsgOut (NetMessageType.ItemList);
 			GameCenter.QueryAllMail ();
@@ -184,6 +187,8 @@ public class PostOffice : MonoBehaviour
 		case "is_bind_wx3D":
 			GameCenter.wxBindRes = getHashtableValue (msg, "res", "-1");
 			GameCenter.wxBindTip = getHashtableValue (msg, "desc", string.Empty);
+			// Its reply comes after login clears the helper flag (GameCenterLoginWorker), so the server's answer holds.
+			GameCenter.IsSupportBCY = getHashtableValue (msg, "is_support_bcy") == "1";
 			if (GameCenter.WINDOW != null) {
 				GameCenter.WINDOW.ResultForUserBindWeChat (GameCenter.wxBindRes);
 			}
@@ -684,6 +689,10 @@ public class PostOffice : MonoBehaviour
 				GameCenter.BCYUrl = getHashtableValue (msg, "url");
 				Application.OpenURL (GameCenter.BCYUrl);
 			}
+			break;
+		case "bcy_course":
+			GameCenter.BCYCourseUrl = getHashtableValue (msg, "url", string.Empty);
+			GameCenter.IsNeedBCYCourse = GameCenter.BCYCourseUrl.Length > 0;
 			break;
 		case "recharge_package_info":
 			GameCenter.NowGiftPackageList = new Dictionary<int, GiftPackageInfo> ();

@@ -323,14 +323,18 @@ public class UILobby : MonoBehaviour
 
     public void OpenQRCode()
     {
+        codeScan.OpenQRCode();
     }
 
     public void CloseQRCode()
     {
+        codeScan.CloseQRCode();
     }
 
     public void QRcodeFinishResult(string data) 
     {
+        nowQRscanData = data;
+        scanCodeAction();
     }
 
     public void OpenBuyuHelper()
@@ -340,6 +344,7 @@ public class UILobby : MonoBehaviour
 
     void onEvroTixUserScanForLoginPc()
     {
+        GameCenter.onEvroTixUserScanForLoginPc(nowQRscanData);
     }
 
     public void ShowEventsGetItems(IdWithCount[] iwcs, System.Action action = null)

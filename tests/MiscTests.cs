@@ -123,26 +123,46 @@ public class MiscTests : GameTest
     }
 
     [Fact]
-    public void BuyuHelperIsOffAndTheCourseGoesBackToLoginAndOpensItsPage()
+    public void BuyuHelperAndCatChatOpenTheServersPagesForAnAccount()
+    {
+        UILobby lobby = WeChatUserInLobby();
+        string puid = GameCenter.NowUser.puid, web = "[Application] OpenURL http://127.0.0.1:" + Server.HttpPort;
+        Reach(() => GameCenter.wxBindRes != "-1");
+        lobby.OpenBuyuHelper();
+        Reach(() => Log.ToString().Contains(web + "/bcy?puid=" + puid));
+        Assert.False(GameCenter.WINDOW.loading.activeSelf);
+        UICatChatControl cat = Make<UICatChatControl>(ui, setup: c => c.button.SetActive(false));
+        Frames(1);
+        Assert.True(cat.button.activeSelf);
+        cat.GotoMaoLiao();
+        Assert.Contains(web + "/maoliao?puid=" + puid, Log.ToString());
+    }
+
+    [Fact]
+    public void BuyuHelperAndCatChatStayOffForAGuest()
     {
         UILobby lobby = GuestInLobby();
-        // The helper's web link is turned off at every login (IsSupportBCY is cleared), so its buttons do nothing.
+        Reach(() => GameCenter.wxBindRes != "-1");
         lobby.OpenBuyuHelper();
-        Frames(30);
-        Assert.False(GameCenter.WINDOW.loading.activeSelf);
-        // So is the cat chat link (IsMaoLiaoOpen is never set): its button hides and does nothing.
         UICatChatControl cat = Make<UICatChatControl>(ui);
-        Frames(1);
+        Frames(30);
         Assert.False(cat.button.activeSelf);
         cat.GotoMaoLiao();
         Assert.DoesNotContain("OpenURL", Log.ToString());
-        UIBCYCourse course = Make<UIBCYCourse>(ui, components: typeof(PostOfficeClientForBCYCourse));
+    }
+
+    [Fact]
+    public void BCYCourseDueOpensInTheLobbyAndItsPageAfterGoingBackToLogin()
+    {
+        GuestInLobby();
+        UIBCYCourse course = Make<UIBCYCourse>(ui, setup: c => c.holder.SetActive(false), components: typeof(PostOfficeClientForBCYCourse));
         Frames(2);
-        course.ShowCourseView();
+        Assert.True(course.holder.activeSelf);
         course.GetComponent<PostOfficeClientForBCYCourse>().GotoBCYCourse();
         Reach(() => GameCenter.IsState(SystemStatus.Login));
-        Assert.Contains("[Application] OpenURL", Log.ToString());
+        Assert.Contains("[Application] OpenURL http://127.0.0.1:" + Server.HttpPort + "/bcy_course?puid=" + GameCenter.NowUser.puid, Log.ToString());
         Assert.False(course.holder.activeSelf);
+        Assert.Contains("bcy_course", Me.Done);
     }
 
     [Fact]
@@ -165,12 +185,7 @@ public class MiscTests : GameTest
     [Fact]
     public void WeChatOfficialAccountShowsAWeChatAccountAsBound()
     {
-        GuestInLobby(l =>
-        {
-            l.WXLogin();
-            // What the native side hands back once WeChat has signed the user in.
-            GameCenter.UserOnWechatAuthResult("{\"result\":0,\"access_token\":\"wx-token\",\"openid\":\"wx-open-1\",\"nick_name\":\"wx\"}");
-        });
+        WeChatUserInLobby();
         UIWeChatAuthorControl wx = GameCenter.WINDOW.weChatAuthorControl;
         wx.CloseWeChatOfficialAccount();
         GameCenter.WINDOW.OpenWeChatOfficialAccount();
@@ -194,22 +209,21 @@ public class MiscTests : GameTest
     }
 
     [Fact]
-    public void QRCodeScanForAPcLoginReachesTheLobbyWhichIsOff()
+    public void QRCodeScanSignsThePcClientInAsTheUser()
     {
         UILobby lobby = GuestInLobby();
         QRCodeScan scan = lobby.codeScan;
-        // The lobby's own QR entries are empty: its button opens nothing.
         scan.CloseQRCode();
         lobby.OpenQRCode();
-        Assert.False(scan.holder.activeSelf);
-        scan.OpenQRCode();
         Assert.True(scan.holder.activeSelf && scan.scanLineObj.activeSelf && !scan.resetBtn.activeSelf);
-        // What the camera hands over when it reads a code: an EVROTIX code, the bare prefix, another code.
-        scan.e_qrController.onQRScanFinished("EVROTIX:pc-client-7");
-        scan.e_qrController.onQRScanFinished("EVROTIX:");
+        // What the camera hands over when it reads a code: another code only scans again, an EVROTIX code names the PC client.
         scan.e_qrController.onQRScanFinished("http://example/other");
-        Frames(30);
-        Assert.DoesNotContain("Login From Mobile", Log.ToString());
+        scan.e_qrController.onQRScanFinished("EVROTIX:pc-client-7");
+        Reach(() => Log.ToString().Contains("[HTTPWORKER] type : EvroTixLoginFromMobile @"));
+        lock (Server.Gate) Assert.Equal(new[] { "pc-client-7" }, Server.PcLogins.Keys);
+        Assert.Equal(GameCenter.NowUser.gameid, Server.PcLogins["pc-client-7"]);
+        lobby.CloseQRCode();
+        Assert.False(scan.holder.activeSelf);
     }
 
     [Fact]
@@ -300,6 +314,14 @@ public abstract partial class GameTest
         (login ?? (l => l.RandomLogin()))(LoginScene());
         return LobbyScene();
     }
+
+    /// <summary>Logs in with WeChat (an account, not a guest) and returns in the lobby.</summary>
+    protected UILobby WeChatUserInLobby() => GuestInLobby(l =>
+    {
+        l.WXLogin();
+        // What the native side hands back once WeChat has signed the user in.
+        GameCenter.UserOnWechatAuthResult("{\"result\":0,\"access_token\":\"wx-token\",\"openid\":\"wx-open-1\",\"nick_name\":\"wx\"}");
+    });
 
     /// <summary>A part that sits on its owner's own object: drops the child the filling made for it and returns the owner's.</summary>
     protected static C OnOwnObject<C>(Component owner, C filled) where C : Component

@@ -1,9 +1,36 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 public class SmallGameTests : GameTest
 {
+    [Fact]
+    public void MiniGameWindowShowsTheServersGamesAndEntersOne()
+    {
+        LoginAsGuest();
+        WindowMiniGame win = MiniGameWindow();
+        Frames(1);
+        Assert.Equal(new[] { 1, 4, 5, 6, 7 }, win.smallGames.Where(g => g.activeSelf).Select(g => g.GetComponent<UIMiniGameButton>().myGameType));
+        Assert.True(win.grid.gameObject.activeSelf && !win.noGameHolder.activeSelf);
+        win.gotoGame(1);
+        var slots = SmallGame<PostOfficeClientForSmallGameSlotMachines>(0);
+        Reach(() => slots.isInit);
+    }
+
+    [Fact]
+    public void MiniGameWindowWithNoOpenGameShowsItsNotice()
+    {
+        Server.OpenSmallGames = new int[0];
+        LoginAsGuest();
+        WindowMiniGame win = MiniGameWindow();
+        Frames(1);
+        Assert.True(win.noGameHolder.activeSelf && !win.grid.gameObject.activeSelf);
+        win.gotoGame(1);
+        Reach(() => GameCenter.ALERT.alertLabel.text == "游戏未开放");
+        Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
+    }
+
     [Fact]
     public void SlotMachinesBet()
     {
@@ -129,6 +156,19 @@ public abstract partial class GameTest
             Me.Online.Send("bullet_update", "user_id", Me.Id, "value", coins);
         }
         Reach(() => GameCenter.NowUser.coin == coins);
+    }
+
+    /// <summary>The lobby's mini-game window opened by its button, with a game button of each type 1..10.</summary>
+    protected WindowMiniGame MiniGameWindow()
+    {
+        LobbyWindowControl lobby = (LobbyWindowControl)GameCenter.WINDOW;
+        lobby.windowMiniGame = Make<WindowMiniGame>(lobby.transform, setup: w =>
+        {
+            for (int i = 0; i < w.smallGames.Length; i++) w.smallGames[i].AddComponent<UIMiniGameButton>().myGameType = i + 1;
+        });
+        lobby.windowMiniGame.gameObject.SetActive(false);
+        lobby.openWindowMiniGame();
+        return lobby.windowMiniGame;
     }
 
     /// <summary>What the MiniGames scene holds: the control that clones the chosen game's prefab (games[slot]); returns the clone's T.</summary>

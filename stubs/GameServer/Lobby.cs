@@ -212,7 +212,7 @@ namespace GameServer
 
             Prizes(on);
             on["get_bcy_url"] = (s, m) => s.Send("get_bcy_url", "status", 0, "action_type", m.S("action_type"), "url", "http://127.0.0.1:" + s.Srv.HttpPort + "/bcy?puid=" + s.User.Puid);
-            on["bcy_course_active"] = (s, m) => s.Send("bcy_course_active", "status", 0);
+            on["bcy_course_active"] = (s, m) => { s.User.Done.Add("bcy_course"); s.Send("bcy_course_active", "status", 0); };
         }
 
         static readonly Dictionary<string, KeyValuePair<string, int>> Exchange = new Dictionary<string, KeyValuePair<string, int>>

@@ -5,6 +5,7 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Security.Cryptography;
 using System.Text;
 using System.Web;
 using Newtonsoft.Json;
@@ -112,8 +113,11 @@ namespace GameServer
                     mu.SecondPassMd5 = q["param"];
                     return "1|二级密码修改成功";
                 case "ScanDirectUrl":
-                    // The client reads no answer here; the PC side to be logged in does not exist.
-                    return J(new { code = -1, msg = "没有等待扫码登录的电脑" });
+                    // A phone's scan of a PC's code: the key names the PC client and the game id it signs in as.
+                    string[] scan = ScanKey(q["key"]);
+                    if (scan == null) return J(new { code = -1, msg = "二维码无效" });
+                    srv.PcLogins[scan[0]] = scan[1];
+                    return J(new { code = 0, msg = "电脑端已登录" });
                 case "UnionChargeUrl": return Charge(q);
                 case "MobileIosRechargeUrl_v5":
                 case "TencentRechargeUrl":
@@ -178,6 +182,22 @@ namespace GameServer
                 info = new { jettyPort = "", serverName = "local", socketIp = "127.0.0.1", socketPort = srv.TcpPort.ToString(), webSocketPort = "" },
                 second_login = new { user_name = u.Id, password = u.CrossPass, nickname = u.Nick, plat_type = u.PlatType }
             });
+        }
+
+        /// <summary>"client id|game id|time" from the key GameCenter makes (EncryptIssue.DES3Encrypt with ScanDirectKey); null if it can't be read.</summary>
+        string[] ScanKey(string key)
+        {
+            try
+            {
+                byte[] k = MD5.HashData(Encoding.UTF8.GetBytes(srv.Data.ScanKey));
+                using (TripleDES des = TripleDES.Create())
+                {
+                    des.Key = [.. k, .. k[..8]];
+                    string[] p = Encoding.UTF8.GetString(des.DecryptEcb(Convert.FromBase64String(key), PaddingMode.PKCS7)).Split('|');
+                    return p.Length == 3 && p[0].Length > 0 ? p : null;
+                }
+            }
+            catch (Exception) { return null; }
         }
 
         string SendCode(NameValueCollection q)

@@ -44,6 +44,10 @@ namespace GameServer
         internal readonly Dictionary<int, Dictionary<Session, DateTime>> PkQueue = new Dictionary<int, Dictionary<Session, DateTime>>();
         internal readonly Dictionary<Session, DateTime> PvpQueue = new Dictionary<Session, DateTime>();
         internal long Pool;
+        /// <summary>The small games open to everyone (the lobby's list); a test may close them.</summary>
+        public int[] OpenSmallGames = { 1, 4, 5, 6, 7 };
+        /// <summary>The PC clients a phone's scan signed in: client id -> game id.</summary>
+        internal readonly Dictionary<string, string> PcLogins = new Dictionary<string, string>();
         /// <summary>Seconds between a room's fish tides, and from taking a seat until its online prize is ready; a test may shorten them.</summary>
         public int TideEvery = 180, OnlinePrizeEvery = 180;
         internal int PkSeconds = 120, PvpBullets = 300;

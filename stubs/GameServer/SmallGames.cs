@@ -247,7 +247,7 @@ namespace GameServer
             on["samllGame_into"] = (s, m) =>
             {
                 int t = m.I("game_type");
-                if (s.Room != null || (t != 1 && t != 4 && t != 5 && t != 6 && t != 7)) { s.Send("samllGame_into", "status", 1, "game_type", t, "desc", s.Room != null ? "请先离开房间" : "游戏未开放"); return; }
+                if (s.Room != null || !s.Srv.OpenSmallGames.Contains(t)) { s.Send("samllGame_into", "status", 1, "game_type", t, "desc", s.Room != null ? "请先离开房间" : "游戏未开放"); return; }
                 LeaveGames(s);
                 if (t == 4) s.SmallGame = t; else Sit(s, t);
                 s.Send("samllGame_into", "status", 0, "game_type", t);

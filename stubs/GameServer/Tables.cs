@@ -23,7 +23,7 @@ namespace GameServer
         public readonly Dictionary<string, Item> Items = new Dictionary<string, Item>();
         public readonly List<Good> Goods = new List<Good>(), DiamondGoods = new List<Good>();
         public readonly Dictionary<string, int> PkSkills = new Dictionary<string, int>();
-        public string Version = "1";
+        public string Version = "1", ScanKey = "";
         JObject db = new JObject();
 
         /// <summary>Reads Resources/Database/GameDatabase.json and PackageSetting.json beside the program.</summary>
@@ -45,6 +45,7 @@ namespace GameServer
             {
                 JToken branch = JObject.Parse(File.ReadAllText(ps))["MainBranchSetting"];
                 t.Version = (string)branch["iosNowVersion"] ?? t.Version;
+                t.ScanKey = (string)Arr(branch["serverSettingList"]).FirstOrDefault(x => (string)x["id"] == "ScanDirectKey")?["desc"] ?? t.ScanKey;
                 t.Goods.AddRange(Arr(branch["androidGoodsList"]).Select(ToGood));
                 t.DiamondGoods.AddRange(Arr(branch["diamondGoodsList"]).Select(ToGood));
             }

@@ -30,6 +30,8 @@ namespace GameServer
         public bool Fresh = true, Renamed, PkServer;
         public DateTime LastSeen;
         public Session Online;
+        /// <summary>Signed in as its device, with no account.</summary>
+        public bool Guest { get { return PlatType == "3" || PlatType == "10" || PlatType == "11"; } }
 
         public int ItemCount(string id) { int n; return Items.TryGetValue(id, out n) ? n : 0; }
 

@@ -89,7 +89,7 @@ public class GameControl : MonoBehaviour {
                     JsonUtility.FromJson<LobbyLayoutItemList>(
                         "{\"list\":" + GameConstant.LOBBY_LAYOUT_DEFAULT[GameCenter.GameId] + "}"
                     ).list
-                    );
+                    ) { isSet = GameCenter.IsUsingLobbyLayout };
             }
 
             style.fontSize = 30;

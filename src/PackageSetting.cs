@@ -1,11 +1,14 @@
 /// <summary>
 /// 包配置: the settings asset of this build (Resources/Database/PackageSetting). The build is an
 /// Android package, so it holds the main branch setting and the fork list, and nowFork picks the
-/// fork. An Android package has no iOS puppet and no Sollaren filiation, so those are the defaults.
+/// fork; for the Sollaren branch it holds the filiation list, and nowFiliation picks the filiation.
+/// An Android package has no iOS puppet, so that is the default.
 /// </summary>
 public class PackageSetting : EvroTixAndroidPackage
 {
 	public ForkIdentifier nowFork;
+	public FiliationInfo[] FiliationInfoList;
+	public FiliationIdentifier nowFiliation;
 	public bool isSimplifyPackage;
 	public bool isSimplifyUpdateVersion;
 
@@ -34,8 +37,18 @@ public class PackageSetting : EvroTixAndroidPackage
 		return new PuppetInfo();
 	}
 
+	/// <summary>
+	/// An empty FiliationInfo when the filiation list has no entry for nowFiliation.
+	/// </summary>
 	public FiliationInfo GetFiliationInfo()
 	{
+		foreach (FiliationInfo info in FiliationInfoList)
+		{
+			if (info.type == nowFiliation)
+			{
+				return info;
+			}
+		}
 		return new FiliationInfo();
 	}
 }

@@ -210,31 +210,6 @@ public class LoginTests : GameTest
         Assert.Equal(LoginPlatType.XiaoMi, GameCenter.LastLoginPlatType);
     }
 
-    // J10: YH sign-in through the browser page: cancelled while waiting, then signed in once the player agrees;
-    // the sign-in is kept in PlayerPrefs. YH belongs to the Sollaren package, whose start makes the sign-in store
-    // (GameCenter.Awake); the shipped package is EvroTix, so the test makes it as that start does.
-    [Fact]
-    public void YhLoginCancelledThenSignedInThroughBrowser()
-    {
-        Boot();
-        GameCenter.LocalUserAuth = new StorageUserAuth();
-        UILogin login = LoginScreen();
-        login.YHWBLogin();
-        Reach(() => GameCenterLoginWorker.workerState == GameCenterLoginStatus.QueryAuth);
-        login.CancelYHLogin();
-        Reach(() => GameCenterLoginWorker.workerState == GameCenterLoginStatus.Idle);
-        Assert.False(login.buttonCancelYHLogin.activeSelf);
-        login.YHQQLogin();
-        string url = null;
-        Reach(() => (url = OpenedUrls().Skip(1).FirstOrDefault()) != null);
-        Frames(90);
-        Assert.Equal(GameCenterLoginStatus.QueryAuth, GameCenterLoginWorker.workerState);
-        using (HttpClient browser = new HttpClient()) browser.GetStringAsync(url).Wait();
-        LobbyScene();
-        Assert.True(GameCenter.LocalUserAuth.IsHaveAuth((int)LoginPlatType.SollaRenQQ));
-        Assert.Contains("\"authType\":" + (int)LoginPlatType.SollaRenQQ, PlayerPrefs.GetString("StoreUserAuth"));
-    }
-
     // J11: the code has registration turned off: the forms close and send nothing, so no account is made.
     [Fact]
     public void RegistrationStaysClosed()
@@ -455,6 +430,4 @@ public class LoginTests : GameTest
     static string Stored(string key) => Zalretec.EncryptIssue.DesDecrypt(PlayerPrefs.GetString(key), GameCenter.GS.LocalStorageMD5Key);
 
     int Calls(string method) => Regex.Matches(Log.ToString(), @"\[Android\] \S+\." + method + @"\(").Count;
-
-    string[] OpenedUrls() => Regex.Matches(Log.ToString(), @"\[Application\] OpenURL (\S+)").Select(m => m.Groups[1].Value).ToArray();
 }

@@ -2,6 +2,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // The Sollaren (YH) package: the shipped asset with its branch set to Sollaren and its YH filiation picked.
@@ -17,7 +18,14 @@ public class SollarenTests : GameTest
         ps.MainBranchSetting.type = BranchIdentifier.Sollaren;
         ps.nowFiliation = ps.FiliationInfoList[0].type;
         Boot();
-        GameCenter.GD.branchDatabase.dailyDialInterface[0] = Prefab<WindowTurntable>();
+        GameCenter.GD.branchDatabase.dailyDialInterface[0] = Prefab<WindowTurntable>(t => { t.holder.SetActive(false); t.rewardHolder.SetActive(false); });
+    }
+
+    UILobby YhLobby()
+    {
+        BootSollaren();
+        LoginScene().YHRandomLogin();
+        return LobbyScene();
     }
 
     UILogin BackToLogin(UILobby lobby)
@@ -76,6 +84,73 @@ public class SollarenTests : GameTest
         login.YHQQLogin();
         Assert.Equal(nick, LobbyScene().userNameLabel.text);
         Assert.Equal(2, OpenedUrls().Length);
+    }
+
+    // J17: the filiation's layout (game 102) applies once the lobby is entered: its three buttons open the classic
+    // rooms, the PK tickets and the fish pool, and the menu and branch buttons follow the filiation's settings.
+    [Fact]
+    public void YhLobbyLayoutButtonsActByTheirItemType()
+    {
+        UILobby lobby = YhLobby();
+        UILobbyLayoutControl layout = Layout(lobby);
+        UILobbyMenuMore more = Make<UILobbyMenuMore>(lobby.transform);
+        lobby.sceneControl.classicHolder.SetActive(false);
+        Frames(2);
+        Assert.Equal(new[] { "经典场", "PK赛", "菁英海域" }, new[] { layout.center.name, layout.left.name, layout.right.name });
+        Assert.True(more.buttonBox.activeSelf);
+        LobbyBranchControl branch = lobby.GetComponent<LobbyBranchControl>();
+        Assert.True(branch.secondPassword.activeSelf);
+        Assert.False(branch.firstPassword.activeSelf || branch.miniGame.activeSelf);
+
+        layout.buttonCenterClick();
+        Assert.True(lobby.sceneControl.classicHolder.activeSelf);
+        layout.buttonLeftClick();
+        Reach(() => ((LobbyWindowControl)GameCenter.WINDOW).windowPVP.gameObject.activeSelf);
+        layout.buttonRightClick();
+        Reach(() => SceneManager.GetActiveScene().name == "FishPound");
+    }
+
+    // J44 on YH: the newbie steps start over the layout's centre button in the lobby, show the classic rooms, mark
+    // the tutorial done at the auto-skill step and go to the newbie room.
+    [Fact]
+    public void YhNewbieStepsStartInTheLobby()
+    {
+        UILobby lobby = YhLobby();
+        Layout(lobby);
+        UINewbeeStep newbee = Make<UINewbeeStep>(lobby.transform, setup: n => { foreach (GameObject step in n.steps) step.SetActive(false); });
+        Reach(() => newbee.steps[0].activeSelf);
+        newbee.ShowScene();
+        Assert.True(newbee.steps[1].activeSelf && lobby.sceneControl.classicHolder.activeSelf);
+        Assert.NotNull(newbee.steps[1].GetComponentInChildren<UIDefaultScene>());
+        newbee.UseSkillAuto();
+        Assert.True(GameCenter.GetUserSignRecorder(UserSignRecorderType.SollaRenIsTotorialFinished));
+        newbee.GotoGame();
+        Reach(() => SceneManager.GetActiveScene().name == "Game" && GameCenter.NowDetailSceneType == SceneDetailType.PVENewbie);
+    }
+
+    // J51 on YH: the daily turntable opens at the lobby's entry; a spin gives its prize once.
+    [Fact]
+    public void YhDailyTurntableSpinsOnce()
+    {
+        UILobby lobby = YhLobby();
+        WindowTurntable table = lobby.turnTableParent.GetComponentInChildren<WindowTurntable>();
+        Assert.True(table.holder.activeSelf);
+        table.PointerSpOnClick(null);
+        Assert.False(table.pointerSp.isEnabled);
+        Reach(() => table.rewardHolder.activeSelf, 10);
+        Assert.Contains(table.rewardItem.countLabel.text, GameCenter.DailyDialStatus.prizeList.Select(p => p.count.ToString()));
+        table.PointerSpOnClick(null);
+        Assert.False(GameCenter.WINDOW.IsOnLoading());
+    }
+
+    /// <summary>The lobby's layout buttons; the layout's pictures are on a host the code names, so they are fetched from the stand-in.</summary>
+    UILobbyLayoutControl Layout(UILobby lobby)
+    {
+        foreach (LobbyLayoutItem item in GameCenter.lobbyLayoutSet.list) item.image = item.image.Replace("http://download.example/", "http://127.0.0.1:" + Server.HttpPort + "/");
+        return Make<UILobbyLayoutControl>(lobby.transform, setup: l =>
+        {
+            foreach (UITexture button in new[] { l.buttonTextureCenter, l.buttonTextureLeft, l.buttonTextureRight }) button.gameObject.AddComponent<UIButton>();
+        });
     }
 
     string[] OpenedUrls() => Regex.Matches(Log.ToString(), @"\[Application\] OpenURL (\S+)").Select(m => m.Groups[1].Value).ToArray();

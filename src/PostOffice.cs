@@ -635,6 +635,21 @@ public class PostOffice : MonoBehaviour
 				GameCenter.ALERT.CreatWarningBox (getHashtableValue (msg, "desc"), null, GameCenter.DD.GetText ("T_NormalAlert"), "确定");
 			}
 			break;
+		case "get_secondary_password_status":
+			// The bag's second password on the Sollaren branch: is_set 1 opens the change form, else the set form.
+			if (ok (NetMessageType.SollaRenGetSecondPasswordStatus, msg)) {
+				((LobbyWindowControl)GameCenter.WINDOW).windowBag.OpenYHChangeSecondPass (num (msg, "is_set"));
+			}
+			break;
+		case "set_secondary_password":
+		case "update_secondary_password":
+			// As the other branch's HTTP change: the loading ends, the server's text shows, and a success closes the form.
+			GameCenter.WINDOW.LoadingEnd ();
+			if (ok (typeId == "set_secondary_password" ? NetMessageType.SollaRenSetSecondPassword : NetMessageType.SollaRenChangeSecondPassword, msg)) {
+				GameCenter.NowUser.secondPwdState = true;
+				GameCenter.UserOnErrorRespones (NetMessageType.ModifyLoginPass, getHashtableValue (msg, "desc"));
+			}
+			break;
 		case "password_update":
 		case "newtask":
 		case "pk_match_cancel":

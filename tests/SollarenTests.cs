@@ -143,6 +143,35 @@ public class SollarenTests : GameTest
         Assert.False(GameCenter.WINDOW.IsOnLoading());
     }
 
+    // J43 on YH: the bag asks the server whether a second password is set: none yet gives the set form, then the
+    // change form, where a wrong old password is refused and the right one changes it.
+    [Fact]
+    public void YhSecondPasswordSetThenChanged()
+    {
+        YhLobby();
+        LobbyWindowControl w = LobbyWindows();
+        WindowBag bag = w.windowBag;
+        bag.OpenChangeSecondPass();
+        Reach(() => bag.YHSetSecondPassHolder.activeSelf && !bag.changePassHolder.activeSelf && !w.loading.activeSelf);
+        bag.YHNewPassInput.value = bag.YHNewPassRepInput.value = "654321";
+        bag.ChangeYHPass();
+        Reach(() => Alert == "设置成功" && !bag.YHSetSecondPassHolder.activeSelf && !w.loading.activeSelf);
+        GameCenter.ALERT.closeAlertBox();
+
+        bag.OpenChangeSecondPass();
+        Reach(() => bag.changePassHolder.activeSelf && !bag.YHSetSecondPassHolder.activeSelf);
+        foreach (string old in new[] { "111111", "654321" })
+        {
+            bag.oldPassInput.value = old;
+            bag.newPassInput.value = bag.newPassRepInput.value = "222222";
+            bag.ChangePass();
+            Reach(() => Alert != null && !w.loading.activeSelf);
+            Assert.Equal(old == "111111" ? "原二级密码错误" : "修改成功", Alert);
+            Assert.Equal(old == "111111", bag.changePassHolder.activeSelf);
+            GameCenter.ALERT.closeAlertBox();
+        }
+    }
+
     /// <summary>The lobby's layout buttons; the layout's pictures are on a host the code names, so they are fetched from the stand-in.</summary>
     UILobbyLayoutControl Layout(UILobby lobby)
     {

@@ -60,7 +60,7 @@ public class SollarenTests : GameTest
     }
 
     // J10: YH QQ/Weibo sign-in through the browser page: cancelled while waiting, then signed in once the player
-    // agrees; the sign-in is kept, so the next QQ login goes in without the page.
+    // agrees; the sign-in is kept, so the next QQ login goes in without the page, until the lobby revokes it.
     [Fact]
     public void YhSignInThroughThePageIsKept()
     {
@@ -82,8 +82,12 @@ public class SollarenTests : GameTest
 
         login = BackToLogin(lobby);
         login.YHQQLogin();
-        Assert.Equal(nick, LobbyScene().userNameLabel.text);
+        lobby = LobbyScene();
+        Assert.Equal(nick, lobby.userNameLabel.text);
         Assert.Equal(2, OpenedUrls().Length);
+        // J15: the lobby's revoke button forgets the kept QQ sign-in.
+        lobby.CancelQQYHAuth();
+        Assert.False(GameCenter.IsStoredQQAuth || PlayerPrefs.GetString("StoreUserAuth").Contains("\"authType\":101"));
     }
 
     // J17: the filiation's layout (game 102) applies once the lobby is entered: its three buttons open the classic
@@ -170,6 +174,22 @@ public class SollarenTests : GameTest
             Assert.Equal(old == "111111", bag.changePassHolder.activeSelf);
             GameCenter.ALERT.closeAlertBox();
         }
+    }
+
+    // J39 on YH: the shop's goods come over the socket; a purchase is checked with the branch's own message and
+    // credits nothing until the order is paid.
+    [Fact]
+    public void YhShopCoinsArriveOnlyOnceTheOrderIsPaid()
+    {
+        YhLobby();
+        LobbyWindowControl w = LobbyWindows();
+        long coins = GameCenter.NowUser.coin;
+        string order = BuyCoins(w);
+        Assert.Equal(1, GameCenter.SollaRenShopPaymentType);
+        Reach(() => CheckedOrders().Any(o => o.order == order && o.retryCount >= 1));
+        Assert.Equal(coins, GameCenter.NowUser.coin);
+        Assert.True(Server.ConfirmOrder(order));
+        Reach(() => GameCenter.NowUser.coin == coins + 60000 && CheckedOrders().Length == 0);
     }
 
     /// <summary>The lobby's layout buttons; the layout's pictures are on a host the code names, so they are fetched from the stand-in.</summary>

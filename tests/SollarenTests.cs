@@ -59,6 +59,21 @@ public class SollarenTests : GameTest
         Assert.Equal(LoginPlatType.SollaRenWeChat, GameCenter.SystemConnectionStatus.storePlatType);
     }
 
+    // J4 on YH: a filiation with the automatic guest login goes from the login screen into the lobby by itself.
+    [Fact]
+    public void YhAutoGuestLogin()
+    {
+        (Resources.Load("Database/PackageSetting") as PackageSetting).FiliationInfoList[0].isAutoGuestLogin = true;
+        BootSollaren();
+        Reach(() => SceneManager.GetActiveScene().name == "Login");
+        Transform ui = UIRootWithCamera();
+        Make<WindowControl>(ui);
+        UILogin login = Make<UILogin>(ui);
+        Reach(() => login.loginTipLabel.text == GameCenter.DD.GetText("S_Login_Auto"));
+        LobbyScene();
+        Assert.Equal(LoginPlatType.SollaRenVisitor, GameCenter.SystemConnectionStatus.storePlatType);
+    }
+
     // J10: YH QQ/Weibo sign-in through the browser page: cancelled while waiting, then signed in once the player
     // agrees; the sign-in is kept, so the next QQ login goes in without the page, until the lobby revokes it.
     [Fact]
@@ -99,7 +114,7 @@ public class SollarenTests : GameTest
         UILobbyLayoutControl layout = Layout(lobby);
         UILobbyMenuMore more = Make<UILobbyMenuMore>(lobby.transform);
         lobby.sceneControl.classicHolder.SetActive(false);
-        Frames(2);
+        Reach(() => layout.right != null);
         Assert.Equal(new[] { "经典场", "PK赛", "菁英海域" }, new[] { layout.center.name, layout.left.name, layout.right.name });
         Assert.True(more.buttonBox.activeSelf);
         LobbyBranchControl branch = lobby.GetComponent<LobbyBranchControl>();

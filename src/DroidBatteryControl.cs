@@ -3,8 +3,8 @@ using System.Collections;
 
 /// <summary>
 /// A bot's seat (DroidControl.posA/posB). It keeps the seated user's coin, diamond and PK hp, and
-/// every shot reports a hit on the fish it was fired at (the locked fish, else the bot's target)
-/// once the bullet has had bulletFlyTime to fly.
+/// every shot hands a hit on the fish it was fired at (the locked fish, else the bot's target) to
+/// DroidControl.onUserBulletHit once the bullet has had bulletFlyTime to fly.
 /// </summary>
 public class DroidBatteryControl : MonoBehaviour
 {
@@ -54,7 +54,7 @@ public class DroidBatteryControl : MonoBehaviour
 	IEnumerator bulletHit (string fishId, string bulletId)
 	{
 		yield return new WaitForSeconds (bulletFlyTime);
-		DC.POST.MsgOut (NetMessageType.BulletHit, fishId, bulletId);
+		DC.onUserBulletHit (fishId, bulletId);
 	}
 
 	public void OnCoinChange (int value)

@@ -1127,8 +1127,7 @@ public partial class GameCenter : MonoBehaviour
         string robotId = Guid.NewGuid().ToString();
         Debug.Log("Add Robot : " + robotId);
         UserData robotInfo = ROBOT.OnRobotActive(robotId, roomIndex);
-        // The mapping must be stored before ShipUserJoin so that lookups by room index can find
-        // the robot during the join.
+        // Joined as a robot, so the join does not unseat the robot just stored for this seat.
         robotRoomIndexStorage.Add(robotId, roomIndex);
         ShipUserJoin(roomIndex, robotInfo, true);
     }

@@ -7,7 +7,7 @@ using Zalretec;
 /// <summary>
 /// The game's socket office (GameCenter.POST): sends the tables PostOfficeWorker builds, reads the socket on the
 /// main thread a few messages a frame, runs the central processor for the replies and pushes no client takes,
-/// then hands each message to the PostOfficeClient registered for its type. Field names: /work/notes/protocol.md.
+/// then hands each message to the PostOfficeClient registered for its type.
 /// </summary>
 public class PostOffice : MonoBehaviour
 {

@@ -130,6 +130,7 @@ public abstract partial class GameTest
             if (f.GetValue(g.gameWindowControl) is MonoBehaviour w && f.FieldType.Name.StartsWith("Window")) w.gameObject.SetActive(false);
         WindowUpgrade upgrade = g.gameWindowControl.windowUpgrade;
         Fill(upgrade, upgrade.transform, 1);
+        Fill(g.gameWindowControl.windowPVP, g.gameWindowControl.windowPVP.transform, 1);
         upgrade.items = Keep(upgrade.items, GameCenter.GD.weaponUpgradeInfoes.Length);
     }
 

@@ -86,7 +86,21 @@ public abstract partial class GameTest : IDisposable
         Make<SoundManager>(setup: Sounds); // a root object: it outlives scene loads (DontDestroyOnLoad), the UI does not
         Make<LobbyWindowControl>(ui);
         Make<AlertBox>(ui);
-        UILobby lobby = Make<UILobby>(ui, components: typeof(LobbyBranchControl));
+        // The guide and the tutorial gift's box are hidden until a new user is guided.
+        UILobby lobby = Make<UILobby>(ui, setup: l => { l.newGuideHolder.SetActive(false); l.GiftBox.SetActive(false); }, components: typeof(LobbyBranchControl));
+        // On the way to the lobby a new user is guided: the player skips the guide, then takes the gift and taps it away.
+        Reach(() => GameCenter.SystemLobbyState == reach || lobby.newGuideHolder.activeSelf || lobby.GiftBox.activeSelf);
+        if (GameCenter.SystemLobbyState != reach && lobby.newGuideHolder.activeSelf)
+        {
+            lobby.SkipGuide();
+            Reach(() => lobby == null);
+            return LobbyScene(reach);
+        }
+        if (GameCenter.SystemLobbyState != reach)
+        {
+            lobby.ShowGift();
+            GameCenter.WINDOW.getItemControl.blackholder.SendMessage("OnClick");
+        }
         Reach(() => GameCenter.SystemLobbyState == reach);
         return lobby;
     }

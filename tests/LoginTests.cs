@@ -16,6 +16,20 @@ public class LoginTests : GameTest
         Assert.Equal(GameCenter.NowUser.userNickname, lobby.userNameLabel.text);
     }
 
+    // A guest is its device: a device id that is an account's name makes a guest of its own, not a way into the account.
+    [Fact]
+    public void GuestLoginWithAnAccountsNameDoesNotEnterIt()
+    {
+        Server.AddAccount("fisher01", "secret01");
+        Boot();
+        GameCenter.OnBaseMessage("{\"type\":100,\"message\":\"fisher01\"}");
+        LoginScene().RandomLogin();
+        LobbyScene();
+        Assert.Equal("fisher01", GameCenter.SystemConnectionStatus.storeUDID);
+        Assert.NotEqual(Server.Users.All.Single(u => u.PlatType == "1").Id, GameCenter.NowUser.userId);
+        Assert.Equal("3", Server.Users.ById(GameCenter.NowUser.userId).PlatType);
+    }
+
     // J1: the version and settings files the loading step fetches set the game up before the login screen.
     [Fact]
     public void LoadingTakesVersionAndSettingsFromServer()
@@ -24,7 +38,8 @@ public class LoginTests : GameTest
         UILogin login = LoginScreen();
         Assert.Equal("120", GameCenter.NewGameVersion);
         Assert.Equal("127.0.0.1", PlayerPrefs.GetString("MainDomain"));
-        Assert.Equal(new[] { "COIN|5000", "TOOLSLOCK|2" }, GameCenter.NewbeeGiftList.Select(g => g.id + "|" + g.count));
+        Assert.Equal(new[] { "COIN|10000", "DIAMOND|20" }, GameCenter.NewbeeGiftList.Select(g => g.id + "|" + g.count));
+        Assert.Equal(new[] { SceneDetailType.PVEMiddle, SceneDetailType.PVEPro }, GameCenter.RobotSwithList.Where(r => r.Value).Select(r => r.Key));
         Assert.True(PlayerPrefs.HasKey("PvpInfoJSON") && PlayerPrefs.HasKey("ItemInfoList"));
         Assert.True(login.loginHolderFork.activeSelf);
     }

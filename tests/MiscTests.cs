@@ -42,6 +42,19 @@ public class MiscTests : GameTest
         Assert.Equal("离线托管：离开游戏后按所选策略计算收益，下次登录时发放。", win.infoLabel.text);
     }
 
+    // Offline earnings since the last day are paid at login, into the coins the lobby shows.
+    [Fact]
+    public void OfflineEarningsArePaidIntoTheCoinsShown()
+    {
+        GameServer.User me;
+        using (Peer peer = new Peer(Server, SystemInfo.deviceUniqueIdentifier)) me = Server.Users.ById(peer.UserId);
+        Reach(() => me.Online == null);
+        lock (Server.Gate) { me.OffbyAuto = 1; me.LastSeen = System.DateTime.Today.AddDays(-1); me.NewTask = "00011".PadRight(30, '0'); }
+        UILobby lobby = LoginAsGuest();
+        Reach(() => GameCenter.ALERT.alertLabel.text == "离线期间托管收益 1000 金币\n已发放到您的账户。");
+        Assert.Equal(new[] { "11000", "11000" }, new[] { me.Bullet.ToString(), lobby.coinLabel.text });
+    }
+
     [Fact]
     public void NewbeePromotionShowsTheWeekAndTakesTodaysLoginPrize()
     {

@@ -268,9 +268,9 @@ public class RoomExtraTests : GameTest
     public void RobotsFillEmptySeatsAndShoot()
     {
         LoginAsGuest();
-        // Robots on in the newbie room, as the settings' robot switch list turns them on.
-        GameCenter.RobotSwithList[SceneDetailType.PVENewbie] = true;
-        GameCenter.GotoGameScene(SceneDetailType.PVENewbie);
+        // Robots are on in the middle room: the version file's robot switch list names it.
+        Refresh(u => u.MaxGunValue = 100);
+        GameCenter.GotoGameScene(SceneDetailType.PVEMiddle);
         GameScene();
         // The highest free seat first, then the next, up to the branch's two.
         Reach(() => GameCenter.ShipUserList[3] != null, 8);
@@ -283,8 +283,9 @@ public class RoomExtraTests : GameTest
         Assert.Null(GameCenter.ShipUserList[1]);
         // Players take the free seat, then a robot's: that robot goes.
         using Peer one = new Peer(Server, "one"), two = new Peer(Server, "two");
-        one.Ask("into_ship", "room_type", "1");
-        two.Ask("into_ship", "room_type", "1");
+        lock (Server.Gate) Server.Users.ById(one.UserId).MaxGunValue = Server.Users.ById(two.UserId).MaxGunValue = 100;
+        one.Ask("into_ship", "room_type", "2");
+        two.Ask("into_ship", "room_type", "2");
         Reach(() => GameCenter.ShipUserList[2].userId == two.UserId);
         Assert.Equal(one.UserId, GameCenter.ShipUserList[1].userId);
         Assert.Single(GameCenter.ROBOT.robotDate);

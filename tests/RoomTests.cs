@@ -330,6 +330,8 @@ public class RoomTests : GameTest
         OnServer(u => u.Exp = 999);
         Catch();
         Reach(() => GameCenter.NowUser.level == 2);
+        // The level's prize is paid in coins, which the client learns of.
+        Reach(() => GameCenter.NowUser.coin == Served(u => u.Bullet));
         var seat = (GameVariable.BatteryControl)Mine;
         Assert.Equal("2", seat.levelEffect.lvLabel.text);
         Reach(() => seat.levelControl.LevelNumLabel.text == "2");

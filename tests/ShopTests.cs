@@ -23,6 +23,7 @@ public abstract partial class GameTest
         {
             foreach (var f in typeof(LobbyWindowControl).GetFields())
                 if (f.GetValue(c) is MonoBehaviour m && m && m.GetType().Assembly == typeof(GameControl).Assembly) m.gameObject.SetActive(false);
+            c.firstPayHolder.SetActive(false);
         });
         // The bag's twelve slots and the item prefab the bag and the friend window grow from.
         GameObject slot = Prefab<UIItem>();
@@ -167,7 +168,7 @@ public class ShopTests : GameTest
     }
 
     // The first-charge, gift-package and week-card pay targets are empty in GameCenter, and the gift reader forces
-    // its status off: none of these offers sells anything.
+    // its status off: none of these offers sells anything. With the first-charge offer off, the coin button opens the shop.
     [Fact]
     public void FirstChargeGiftAndWeekCardOffersStayOff()
     {
@@ -183,8 +184,10 @@ public class ShopTests : GameTest
         Assert.False(w.giftChargeButton.activeSelf);
 
         w.OpenShopCoin();
+        Assert.False(w.firstPayHolder.activeSelf);
+        Assert.True(w.windowShop.gameObject.activeSelf);
+        GameCenter.UserOnOpenFirstCharge();
         Assert.True(w.firstPayHolder.activeSelf);
-        Assert.False(w.windowShop.gameObject.activeSelf);
         w.OnEvroTixUserChargeFirstChargePackage();
         Assert.True(w.firstPayMentHolder.activeSelf);
         w.FirstPW();

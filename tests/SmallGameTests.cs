@@ -82,8 +82,9 @@ public class SmallGameTests : GameTest
         Make<WindowMiniGame>().gotoGame(1);
         var slots = SmallGame<PostOfficeClientForSmallGameSlotMachines>(0);
         Reach(() => slots.isInit && slots.isUserCanBet);
+        Assert.False(GameCenter.WINDOW.windowShop.gameObject.activeSelf);
         slots.onUserBet("FISH_1", 1);
-        Assert.True(GameCenter.WINDOW.firstPayHolder.activeSelf);
+        Assert.True(GameCenter.WINDOW.windowShop.gameObject.activeSelf);
         Frames(30);
         Assert.Equal(0, slots.slotBetPostionList["FISH_1"]);
         Assert.Equal(10000, Me.Bullet);
@@ -96,8 +97,9 @@ public class SmallGameTests : GameTest
         Make<WindowMiniGame>().gotoGame(4);
         var laba = SmallGame<PostOfficeClientForSmallGameLaba>(1, typeof(SmallGameSlotMachinesLaBaControl));
         Reach(() => laba.isNowMainActionAvialable && laba.nowUserCoin == 5000);
+        Assert.False(GameCenter.WINDOW.windowShop.gameObject.activeSelf);
         laba.onUserAction();
-        Reach(() => GameCenter.WINDOW.firstPayHolder.activeSelf);
+        Reach(() => GameCenter.WINDOW.windowShop.gameObject.activeSelf);
         Assert.Equal(SmallGameLabaActionType.Start, laba.nowMainActionType);
         Assert.Equal(5000, Me.Bullet);
     }
@@ -138,6 +140,7 @@ public abstract partial class GameTest
         games[slot] = Prefab<T>(null, components);
         Reach(() => SceneManager.GetActiveScene().name == "MiniGames");
         Transform ui = UIRootWithCamera();
+        GameCenter.GD.perfabCollection.perfabForShopWindow.SetActive(false); // the shop prefab, hidden until opened
         Make<WindowControl>(ui, setup: w => w.firstPayHolder.SetActive(false));
         Make<AlertBox>(ui);
         Make<SmallGameControl>(ui, setup: c => c.games = games);

@@ -1,18 +1,16 @@
-using UnityEngine;
 using Xunit;
 
 public class TutorialTests : GameTest
 {
+    // J44: a new user is guided; the guide shows nothing of the gift, which the account holds once it is taken.
     [Fact]
     public void ANewUserIsGuidedThenGetsTheGift()
     {
-        // The account marked as a user to guide, as the debugger's "new user" switch does (task flag 4).
-        using (Peer me = new Peer(Server, SystemInfo.deviceUniqueIdentifier)) Assert.Equal("0", (string)me.Ask("newtask", "seq", "4")["status"]);
         Boot();
         LoginScene().RandomLogin();
         UILobby lobby = LobbyScene(SystemLobbyStatus.Tutorial);
         Reach(() => lobby.newGuideHolder.activeSelf);
-        Assert.Equal(SystemLobbyStatus.Tutorial, GameCenter.SystemLobbyState);
+        Assert.Equal(new[] { "0", "0" }, new[] { lobby.coinLabel.text, lobby.diamondLabel.text });
 
         lobby.SkipGuide();
         Reach(() => lobby == null);
@@ -22,8 +20,9 @@ public class TutorialTests : GameTest
         Assert.False(lobby.GiftBox.activeSelf);
         Reach(() => GameCenter.SystemLobbyState == SystemLobbyStatus.InLobby);
         Assert.True(GameCenter.IsNowUserGetTutorialGift);
+        GameServer.User me = Server.Users.ById(GameCenter.NowUser.userId);
+        Assert.Equal(new[] { me.Bullet.ToString(), me.Diamond.ToString() }, new[] { lobby.coinLabel.text, lobby.diamondLabel.text });
         // Done: the server keeps the tutorial flag, so the next login goes straight to the lobby.
-        using (Peer again = new Peer(Server, SystemInfo.deviceUniqueIdentifier))
-            Assert.Equal('1', ((string)again.Ask("get_user_info")["new_task"])[4]);
+        Assert.Equal('1', me.NewTask[4]);
     }
 }

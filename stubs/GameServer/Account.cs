@@ -48,6 +48,7 @@ namespace GameServer
                 {
                     int pay = 1000 * u.Offby * Math.Max(1, u.MaxGunValue);
                     u.Bullet += pay;
+                    s.Send("bullet_update", "user_id", u.Id, "value", u.Bullet);
                     s.Send("offby_prize", "title", "离线托管收益", "content", "离线期间托管收益 " + pay + " 金币@n已发放到您的账户。");
                 }
             };
@@ -132,6 +133,7 @@ namespace GameServer
                 var prize = s.Srv.Data.LevelPrize(u.Level);
                 Give(u, prize);
                 Tell(s, "level_up", "user_id", u.Id, "level", u.Level, "exp", u.Exp, "prize", IdCounts(prize));
+                Purse(s);
             }
         }
 

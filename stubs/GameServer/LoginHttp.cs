@@ -138,8 +138,8 @@ namespace GameServer
             }
             else if (plat == "3" || plat == "10" || plat == "11")
             {
-                // A guest is its device: found by the device id (mac), else by the name it was made with.
-                u = srv.Users.All.FirstOrDefault(x => x.PlatType == plat && x.Udid != null && x.Udid == q["mac"]) ?? srv.Users.ByName(name) ?? srv.Users.Create(name, pass, plat, q["nickname"], srv.Data);
+                // A guest is its device: found by the device id (mac) among the guests of its platform, else made anew.
+                u = srv.Users.All.FirstOrDefault(x => x.PlatType == plat && x.Udid != null && x.Udid == q["mac"]) ?? srv.Users.Create(name, pass, plat, q["nickname"], srv.Data);
                 u.Udid = u.Udid ?? q["mac"];
             }
             else if (plat == "1")

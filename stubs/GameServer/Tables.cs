@@ -116,6 +116,9 @@ namespace GameServer
         public JToken Mart(int index) { return Arr(db["martItemInfoes"]).FirstOrDefault(x => (int)x["index"] == index); }
         public JToken Lottery(int index) { return Arr(db["lotteryInfoes"]).FirstOrDefault(x => (int)x["index"] == index); }
 
+        // The rooms (scene types) where the client seats robots in empty seats: the middle and pro rooms.
+        static readonly int[] RobotRooms = { 2, 3 };
+
         public string VersionXml(Server srv)
         {
             string login = "http://127.0.0.1:" + srv.HttpPort + "/";
@@ -125,6 +128,7 @@ namespace GameServer
                 { "domain", "127.0.0.1" }, { "version", Version }, { "sdkversion", Version }, { "activeloginnotice", "true" }, { "dailydialinterface", "0" },
                 { "frozengunvalue", "0" }, { "allowsystembroadcastinlobby", "true" }, { "openmasterinew", "true" }, { "openmasteriinew", "true" }, { "bank", "true" },
                 { "bankcooldownduration", "3" }, { "itemexchange", "true" }, { "androidmarketexchange", "true" }, { "maxrobotcount", "2" }, { "publicloginserver", login },
+                { "robotsystemsetting", string.Join(",", RobotRooms.Select(r => r + "|1")) },
             }) x.Append('<').Append(kv.Key).Append('>').Append(SecurityElement.Escape(kv.Value)).Append("</").Append(kv.Key).Append('>');
             x.Append("<fork><ori><dailydialA>true</dailydialA><scancode>false</scancode><promoevents>true</promoevents><eventbox>true</eventbox></ori></fork>");
             x.Append("<publicloginserverbackup><loginserver>").Append(login).Append("</loginserver></publicloginserverbackup>");
@@ -146,7 +150,7 @@ namespace GameServer
                 { "weaponview", new { list = Branch("weaponViewInfoes") } },
                 { "pkskillinfoes", new { list = db["pkSkillInfoes"] } },
             };
-            var x = new StringBuilder("<settings><newbeegift>COIN|5000,TOOLSLOCK|2</newbeegift><prediamondcostcoin>1600</prediamondcostcoin>");
+            var x = new StringBuilder("<settings><newbeegift>COIN|" + Users.StartCoins + ",DIAMOND|" + Users.StartDiamonds + "</newbeegift><prediamondcostcoin>1600</prediamondcostcoin>");
             if (db.Count > 0)
                 foreach (var kv in parts) x.Append('<').Append(kv.Key).Append('>').Append(SecurityElement.Escape(JsonConvert.SerializeObject(kv.Value))).Append("</").Append(kv.Key).Append('>');
             return x.Append("</settings>").ToString();

@@ -84,14 +84,17 @@ namespace GameServer
         public User ByToken(string token) { return token == null ? null : byId.Values.FirstOrDefault(u => u.Token == token); }
         public User ByPhone(string phone) { return byId.Values.FirstOrDefault(u => u.Phone == phone); }
 
-        /// <summary>A new user with the starting purse; its account name is the given one.</summary>
+        // The starting purse, which the settings name as the newbie gift: the tutorial ends by showing it.
+        public const int StartCoins = 10000, StartDiamonds = 20;
+
+        /// <summary>A new user with the starting purse, marked for the tutorial (task flag [3]); its account name is the given one.</summary>
         public User Create(string name, string password, string plat, string nick, Tables data)
         {
             int n = next++;
             var u = new User
             {
                 Id = n.ToString(), Puid = (n * 7 + 100000).ToString(), Name = name, PassMd5 = Md5(password), PlatType = plat,
-                Nick = string.IsNullOrEmpty(nick) ? "渔友" + n : nick, Bullet = 10000, Diamond = 20, MaxGunValue = 1,
+                Nick = string.IsNullOrEmpty(nick) ? "渔友" + n : nick, Bullet = StartCoins, Diamond = StartDiamonds, MaxGunValue = 1, NewTask = "0001".PadRight(30, '0'),
             };
             u.Skins[0] = data.DefaultSkin(0);
             u.OwnSkins.Add(u.Skins[0]);

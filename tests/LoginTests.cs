@@ -125,11 +125,11 @@ public class LoginTests : GameTest
         UILogin login = LoginScreen();
         login.accountInput.value = "fisher01";
         login.passwordInput.value = "wrong";
-        foreach (ErrorDefine e in new[] { ErrorDefine.LOGIN_NAME_PASS_MISSMATCH, ErrorDefine.LOGIN_WRONG_FIRST_WARNING, ErrorDefine.LOGIN_WRONG_SECOND_WARNING })
+        foreach (string e in new[] { "Wrong user name or password.", "Wrong password. Please check it.", "Wrong password again. One more and you log in by SMS." })
         {
             login.UserLogin();
             Reach(() => GameCenter.ALERT.IsOnAlert() && GameCenterLoginWorker.workerState == GameCenterLoginStatus.Idle);
-            Assert.Equal(GameCenter.DD.GetErrorText(e), GameCenter.ALERT.alertLabel.text);
+            Assert.Equal(e, GameCenter.ALERT.alertLabel.text);
             GameCenter.ALERT.OnAction();
         }
         login.UserLogin();
@@ -183,7 +183,7 @@ public class LoginTests : GameTest
         login.WXLogin();
         GameCenter.SystemConnectionStatus.timeOutETA = DateTime.Now.AddSeconds(-2);
         Reach(() => GameCenter.ALERT.IsOnAlert());
-        Assert.Equal(GameCenter.DD.GetErrorText(ErrorDefine.WECHAT_AUTH_TIMEOUT), GameCenter.ALERT.alertLabel.text);
+        Assert.Equal("WeChat sign-in timed out.", GameCenter.ALERT.alertLabel.text);
         Assert.False(GameCenter.WINDOW.IsOnLoading());
         GameCenter.UserOnWechatAuthResult("{\"result\":0,\"access_token\":\"wx-token\",\"openid\":\"wx-openid-1\",\"nick_name\":\"n\"}");
         Frames(10);
@@ -192,10 +192,10 @@ public class LoginTests : GameTest
 
     // A refused or incomplete native sign-in warns and sends nothing to the login server.
     [Theory]
-    [InlineData("wechat", ActionResult.Cancel, ErrorDefine.WECHAT_AUTH_CACEL)]
-    [InlineData("qq", ActionResult.Fail, ErrorDefine.QQ_AUTH_FAIL)]
-    [InlineData("fork", ActionResult.Succeess, ErrorDefine.FORK_AUTH_FAIL)]
-    public void RefusedNativeAuthWarns(string kind, int result, ErrorDefine error)
+    [InlineData("wechat", ActionResult.Cancel, "WeChat sign-in cancelled.")]
+    [InlineData("qq", ActionResult.Fail, "QQ sign-in failed.")]
+    [InlineData("fork", ActionResult.Succeess, "Channel sign-in failed.")]
+    public void RefusedNativeAuthWarns(string kind, int result, string error)
     {
         Boot();
         UILogin login = LoginScreen();
@@ -203,7 +203,7 @@ public class LoginTests : GameTest
         if (kind == "wechat") { login.WXLogin(); GameCenter.UserOnWechatAuthResult(json); }
         if (kind == "qq") { login.QQLogin(); GameCenter.UserOnQQAuthResult(json); }
         if (kind == "fork") { GameCenter.NowForkInfo.isUsingGuestLogin = false; login.ForkLogin(); GameCenter.UserOnForkAuthResult(json); }
-        Assert.Equal(GameCenter.DD.GetErrorText(error), GameCenter.ALERT.alertLabel.text);
+        Assert.Equal(error, GameCenter.ALERT.alertLabel.text);
         Assert.False(GameCenter.WINDOW.IsOnLoading());
         Frames(10);
         Assert.Equal(GameCenterLoginStatus.Idle, GameCenterLoginWorker.workerState);

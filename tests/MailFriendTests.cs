@@ -93,7 +93,7 @@ public class MailFriendTests : GameTest
         // The panel (kept for a bag of twelve or fewer) still offers the sold stack: the server refuses it.
         h.SaleAllItem();
         GameCenter.ALERT.OnAction();
-        Reach(() => Alert == GameCenter.DD.GetErrorText(ErrorDefine.ITEM_SALE_LESS_ITEM));
+        Reach(() => Alert == "Not enough items to sell.");
         Assert.Equal(coins + 200, GameCenter.NowUser.coin);
         GameCenter.ALERT.closeAlertBox();
 
@@ -106,7 +106,7 @@ public class MailFriendTests : GameTest
         h.GiveItem();
         Assert.Equal(GameCenter.DD.GetText("S_GiftComfirmFree"), Alert);
         GameCenter.ALERT.OnAction();
-        Reach(() => Alert == GameCenter.DD.GetErrorText(ErrorDefine.ITEM_GIVE_WRONG_PUID));
+        Reach(() => Alert == "No player with this ID to give to.");
         Assert.Equal(1, GameCenter.NowUser.GetItemCount("TORPEDO_1"));
     }
 
@@ -133,7 +133,7 @@ public class MailFriendTests : GameTest
         f.AddFriend();
         Reach(() => Alert == GameCenter.DD.GetText("S_AddFrindFinish"));
         f.AddFriend();
-        Reach(() => Alert == GameCenter.DD.GetErrorText(ErrorDefine.ADD_FRIEND_ALREADY_INVITED));
+        Reach(() => Alert == "Request sent. Waiting for the answer.");
         Assert.Single((JArray)JToken.Parse((string)b.Ask("friend_req_list")["list"]));
 
         // Another player's request, accepted here.
@@ -182,7 +182,7 @@ public class MailFriendTests : GameTest
         foreach (RequestInfo r in GameCenter.UserRequestListStorage.ToArray()) GameCenter.onUserDealRequest(r.id, true);
         Reach(() => GameCenter.UserFriendsListStorage?.Length == 10);
         GameCenter.onUserAddFriend(peers[10].Puid);
-        Reach(() => Alert == GameCenter.DD.GetErrorText(ErrorDefine.ADD_FRIEND_TOUCH_LIMIT));
+        Reach(() => Alert == "Too many friend requests. Try again later.");
         Assert.Equal("[]", (string)peers[10].Ask("friend_req_list")["list"]);
         foreach (Peer p in peers) p.Dispose();
     }

@@ -77,7 +77,7 @@ public class PrizeTests : GameTest
         Assert.False(shots.button.isEnabled);
         // Claimed all the same (a row drawn before the server changed its mind): the server refuses.
         shots.GetTaskReward();
-        Reach(() => Alert == GameCenter.DD.GetErrorText((ErrorDefine)2));
+        Reach(() => Alert == "Wrong request.");
         Assert.False(GameCenter.WINDOW.IsOnLoading());
         Assert.Equal("领取奖励", shots.buttonLabel.text);
     }
@@ -157,7 +157,7 @@ public class PrizeTests : GameTest
         Assert.True(GameCenter.GetPromoEvent("E2").isReaded);
         // The draw is refused until the charge reaches the target.
         view.onUserDealPromoEvent();
-        Reach(() => Alert == GameCenter.DD.GetErrorText((ErrorDefine)2));
+        Reach(() => Alert == "Wrong request.");
         events.noticTog.value = true;
         events.ShowNotic();
         Assert.Equal("本地服务器", events.eventManager.GetComponentsInChildren<UIEventButton>()[0].buttonLabel.text);

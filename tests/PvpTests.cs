@@ -51,7 +51,7 @@ public class PvpTests : GameTest
         // Without the fee the sign-up is refused and the waiting panel closes.
         SetCoins(500);
         pk.PVPStart();
-        Reach(() => GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetErrorText(ErrorDefine.SIGNUP_PVP_LESS_COIN));
+        Reach(() => GameCenter.ALERT.alertLabel.text == "Not enough coins to sign up.");
         Reach(() => !pk.waitJoinHolder.activeSelf);
         Assert.Empty(Server.PvpQueue);
     }
@@ -66,7 +66,7 @@ public class PvpTests : GameTest
         Assert.True(grand.buttonJoin.isEnabled);
         // Short of the fee: refused, still in the lobby.
         grand.GotoPVPGrand();
-        Reach(() => GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetErrorText(ErrorDefine.SIGNUP_GRAND_LESS_COIN));
+        Reach(() => GameCenter.ALERT.alertLabel.text == "Not enough coins to sign up for the grand prix.");
         Frames(30);
         Assert.True(GameCenter.IsState(SystemStatus.Lobby));
         Assert.Equal(9000, Me.Bullet);

@@ -24,7 +24,7 @@ public class RoomExtraTests : GameTest
         Assert.Contains("Not Send Message: BATTERYUPGRADE", Log.ToString());
         Until(() => false, 3.1f);
         GameCenter.WINDOW.UpgradeBattery();
-        Alerted(ErrorDefine.BATTERY_UPGRADE_LESS_DIAMOND);
+        Alerted("Not enough diamonds to upgrade the cannon.");
         Assert.Equal(10, GameCenter.NowUser.maxGunValue);
     }
 
@@ -36,7 +36,7 @@ public class RoomExtraTests : GameTest
         UIBatteryItem triple = window.items[1];
         Assert.True(triple.buttonBuy.gameObject.activeSelf);
         triple.OnUserBuyBattery();
-        Alerted(ErrorDefine.BATTERY_BUY_LESS_DIAMOND);
+        Alerted("Not enough diamonds to buy the cannon.");
         Assert.False(GameCenter.NowUser.IsHaveBattery(1));
         GameCenter.ALERT.OnCancel();
 
@@ -67,7 +67,7 @@ public class RoomExtraTests : GameTest
         window.UpdateDetail(golden.nowItem);
         Assert.True(window.buttonBuy.gameObject.activeSelf);
         window.OnBuy();
-        Alerted(ErrorDefine.LESS_DIAMOND);
+        Alerted("Not enough diamonds.");
         Assert.False(GameCenter.WINDOW.IsOnLoading());
         GameCenter.ALERT.OnAction();
 
@@ -376,9 +376,9 @@ public class RoomExtraTests : GameTest
         lock (Server.Gate) change(Server.Users.ById(GameCenter.NowUser.userId));
     }
 
-    /// <summary>Runs until the alert box tells this error.</summary>
-    protected void Alerted(ErrorDefine error)
+    /// <summary>Runs until the alert box tells this error text.</summary>
+    protected void Alerted(string error)
     {
-        Reach(() => GameCenter.ALERT.IsOnAlert() && GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetErrorText(error));
+        Reach(() => GameCenter.ALERT.IsOnAlert() && GameCenter.ALERT.alertLabel.text == error);
     }
 }

@@ -212,7 +212,7 @@ public class RoomTests : GameTest
         // The diamond gun costs 10 diamonds; with 3 the server refuses it and the room tells why.
         OnServer(u => u.Diamond = 3);
         Click(diamond);
-        Reach(() => GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetErrorText(ErrorDefine.SKILL_USE_LESS_DIAMOND));
+        Reach(() => GameCenter.ALERT.alertLabel.text == "Not enough diamonds for the skill.");
         Assert.False(GameCenter.NowFireStatus.isDiamondFire);
     }
 

@@ -276,8 +276,9 @@ public class RoomExtraTests : GameTest
         Reach(() => GameCenter.ShipUserList[3] != null, 8);
         UserData robot = GameCenter.ShipUserList[3];
         Assert.False(string.IsNullOrEmpty(robot.userNickname));
-        long exp = robot.exp;
-        Reach(() => robot.exp > exp, 15);
+        // It shoots: each shot costs it coins.
+        int coin = robot.coin;
+        Reach(() => robot.coin != coin, 15);
         Reach(() => GameCenter.ShipUserList[2] != null, 8);
         Assert.False(GameCenter.onCheckRobotNeed(out int seat));
         Assert.Null(GameCenter.ShipUserList[1]);

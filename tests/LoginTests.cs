@@ -16,6 +16,20 @@ public class LoginTests : GameTest
         Assert.Equal(GameCenter.NowUser.userNickname, lobby.userNameLabel.text);
     }
 
+    // A guest is its device: a device id that is an account's name makes a guest of its own, not a way into the account.
+    [Fact]
+    public void GuestLoginWithAnAccountsNameDoesNotEnterIt()
+    {
+        Server.AddAccount("fisher01", "secret01");
+        Boot();
+        GameCenter.OnBaseMessage("{\"type\":100,\"message\":\"fisher01\"}");
+        LoginScene().RandomLogin();
+        LobbyScene();
+        Assert.Equal("fisher01", GameCenter.SystemConnectionStatus.storeUDID);
+        Assert.NotEqual(Server.Users.All.Single(u => u.PlatType == "1").Id, GameCenter.NowUser.userId);
+        Assert.Equal("3", Server.Users.ById(GameCenter.NowUser.userId).PlatType);
+    }
+
     // J1: the version and settings files the loading step fetches set the game up before the login screen.
     [Fact]
     public void LoadingTakesVersionAndSettingsFromServer()
@@ -24,7 +38,8 @@ public class LoginTests : GameTest
         UILogin login = LoginScreen();
         Assert.Equal("120", GameCenter.NewGameVersion);
         Assert.Equal("127.0.0.1", PlayerPrefs.GetString("MainDomain"));
-        Assert.Equal(new[] { "COIN|5000", "TOOLSLOCK|2" }, GameCenter.NewbeeGiftList.Select(g => g.id + "|" + g.count));
+        Assert.Equal(new[] { "COIN|10000", "DIAMOND|20" }, GameCenter.NewbeeGiftList.Select(g => g.id + "|" + g.count));
+        Assert.Equal(new[] { SceneDetailType.PVEMiddle, SceneDetailType.PVEPro }, GameCenter.RobotSwithList.Where(r => r.Value).Select(r => r.Key));
         Assert.True(PlayerPrefs.HasKey("PvpInfoJSON") && PlayerPrefs.HasKey("ItemInfoList"));
         Assert.True(login.loginHolderFork.activeSelf);
     }
@@ -110,11 +125,11 @@ public class LoginTests : GameTest
         UILogin login = LoginScreen();
         login.accountInput.value = "fisher01";
         login.passwordInput.value = "wrong";
-        foreach (ErrorDefine e in new[] { ErrorDefine.LOGIN_NAME_PASS_MISSMATCH, ErrorDefine.LOGIN_WRONG_FIRST_WARNING, ErrorDefine.LOGIN_WRONG_SECOND_WARNING })
+        foreach (string e in new[] { "Wrong user name or password.", "Wrong password. Please check it.", "Wrong password again. One more and you log in by SMS." })
         {
             login.UserLogin();
             Reach(() => GameCenter.ALERT.IsOnAlert() && GameCenterLoginWorker.workerState == GameCenterLoginStatus.Idle);
-            Assert.Equal(GameCenter.DD.GetErrorText(e), GameCenter.ALERT.alertLabel.text);
+            Assert.Equal(e, GameCenter.ALERT.alertLabel.text);
             GameCenter.ALERT.OnAction();
         }
         login.UserLogin();
@@ -168,7 +183,7 @@ public class LoginTests : GameTest
         login.WXLogin();
         GameCenter.SystemConnectionStatus.timeOutETA = DateTime.Now.AddSeconds(-2);
         Reach(() => GameCenter.ALERT.IsOnAlert());
-        Assert.Equal(GameCenter.DD.GetErrorText(ErrorDefine.WECHAT_AUTH_TIMEOUT), GameCenter.ALERT.alertLabel.text);
+        Assert.Equal("WeChat sign-in timed out.", GameCenter.ALERT.alertLabel.text);
         Assert.False(GameCenter.WINDOW.IsOnLoading());
         GameCenter.UserOnWechatAuthResult("{\"result\":0,\"access_token\":\"wx-token\",\"openid\":\"wx-openid-1\",\"nick_name\":\"n\"}");
         Frames(10);
@@ -177,10 +192,10 @@ public class LoginTests : GameTest
 
     // A refused or incomplete native sign-in warns and sends nothing to the login server.
     [Theory]
-    [InlineData("wechat", ActionResult.Cancel, ErrorDefine.WECHAT_AUTH_CACEL)]
-    [InlineData("qq", ActionResult.Fail, ErrorDefine.QQ_AUTH_FAIL)]
-    [InlineData("fork", ActionResult.Succeess, ErrorDefine.FORK_AUTH_FAIL)]
-    public void RefusedNativeAuthWarns(string kind, int result, ErrorDefine error)
+    [InlineData("wechat", ActionResult.Cancel, "WeChat sign-in cancelled.")]
+    [InlineData("qq", ActionResult.Fail, "QQ sign-in failed.")]
+    [InlineData("fork", ActionResult.Succeess, "Channel sign-in failed.")]
+    public void RefusedNativeAuthWarns(string kind, int result, string error)
     {
         Boot();
         UILogin login = LoginScreen();
@@ -188,7 +203,7 @@ public class LoginTests : GameTest
         if (kind == "wechat") { login.WXLogin(); GameCenter.UserOnWechatAuthResult(json); }
         if (kind == "qq") { login.QQLogin(); GameCenter.UserOnQQAuthResult(json); }
         if (kind == "fork") { GameCenter.NowForkInfo.isUsingGuestLogin = false; login.ForkLogin(); GameCenter.UserOnForkAuthResult(json); }
-        Assert.Equal(GameCenter.DD.GetErrorText(error), GameCenter.ALERT.alertLabel.text);
+        Assert.Equal(error, GameCenter.ALERT.alertLabel.text);
         Assert.False(GameCenter.WINDOW.IsOnLoading());
         Frames(10);
         Assert.Equal(GameCenterLoginStatus.Idle, GameCenterLoginWorker.workerState);

@@ -24,7 +24,7 @@ public class RoomExtraTests : GameTest
         Assert.Contains("Not Send Message: BATTERYUPGRADE", Log.ToString());
         Until(() => false, 3.1f);
         GameCenter.WINDOW.UpgradeBattery();
-        Alerted(ErrorDefine.BATTERY_UPGRADE_LESS_DIAMOND);
+        Alerted("Not enough diamonds to upgrade the cannon.");
         Assert.Equal(10, GameCenter.NowUser.maxGunValue);
     }
 
@@ -36,7 +36,7 @@ public class RoomExtraTests : GameTest
         UIBatteryItem triple = window.items[1];
         Assert.True(triple.buttonBuy.gameObject.activeSelf);
         triple.OnUserBuyBattery();
-        Alerted(ErrorDefine.BATTERY_BUY_LESS_DIAMOND);
+        Alerted("Not enough diamonds to buy the cannon.");
         Assert.False(GameCenter.NowUser.IsHaveBattery(1));
         GameCenter.ALERT.OnCancel();
 
@@ -67,7 +67,7 @@ public class RoomExtraTests : GameTest
         window.UpdateDetail(golden.nowItem);
         Assert.True(window.buttonBuy.gameObject.activeSelf);
         window.OnBuy();
-        Alerted(ErrorDefine.LESS_DIAMOND);
+        Alerted("Not enough diamonds.");
         Assert.False(GameCenter.WINDOW.IsOnLoading());
         GameCenter.ALERT.OnAction();
 
@@ -268,23 +268,25 @@ public class RoomExtraTests : GameTest
     public void RobotsFillEmptySeatsAndShoot()
     {
         LoginAsGuest();
-        // Robots on in the newbie room, as the settings' robot switch list turns them on.
-        GameCenter.RobotSwithList[SceneDetailType.PVENewbie] = true;
-        GameCenter.GotoGameScene(SceneDetailType.PVENewbie);
+        // Robots are on in the middle room: the version file's robot switch list names it.
+        Refresh(u => u.MaxGunValue = 100);
+        GameCenter.GotoGameScene(SceneDetailType.PVEMiddle);
         GameScene();
         // The highest free seat first, then the next, up to the branch's two.
         Reach(() => GameCenter.ShipUserList[3] != null, 8);
         UserData robot = GameCenter.ShipUserList[3];
         Assert.False(string.IsNullOrEmpty(robot.userNickname));
-        long exp = robot.exp;
-        Reach(() => robot.exp > exp, 15);
+        // It shoots: each shot costs it coins.
+        int coin = robot.coin;
+        Reach(() => robot.coin != coin, 15);
         Reach(() => GameCenter.ShipUserList[2] != null, 8);
         Assert.False(GameCenter.onCheckRobotNeed(out int seat));
         Assert.Null(GameCenter.ShipUserList[1]);
         // Players take the free seat, then a robot's: that robot goes.
         using Peer one = new Peer(Server, "one"), two = new Peer(Server, "two");
-        one.Ask("into_ship", "room_type", "1");
-        two.Ask("into_ship", "room_type", "1");
+        lock (Server.Gate) Server.Users.ById(one.UserId).MaxGunValue = Server.Users.ById(two.UserId).MaxGunValue = 100;
+        one.Ask("into_ship", "room_type", "2");
+        two.Ask("into_ship", "room_type", "2");
         Reach(() => GameCenter.ShipUserList[2].userId == two.UserId);
         Assert.Equal(one.UserId, GameCenter.ShipUserList[1].userId);
         Assert.Single(GameCenter.ROBOT.robotDate);
@@ -375,9 +377,9 @@ public class RoomExtraTests : GameTest
         lock (Server.Gate) change(Server.Users.ById(GameCenter.NowUser.userId));
     }
 
-    /// <summary>Runs until the alert box tells this error.</summary>
-    protected void Alerted(ErrorDefine error)
+    /// <summary>Runs until the alert box tells this error text.</summary>
+    protected void Alerted(string error)
     {
-        Reach(() => GameCenter.ALERT.IsOnAlert() && GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetErrorText(error));
+        Reach(() => GameCenter.ALERT.IsOnAlert() && GameCenter.ALERT.alertLabel.text == error);
     }
 }

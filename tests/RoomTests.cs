@@ -212,7 +212,7 @@ public class RoomTests : GameTest
         // The diamond gun costs 10 diamonds; with 3 the server refuses it and the room tells why.
         OnServer(u => u.Diamond = 3);
         Click(diamond);
-        Reach(() => GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetErrorText(ErrorDefine.SKILL_USE_LESS_DIAMOND));
+        Reach(() => GameCenter.ALERT.alertLabel.text == "Not enough diamonds for the skill.");
         Assert.False(GameCenter.NowFireStatus.isDiamondFire);
     }
 
@@ -330,6 +330,8 @@ public class RoomTests : GameTest
         OnServer(u => u.Exp = 999);
         Catch();
         Reach(() => GameCenter.NowUser.level == 2);
+        // The level's prize is paid in coins, which the client learns of.
+        Reach(() => GameCenter.NowUser.coin == Served(u => u.Bullet));
         var seat = (GameVariable.BatteryControl)Mine;
         Assert.Equal("2", seat.levelEffect.lvLabel.text);
         Reach(() => seat.levelControl.LevelNumLabel.text == "2");

@@ -48,7 +48,7 @@ public class SollarenTests : GameTest
         login.YHRandomLogin();
         UILobby lobby = LobbyScene();
         Assert.Equal(LoginPlatType.SollaRenVisitor, GameCenter.SystemConnectionStatus.storePlatType);
-        Reach(() => GameCenter.NewbeeGiftList.Length == 2 && GameCenter.NewbeeGiftList[0].count == 5000);
+        Reach(() => GameCenter.NewbeeGiftList.Length == 2 && GameCenter.NewbeeGiftList[0].count == GameServer.Users.StartCoins);
         Assert.True(GameCenter.IsUpdateSettingXML);
 
         login = BackToLogin(lobby);

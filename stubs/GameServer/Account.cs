@@ -36,15 +36,14 @@ namespace GameServer
             on["get_user_info"] = (s, m) =>
             {
                 User u = s.User;
-                string web = "http://127.0.0.1:" + s.Srv.HttpPort + "/";
                 s.Send("get_user_info", UserInfo(s.Srv, u).Concat(new object[]
                 {
-                    "small_game_list", string.Join(",", s.Srv.OpenSmallGames), "maoliao_open", u.Guest ? 0 : 1, "maoliao_url", web + "maoliao?puid=" + u.Puid,
+                    "small_game_list", string.Join(",", s.Srv.OpenSmallGames), "maoliao_open", u.Guest ? 0 : 1, "maoliao_url", s.Srv.Web + "maoliao?puid=" + u.Puid,
                 }).ToArray());
                 if (s.Greeted) return;
                 s.Greeted = true;
                 // The helper's course is due until the user has taken it (bcy_course_active).
-                s.Send("bcy_course", "url", u.Done.Contains("bcy_course") ? "" : web + "bcy_course?puid=" + u.Puid);
+                s.Send("bcy_course", "url", u.Done.Contains("bcy_course") ? "" : s.Srv.Web + "bcy_course?puid=" + u.Puid);
                 s.Send("skill_info", "infos", Session.Json(Skills.Select(k => new { ts = k.Value[0], diamond = k.Value[1], itemId = k.Key, desc = k.Key, server = 1, renew = 0, asSwitch = k.Key == "TOOLSAUTO" ? 1 : 0 })));
                 s.Send("task_init", "task_list", Session.Json(Tasks(u)), "task_category", Session.Json(new[] { new { type = 1, desc = "每日任务", weight = 1 } }));
                 s.Send("charm_gift_list", "list", CharmGiftList());

@@ -211,7 +211,7 @@ namespace GameServer
             };
 
             Prizes(on);
-            on["get_bcy_url"] = (s, m) => s.Send("get_bcy_url", "status", 0, "action_type", m.S("action_type"), "url", "http://127.0.0.1:" + s.Srv.HttpPort + "/bcy?puid=" + s.User.Puid);
+            on["get_bcy_url"] = (s, m) => s.Send("get_bcy_url", "status", 0, "action_type", m.S("action_type"), "url", s.Srv.Web + "bcy?puid=" + s.User.Puid);
             on["bcy_course_active"] = (s, m) => { s.User.Done.Add("bcy_course"); s.Send("bcy_course_active", "status", 0); };
         }
 

@@ -28,7 +28,6 @@ namespace GameServer
 
         public void Stop() { try { listener.Close(); } catch (Exception) { } }
 
-        string Base { get { return "http://127.0.0.1:" + srv.HttpPort + "/"; } }
 
         void OnContext(IAsyncResult ar)
         {
@@ -74,7 +73,7 @@ namespace GameServer
                 case "get_yh_auth":
                     string t = Guid.NewGuid().ToString("N");
                     auths[t] = null;
-                    return J(new { url = Base + "yh_auth?token=" + t + "&type=" + q["type"], token = t, status = 0 });
+                    return J(new { url = srv.Web + "yh_auth?token=" + t + "&type=" + q["type"], token = t, status = 0 });
                 case "yh_auth":
                     // The sign-in page: opening it is the user agreeing, so the poll below succeeds.
                     if (q["token"] == null || !auths.ContainsKey(q["token"])) return "-1|unknown token";
@@ -142,7 +141,7 @@ namespace GameServer
                 u = srv.Users.ById(name);
                 if (u == null || u.CrossPass == null || u.CrossPass != pass) return J(new { status = -20, desc = "跨服登录信息已失效" });
             }
-            else if (plat == "3" || plat == "10" || plat == "11")
+            else if (User.IsGuest(plat))
             {
                 // A guest is its device: found by the device id (mac) among the guests of its platform, else made anew.
                 u = srv.Users.All.FirstOrDefault(x => x.PlatType == plat && x.Udid != null && x.Udid == q["mac"]) ?? srv.Users.Create(name, pass, plat, q["nickname"], srv.Data);
@@ -248,7 +247,7 @@ namespace GameServer
             User u = srv.Users.ByPuid(q["usrid"]);
             if (g == null || u == null) return J(new { code = -1, msg = g == null ? "商品不存在" : "用户不存在" });
             Order o = Commands.NewOrder(srv, u, null, g.price, false);
-            return J(new { code = 0, msg = "", data = new { orderid = o.Id, retun_url = Base + "pay?order=" + o.Id, coin = o.Coin, rmb = o.Rmb, sign = "", transid = o.Id } });
+            return J(new { code = 0, msg = "", data = new { orderid = o.Id, retun_url = srv.Web + "pay?order=" + o.Id, coin = o.Coin, rmb = o.Rmb, sign = "", transid = o.Id } });
         }
     }
 }

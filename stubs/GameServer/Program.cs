@@ -35,6 +35,8 @@ namespace GameServer
     public class Server
     {
         public int HttpPort { get; private set; }
+        /// <summary>The login server's address, under which it also serves its web pages.</summary>
+        internal string Web { get { return "http://127.0.0.1:" + HttpPort + "/"; } }
         public int TcpPort { get; private set; }
         internal readonly object Gate = new object();
         internal readonly Users Users = new Users();

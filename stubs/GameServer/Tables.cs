@@ -122,7 +122,7 @@ namespace GameServer
 
         public string VersionXml(Server srv)
         {
-            string login = "http://127.0.0.1:" + srv.HttpPort + "/";
+            string login = srv.Web;
             var x = new StringBuilder("<update>");
             foreach (var kv in new Dictionary<string, string>
             {

@@ -32,7 +32,8 @@ namespace GameServer
         public DateTime LastSeen;
         public Session Online;
         /// <summary>Signed in as its device, with no account.</summary>
-        public bool Guest { get { return PlatType == "3" || PlatType == "10" || PlatType == "11"; } }
+        public bool Guest { get { return IsGuest(PlatType); } }
+        public static bool IsGuest(string plat) { return plat == "3" || plat == "10" || plat == "11"; }
 
         public int ItemCount(string id) { int n; return Items.TryGetValue(id, out n) ? n : 0; }
 

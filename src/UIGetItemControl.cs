@@ -73,7 +73,7 @@ public class UIGetItemControl : MonoBehaviour
 			// Re-enabling the grid makes it lay out the active children again.
 			grid.enabled = true;
 			StartCoroutine (showItems ());
-			StartCoroutine (HideEffect ());
+			StartCoroutine ("HideEffect");
 
 		}
 	}
@@ -94,7 +94,7 @@ public class UIGetItemControl : MonoBehaviour
 			for (int i = 0; i < items.Length; i++) items[i].gameObject.SetActive (false);
 			grid.enabled = true;
 			StartCoroutine (showWeaponItems ());
-			StartCoroutine (HideEffect ());
+			StartCoroutine ("HideEffect");
 
 		}
 	}
@@ -115,7 +115,7 @@ public class UIGetItemControl : MonoBehaviour
 			for (int i = 0; i < items.Length; i++) items[i].gameObject.SetActive (false);
 			grid.enabled = true;
 			StartCoroutine (showItemWithSpriteName ());
-			StartCoroutine (HideEffect ());
+			StartCoroutine ("HideEffect");
 		}
 	}
 
@@ -141,7 +141,7 @@ public class UIGetItemControl : MonoBehaviour
 			for (int i = 0; i < items.Length; i++) items[i].gameObject.SetActive (false);
 			grid.enabled = true;
 			StartCoroutine (ShowAllItems ());
-			StartCoroutine (HideEffect ());
+			StartCoroutine ("HideEffect");
 		}
 	}
 
@@ -197,7 +197,7 @@ public class UIGetItemControl : MonoBehaviour
 			}
 			grid.enabled = true;
 			StartCoroutine (showTestItems ());
-			StartCoroutine (HideEffect ());
+			StartCoroutine ("HideEffect");
 		}
 	}
 
@@ -292,8 +292,7 @@ public class UIGetItemControl : MonoBehaviour
 	public void CloseEffect (GameObject go)
 	{
 		if (!IsInvoking ("closeEffect") && isShowing) {
-			// StopCoroutine by name only stops coroutines started by name; HideEffect is started
-			// with an IEnumerator, so the auto-close timer keeps running and can close first.
+			// HideEffect is started by name, so this stops the auto-close timer.
 			StopCoroutine ("HideEffect");
 			Invoke ("closeEffect", 2f);
 		}

@@ -18,11 +18,18 @@ public class TutorialTests : GameTest
         Reach(() => lobby.GiftBox.activeSelf);
         lobby.ShowGift();
         Assert.False(lobby.GiftBox.activeSelf);
+        // The player taps the reward pop-up away; its close hands out the gift.
+        GameCenter.WINDOW.getItemControl.blackholder.SendMessage("OnClick");
         Reach(() => GameCenter.SystemLobbyState == SystemLobbyStatus.InLobby);
         Assert.True(GameCenter.IsNowUserGetTutorialGift);
         GameServer.User me = Server.Users.ById(GameCenter.NowUser.userId);
         Assert.Equal(new[] { me.Bullet.ToString(), me.Diamond.ToString() }, new[] { lobby.coinLabel.text, lobby.diamondLabel.text });
         // Done: the server keeps the tutorial flag, so the next login goes straight to the lobby.
         Assert.Equal('1', me.NewTask[4]);
+
+        // The gift is handed out once: a purse change after the close still shows once the pop-up's own timer has passed.
+        SetCoins(me.Bullet + 500);
+        Until(() => false, 3);
+        Assert.Equal(new[] { me.Bullet.ToString(), me.Diamond.ToString() }, new[] { lobby.coinLabel.text, lobby.diamondLabel.text });
     }
 }

@@ -22,14 +22,13 @@ public class TutorialTests : GameTest
         GameCenter.WINDOW.getItemControl.blackholder.SendMessage("OnClick");
         Reach(() => GameCenter.SystemLobbyState == SystemLobbyStatus.InLobby);
         Assert.True(GameCenter.IsNowUserGetTutorialGift);
-        GameServer.User me = Server.Users.ById(GameCenter.NowUser.userId);
-        Assert.Equal(new[] { me.Bullet.ToString(), me.Diamond.ToString() }, new[] { lobby.coinLabel.text, lobby.diamondLabel.text });
+        Assert.Equal(new[] { Me.Bullet.ToString(), Me.Diamond.ToString() }, new[] { lobby.coinLabel.text, lobby.diamondLabel.text });
         // Done: the server keeps the tutorial flag, so the next login goes straight to the lobby.
-        Assert.Equal('1', me.NewTask[4]);
+        Assert.Equal('1', Me.NewTask[4]);
 
         // The gift is handed out once: a purse change after the close still shows once the pop-up's own timer has passed.
-        SetCoins(me.Bullet + 500);
+        SetCoins(Me.Bullet + 500);
         Until(() => false, 3);
-        Assert.Equal(new[] { me.Bullet.ToString(), me.Diamond.ToString() }, new[] { lobby.coinLabel.text, lobby.diamondLabel.text });
+        Assert.Equal(new[] { Me.Bullet.ToString(), Me.Diamond.ToString() }, new[] { lobby.coinLabel.text, lobby.diamondLabel.text });
     }
 }

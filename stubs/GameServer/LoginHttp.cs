@@ -28,7 +28,6 @@ namespace GameServer
 
         public void Stop() { try { listener.Close(); } catch (Exception) { } }
 
-
         void OnContext(IAsyncResult ar)
         {
             HttpListenerContext c;

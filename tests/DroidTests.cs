@@ -142,7 +142,7 @@ public class DroidTests : GameTest
     {
         using (var http = new System.Net.Http.HttpClient())
         {
-            string reply = http.GetStringAsync("http://127.0.0.1:" + Server.HttpPort + "/login?user_name=" + user + "&password=x&plat_type=3&mac=" + user).Result;
+            string reply = http.GetStringAsync(Server.Web + "login?user_name=" + user + "&password=x&plat_type=3&mac=" + user).Result;
             Newtonsoft.Json.Linq.JObject second = (Newtonsoft.Json.Linq.JObject)Newtonsoft.Json.Linq.JObject.Parse(reply)["second_login"];
             return new[] { (string)second["user_name"], (string)second["password"] };
         }
@@ -191,7 +191,7 @@ public abstract partial class GameTest
                     }
                 }
             }
-            d.droidServer.serverList = new[] { "http://127.0.0.1:" + Server.HttpPort + "/" };
+            d.droidServer.serverList = new[] { Server.Web };
             d.droidUser.userId = "droid-1";
             d.droidUser.userPass = "droid";
             d.droidUser.loginType = LoginPlatType.Visitor;

@@ -36,7 +36,7 @@ public class LobbyTests : GameTest
 
         // A layout in the format of GameConstant's defaults (what would send one is not in the tree): classic rooms
         // in the centre, a web event left, a small game right.
-        string page = "http://127.0.0.1:" + Server.HttpPort + "/event";
+        string page = Server.Web + "event";
         GameCenter.lobbyLayoutSet = new LobbyLayoutSet(JsonUtility.FromJson<LobbyLayoutItemList>("{\"list\":["
             + "{\"action\":3,\"gameType\":-1,\"isMain\":1,\"position\":0,\"image\":\"" + page + "\"},"
             + "{\"action\":8,\"gameType\":-1,\"isMain\":1,\"position\":1,\"gameAddress\":\"" + page + "\",\"image\":\"" + page + "\"},"

@@ -139,16 +139,16 @@ public class MiscTests : GameTest
     public void BuyuHelperAndCatChatOpenTheServersPagesForAnAccount()
     {
         UILobby lobby = WeChatUserInLobby();
-        string puid = GameCenter.NowUser.puid, web = "[Application] OpenURL http://127.0.0.1:" + Server.HttpPort;
+        string puid = GameCenter.NowUser.puid, web = "[Application] OpenURL " + Server.Web;
         Reach(() => GameCenter.wxBindRes != "-1");
         lobby.OpenBuyuHelper();
-        Reach(() => Log.ToString().Contains(web + "/bcy?puid=" + puid));
+        Reach(() => Log.ToString().Contains(web + "bcy?puid=" + puid));
         Assert.False(GameCenter.WINDOW.loading.activeSelf);
         UICatChatControl cat = Make<UICatChatControl>(ui, setup: c => c.button.SetActive(false));
         Frames(1);
         Assert.True(cat.button.activeSelf);
         cat.GotoMaoLiao();
-        Assert.Contains(web + "/maoliao?puid=" + puid, Log.ToString());
+        Assert.Contains(web + "maoliao?puid=" + puid, Log.ToString());
     }
 
     [Fact]
@@ -173,7 +173,7 @@ public class MiscTests : GameTest
         Assert.True(course.holder.activeSelf);
         course.GetComponent<PostOfficeClientForBCYCourse>().GotoBCYCourse();
         Reach(() => GameCenter.IsState(SystemStatus.Login));
-        Assert.Contains("[Application] OpenURL http://127.0.0.1:" + Server.HttpPort + "/bcy_course?puid=" + GameCenter.NowUser.puid, Log.ToString());
+        Assert.Contains("[Application] OpenURL " + Server.Web + "bcy_course?puid=" + GameCenter.NowUser.puid, Log.ToString());
         Assert.False(course.holder.activeSelf);
         Assert.Contains("bcy_course", Me.Done);
     }

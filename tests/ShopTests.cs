@@ -79,7 +79,7 @@ public abstract partial class GameTest
         {
             using (var http = new HttpClient())
             {
-                JObject j = JObject.Parse(http.GetStringAsync("http://127.0.0.1:" + srv.HttpPort + "/login?plat_type=3&password=LocalLogin&user_name=" + device + "&mac=" + device).Result);
+                JObject j = JObject.Parse(http.GetStringAsync(srv.Web + "login?plat_type=3&password=LocalLogin&user_name=" + device + "&mac=" + device).Result);
                 Puid = (string)j["puid"];
                 UserId = (string)j["second_login"]["user_name"];
                 Nick = (string)j["second_login"]["nickname"];

@@ -210,7 +210,7 @@ public class SollarenTests : GameTest
     /// <summary>The lobby's layout buttons; the layout's pictures are on a host the code names, so they are fetched from the stand-in.</summary>
     UILobbyLayoutControl Layout(UILobby lobby)
     {
-        foreach (LobbyLayoutItem item in GameCenter.lobbyLayoutSet.list) item.image = item.image.Replace("http://download.example/", "http://127.0.0.1:" + Server.HttpPort + "/");
+        foreach (LobbyLayoutItem item in GameCenter.lobbyLayoutSet.list) item.image = item.image.Replace("http://download.example/", Server.Web);
         return Make<UILobbyLayoutControl>(lobby.transform, setup: l =>
         {
             foreach (UITexture button in new[] { l.buttonTextureCenter, l.buttonTextureLeft, l.buttonTextureRight }) button.gameObject.AddComponent<UIButton>();

@@ -114,20 +114,21 @@ public class AlertBox : MonoBehaviour
 
 	public void OnAction ()
 	{
-		// The box closes after the action runs, so an action that opens a new dialog has it closed
-		// straight away.
-		if (action != null) {
-			action ();
-		}
+		// The box closes before the action runs, so an action that opens a new dialog keeps it open.
+		Action confirmed = action;
 		closeAlertBox ();
+		if (confirmed != null) {
+			confirmed ();
+		}
 	}
 
 	public void OnCancel ()
 	{
-		if (cancelAction != null) {
-			cancelAction ();
-		}
+		Action cancelled = cancelAction;
 		closeAlertBox ();
+		if (cancelled != null) {
+			cancelled ();
+		}
 	}
 
 	private void openAlertBox (GameObject go)

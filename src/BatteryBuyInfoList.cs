@@ -4,5 +4,5 @@
 [System.Serializable]
 public struct BatteryBuyInfoList
 {
-    BatteryBuyInfo[] list;
+    public BatteryBuyInfo[] list;
 }

@@ -103,7 +103,7 @@ public class DroidUIBeforeLogin : MonoBehaviour
 		});
 
 		inputFixGunValue.onValueChanged.AddListener ((string a) => {
-			// Runs on every keystroke; a non-numeric entry makes int.Parse throw.
+			// Runs on every keystroke; a non-numeric entry is not stored.
 			onFixGunValueSubmit(inputFixGunValue);
 		});
 
@@ -175,7 +175,10 @@ public class DroidUIBeforeLogin : MonoBehaviour
 	void onFixGunValueSubmit (InputField input)
 	{
 		if (input.text.Length > 0) {
-			DC.fixedGunValue = int.Parse (input.text);
+			int value;
+			if (int.TryParse (input.text, out value)) {
+				DC.fixedGunValue = value;
+			}
 		} else {
 			input.text = DC.fixedGunValue.ToString ();
 		}
@@ -184,7 +187,10 @@ public class DroidUIBeforeLogin : MonoBehaviour
 	void onCoinLimitValueSubmit (InputField input)
 	{
 		if (input.text.Length > 0) {
-			DC.safeBulletLimit = int.Parse (input.text);
+			int value;
+			if (int.TryParse (input.text, out value)) {
+				DC.safeBulletLimit = value;
+			}
 		} else {
 			input.text = DC.safeBulletLimit.ToString ();
 		}

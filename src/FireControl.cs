@@ -289,8 +289,8 @@ public class FireControl : MonoBehaviour
 	{
 		//結束不取消技能 交由server 判斷時間結束取消
 		if (GameCenter.NowFireStatus.isDiamondFire && !GameCenter.GetSkillInfo (SkillType.Diamond).serverRenew) {
-			// This ends the Auto skill, not Diamond, even though the guard checks Diamond.
-			GameCenter.UserOnUseSkill (SkillType.Auto, false);
+			// This ends the Diamond skill that the guard checks.
+			GameCenter.UserOnUseSkill (SkillType.Diamond, false);
 			GameCenter.SKILL.SetAuto (SkillStatus.Disabled, true);
 		}
 	}

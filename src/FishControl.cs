@@ -228,7 +228,7 @@ public class FishControl : MonoBehaviour
 			targetFrame.gameObject.SetActive (true);
 		
 		//考慮鎖定的框會跟著移動修正位置
-		targetFrame.Translate (MainBoxCollider.transform.position);
+		targetFrame.position = MainBoxCollider.transform.position;
 		
 		isLockedShow = true;
 	}
@@ -267,7 +267,9 @@ public class FishControl : MonoBehaviour
 			}
 		}
 		
-		hideSpecialSign ();
+		if (dropItem != null) {
+			hideSpecialSign ();
+		}
 		
 		isDeadFish = true;
 		

@@ -105,6 +105,7 @@ public class FishManager : MonoBehaviour
                 {
                     LockFishList.Remove(reusr);
                 }
+                nowLockFishIdList = getLockFishList();
             }
 
         }
@@ -151,6 +152,7 @@ public class FishManager : MonoBehaviour
         if (LockFishList.ContainsKey(userId))
         {
             LockFishList.Remove(userId);
+            nowLockFishIdList = getLockFishList();
         }
     }
 
@@ -312,7 +314,7 @@ public class FishManager : MonoBehaviour
 
         // The cached array must be rebuilt after every change through this method, because
         // isFishLocked reads the array and not the dictionary. onFishLostLock and OnUserLeft
-        // remove entries without rebuilding it.
+        // rebuild it after their own removals.
         nowLockFishIdList = getLockFishList();
 
 
@@ -516,10 +518,9 @@ public class FishManager : MonoBehaviour
         foreach (var item in AllFishList)
         {
             FishControl fish = item.Value;
-            // When a hit fish is given, every other fish in the list is skipped, so the result is
-            // only that fish; with no hit fish, every fish is skipped and the result is empty. The
-            // box test below is therefore never reached.
-            if(hittedFish == null || hittedFish.id == fish.id)
+            // The hit fish is already in the list, so it is skipped here; every other fish goes
+            // through the box test below.
+            if(hittedFish != null && hittedFish.id == fish.id)
             {
                 continue;
             }

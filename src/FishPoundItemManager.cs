@@ -54,6 +54,7 @@ public class FishPoundItemManager : UIWrapContent
 	public void InitItem(GameObject go, int index, int realIndex){
 		UIFishPoundItem bt = go.GetComponentInChildren<UIFishPoundItem>();
 		// realIndex is already non-negative here, so Abs leaves it unchanged.
+		if (infos == null || Mathf.Abs(realIndex) >= infos.Length) return;
 		bt.UpdatePoundFish(go, index, realIndex, infos[Mathf.Abs(realIndex)]);
 	}
 	
@@ -68,10 +69,10 @@ public class FishPoundItemManager : UIWrapContent
 			if( p == null){
 				p = mScroll.gameObject.AddComponent<SpringPanel>();
 			}
-			// Springs horizontally to the end of the list. Exactly five fish target x=0; otherwise
+			// Springs horizontally to the end of the list. Five or fewer fish target x=0; otherwise
 			// x = -(maxIndex-4)*itemSize - 928. For example, with 7 fish and itemSize 200, the
 			// target is -2*200 - 928 = -1328.
-			p.target = new Vector3(maxIndex == 4 ? 0 : - (Mathf.Abs(maxIndex) - 4) * itemSize - 928, 0, 0);
+			p.target = new Vector3(maxIndex <= 4 ? 0 : - (Mathf.Abs(maxIndex) - 4) * itemSize - 928, 0, 0);
 			p.enabled = true;
 		}
 	}

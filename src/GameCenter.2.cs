@@ -688,7 +688,7 @@ public partial class GameCenter : MonoBehaviour {
         StringBuilder address = new StringBuilder();
         address.Append(EvroTixWebGameAddress).Append("?type=").Append(SystemConnectionStatus.storeUserInfo.userTokenType)
                 .Append("&UserID=").Append(SystemConnectionStatus.storeUserInfo.userPuid)
-                .Append("&pwd=").Append(SystemConnectionStatus.storeUserInfo.userPwd)
+                .Append("&pwd=").Append(WWW.EscapeURL(SystemConnectionStatus.storeUserInfo.userPwd))
                 .Append("&uname=").Append(WWW.EscapeURL(NowUser.userNickname));
         Debug.Log("[GAMECENTER] Evrotix Web Game Address : " + EvroTixWebGameAddress);
         return address.ToString();
@@ -713,7 +713,7 @@ public partial class GameCenter : MonoBehaviour {
         StringBuilder address = new StringBuilder();
         address.Append(GameConstant.EVROTIX_SMALLGAME_LABA_ADD).Append("?type=").Append(SystemConnectionStatus.storeUserInfo.userTokenType)
                 .Append("&UserID=").Append(SystemConnectionStatus.storeUserInfo.userPuid)
-                .Append("&pwd=").Append(SystemConnectionStatus.storeUserInfo.userPwd)
+                .Append("&pwd=").Append(WWW.EscapeURL(SystemConnectionStatus.storeUserInfo.userPwd))
                 .Append("&uname=").Append(WWW.EscapeURL(NowUser.userNickname));
         Debug.Log("[GAMECENTER] LABA Game Address : " + GameConstant.EVROTIX_SMALLGAME_LABA_ADD);
         return address.ToString();

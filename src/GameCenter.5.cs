@@ -38,7 +38,7 @@ public partial class GameCenter : MonoBehaviour
 		.Append ("&UserID=")
 		.Append (SystemConnectionStatus.storeUserInfo.userPuid)
 		.Append ("&pwd=")
-		.Append (SystemConnectionStatus.storeUserInfo.userPwd)
+		.Append (WWW.EscapeURL (SystemConnectionStatus.storeUserInfo.userPwd))
 		.Append ("&uname=")
 		.Append (WWW.EscapeURL (NowUser.userNickname));
 		Debug.Log ("[GAMECENTER] Promo Event Web Action Address : " + original);

@@ -915,9 +915,9 @@ public partial class GameCenter : MonoBehaviour
         {
             foreach (var item in prize)
             {
-                // Only bag items are added to the main user's inventory, even when the level-up is
-                // another player's or a robot's.
-                if (IsItemNeedGoBag(item.id))
+                // Only bag items are added to the main user's inventory, and only when the level-up
+                // is the main user's.
+                if (IsUserMainUser(userId) && IsItemNeedGoBag(item.id))
                 {
                     NowUser.GetItem(item);
                     needRefresh = true;

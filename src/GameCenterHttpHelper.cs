@@ -307,7 +307,7 @@ public class GameCenterHttpHelper
                         .Append ("loginType=").Append (loginType).Append ("&").Append("cid=").Append(GameCenter.SystemConnectionStatus.storeGeTuiCID);
                 }else{
                     queryBuilder.Append ("user_name=")
-                        .Append (GameCenter.SystemConnectionStatus.storeUserInfo.userInputName).Append ("&")
+                        .Append (WWW.EscapeURL (GameCenter.SystemConnectionStatus.storeUserInfo.userInputName ?? "")).Append ("&")
                         .Append ("password=")
                         .Append (GameCenter.SystemConnectionStatus.storeUserInfo.userPass).Append ("&")
                         .Append ("mac=")

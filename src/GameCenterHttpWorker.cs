@@ -391,9 +391,9 @@ public class GameCenterHttpWorker
                     {
                         foreach(KeyValuePair<string, int> set in robotSetting)
                         {
-                            // Dictionary.Add throws if a scene key already exists. The version
+                            // A scene key that already exists is overwritten. The version
                             // handler fills the same list from the same setting key.
-                            GameCenter.RobotSwithList.Add((SceneDetailType) int.Parse(set.Key), (set.Value == 1) ? true : false);
+                            GameCenter.RobotSwithList[(SceneDetailType) int.Parse(set.Key)] = (set.Value == 1) ? true : false;
                         }
                     }
                 }
@@ -610,9 +610,8 @@ public class GameCenterHttpWorker
                     foreach(KeyValuePair<string, int> set in robotSetting)
                     {
                         // This is the same robot-switch key the settings handler reads. If a scene
-                        // id was already added there, Add throws and the rest of this block is
-                        // skipped.
-                        GameCenter.RobotSwithList.Add((SceneDetailType) int.Parse(set.Key), (set.Value == 1) ? true : false);
+                        // id was already added there, its value is overwritten.
+                        GameCenter.RobotSwithList[(SceneDetailType) int.Parse(set.Key)] = (set.Value == 1) ? true : false;
                     }
                 }
 

@@ -126,6 +126,7 @@ public class GameCenterLoadingWorker {
                 }
             )
         );
+        isInit = true;
     }
 
     public static void onCheckVersionDone() {

@@ -674,7 +674,7 @@ public class GameControl : MonoBehaviour {
                 if (GameCenter.intoShipReady)
                 {
                     // This flag keeps LoadSceneAsync from being issued on every frame. Once it is
-                    // set, the next pass exits without checking the active scene. Game
+                    // set, a later pass exits once the game scene has become active. Game
                     // InitEnvironment then waits for the fish manager and batteries to register.
                     if (!stateSignLoadingGameScene)
                     {
@@ -688,7 +688,7 @@ public class GameControl : MonoBehaviour {
                             executeStateExit(SystemTransferStatus.Transfer);
                         }
                     }
-                    else
+                    else if (SceneManager.GetActiveScene().name == GAMENAME)
                     {
                         executeStateExit(SystemTransferStatus.Transfer);
                     }

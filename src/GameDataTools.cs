@@ -115,7 +115,7 @@ public class UserData
 		pkScore = Base.GetHashValue<int>(hash, "pk_score", 0);
 		voucher = Base.GetHashValue<int>(hash, "voucher", 0);
 		passivity_add = Base.GetHashValue<string>(hash, "passivity_add",string.Empty);
-		passivity_total = float.Parse(Base.GetHashValue<string>(hash, "passivity_total", "0"));
+		passivity_total = float.Parse(Base.GetHashValue<string>(hash, "passivity_total", "0"), System.Globalization.CultureInfo.InvariantCulture);
 		passivityList=passivity_add.Split(',');
 
 		//不是一定添加的值

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using Zalretec;
 
 /// <summary>
@@ -264,7 +265,7 @@ public class PostOffice : MonoBehaviour
 		case "shoot":
 			if (!isMe && seated) {
 				string[] xy = csv (msg, "direction");
-				float x = float.Parse (xy [0]), y = float.Parse (xy [1]);
+				float x = float.Parse (xy [0], CultureInfo.InvariantCulture), y = float.Parse (xy [1], CultureInfo.InvariantCulture);
 				// The sender mirrored seats 2 and 3 into the shared frame; mirror back for our own seat.
 				if (GameCenter.ShipNowUserIndex > 1) {
 					x = GameCenter.GS.ScreenWidth - x;
@@ -439,7 +440,7 @@ public class PostOffice : MonoBehaviour
 		case "jackpot_pool":
 			GameCenter.NowPKPrizePool = num (msg, "prize_pool");
 			GameCenter.jackPotItem = new IdWithCount (getHashtableValue (msg, "jackpot_item", GameCenter.jackPotItem.id), num (msg, "jackpot_count"));
-			GameCenter.jackPotprogress = float.Parse (getHashtableValue (msg, "jackpot_progress", "0"));
+			GameCenter.jackPotprogress = float.Parse (getHashtableValue (msg, "jackpot_progress", "0"), CultureInfo.InvariantCulture);
 			break;
 		case "room_count_new":
 			GameCenter.RoomCountListNew = list<SceneDetailTypeWithCount> (msg, "list");
@@ -798,7 +799,7 @@ public class PostOffice : MonoBehaviour
 			}
 			break;
 		case "pk_match_start":
-			GameCenter.PKSceneEnergyLevel = Array.ConvertAll (csv (msg, "energy_level"), float.Parse);
+			GameCenter.PKSceneEnergyLevel = Array.ConvertAll (csv (msg, "energy_level"), s => float.Parse (s, CultureInfo.InvariantCulture));
 			if (roomReady) {
 				GameCenter.OnPKSceneStart (num (msg, "expectation_time", 3));
 			}
@@ -813,7 +814,7 @@ public class PostOffice : MonoBehaviour
 			GameCenter.OnUserPKHpUpdate (uid, num (msg, "hp"));
 			break;
 		case "pk_match_update_energy":
-			GameCenter.OnUserPKEnergyUpdate (uid, float.Parse (getHashtableValue (msg, "energy", "0")));
+			GameCenter.OnUserPKEnergyUpdate (uid, float.Parse (getHashtableValue (msg, "energy", "0"), CultureInfo.InvariantCulture));
 			break;
 		case "pk_match_dead":
 			if (seated) {
@@ -835,7 +836,7 @@ public class PostOffice : MonoBehaviour
 			break;
 		case "pk_skill_use":
 			if (ok (NetMessageType.PKSkillUse, msg) && seated) {
-				GameCenter.UserOnPKCastSkill (uid, getHashtableValue (msg, "skill_name"), csv (msg, "victims"), float.Parse (getHashtableValue (msg, "cd", "0")));
+				GameCenter.UserOnPKCastSkill (uid, getHashtableValue (msg, "skill_name"), csv (msg, "victims"), float.Parse (getHashtableValue (msg, "cd", "0"), CultureInfo.InvariantCulture));
 			}
 			break;
 		case "pk_skill_hp":
@@ -845,7 +846,7 @@ public class PostOffice : MonoBehaviour
 			break;
 		case "pk_skill_buffer":
 			if (seated) {
-				GameCenter.UserOnPKActiveBuffer (uid, getHashtableValue (msg, "skill_name"), getHashtableValue (msg, "caster_id"), float.Parse (getHashtableValue (msg, "duration", "0")));
+				GameCenter.UserOnPKActiveBuffer (uid, getHashtableValue (msg, "skill_name"), getHashtableValue (msg, "caster_id"), float.Parse (getHashtableValue (msg, "duration", "0"), CultureInfo.InvariantCulture));
 			}
 			break;
 		case "pk_skill_buffer_end":

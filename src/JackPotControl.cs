@@ -170,14 +170,15 @@ public class JackPotControl : MonoBehaviour {
     {
         if (_showDial && _dialItemList != null && _dialTargetId != null) {
             TurnTableItemInfoList = _dialItemList;
+            isShowGetCoin = false;
             // The loop runs through the whole list with no break. If several entries share the
             // target id, the last one sets RotateNum and StopDistance, and items is reallocated
             // each time it matches.
             for (int i = 0; i < TurnTableItemInfoList.Length; i++) {
                 if (TurnTableItemInfoList [i].id == _dialTargetId) {
                     items = new IdWithCount[1];
-                    // isShowGetCoin is only ever set to true here and never cleared, so a coin
-                    // result stays flagged for later spins.
+                    // isShowGetCoin is set to true here for a coin result and cleared at the
+                    // start of each spin.
                     if (TurnTableItemInfoList [i].id == _dialTargetId && TurnTableItemInfoList [i].itemId == "COIN") {
                         isShowGetCoin = true;
                         items [0].id = TurnTableItemInfoList [i].itemId;
@@ -235,8 +236,8 @@ public class JackPotControl : MonoBehaviour {
         WinEffect.SetActive(true);
         yield return new WaitForSeconds(2.5f);
 
-        // When neither branch applies (no coin and no JP), the dial panel stays open and IsRotate
-        // stays true.
+        // When neither branch applies (no coin and no JP), the dial panel closes and IsRotate
+        // is cleared.
         if (isShowGetCoin && IsOpenJP == false) {
             ShowGetCoin();
             yield return new WaitForSeconds(4.3f);
@@ -246,6 +247,9 @@ public class JackPotControl : MonoBehaviour {
             CloseJackPotTurntablePanel();
             IsRotate = false;
             ShowRunPanel();
+        } else {
+            CloseJackPotTurntablePanel();
+            IsRotate = false;
         }
     }
 
@@ -384,7 +388,7 @@ public class JackPotControl : MonoBehaviour {
         // When the coins run out, the repeat stops and the panel is scheduled to close 2 s later.
         if (MoveTimes < 1){
             CancelInvoke("CreateObjectMove");
-            Invoke("closeGetItemPanel", 2);
+            Invoke("closeGetItemPanelDelayed", 2);
             return;
         }
         MoveTimes--;
@@ -402,6 +406,10 @@ public class JackPotControl : MonoBehaviour {
     void closeGetItemPanel(GameObject go) {
         win.gameObject.SetActive(false);
         JackPotGetItem.gameObject.SetActive(false);
+    }
+
+    private void closeGetItemPanelDelayed() {
+        closeGetItemPanel(null);
     }
 
     IEnumerator DestroyObj(GameObject obj) {

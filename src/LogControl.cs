@@ -527,7 +527,7 @@ public class NewbeePromotionManager
 
     public void Init(NewbeePromotionInfo[] events)
     {
-        // An empty array leaves eventList null, so IsHaveEvent and getEventByType would throw.
+        // An empty array leaves eventList null, so getEventByType would throw.
         // Duplicate sevenEventIds make Add throw partway through the loop.
         if (events.Length > 0)
         {
@@ -559,7 +559,7 @@ public class NewbeePromotionManager
     public bool IsHaveEvent(string eventId, out NewbeePromotionInfo info)
     {
         // Missing ids return false with a new empty info instead of null.
-        if (eventList.Count > 0 && eventList.ContainsKey(eventId))
+        if (eventList != null && eventList.Count > 0 && eventList.ContainsKey(eventId))
         {
             info = eventList[eventId];
             return true;

@@ -16,6 +16,7 @@ public class PKBatteryIndiactor : MonoBehaviour
 
     public GunValueInfo[] list;
     List<IndicatorItem> items;
+    HashSet<IndicatorItem> boundItems = new HashSet<IndicatorItem>();
     int guanValue;
 	
     void Start()
@@ -74,10 +75,11 @@ public class PKBatteryIndiactor : MonoBehaviour
             items[i].transform.SetAsFirstSibling();
         }	
 
-        // Listeners are added on every Refresh and never removed, so handlers stack up with each
-        // refresh.
+        // Listeners are added once per item, so repeated refreshes do not stack handlers.
         items.ForEach(e => {
-            BindToggleEvent(e);
+            if (boundItems.Add(e)) {
+                BindToggleEvent(e);
+            }
         });
     }
 

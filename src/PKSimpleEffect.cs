@@ -27,14 +27,17 @@ public class PKSimpleEffect : MonoBehaviour
     {
         if (particle == null) {
             Init();
+        } else {
+            transform.localScale = fixEffectScale;
         }
         particle.Play();
     }
 
 	private void Init ()
 	{
-        // The scale is captured before any stop sets it to zero.
-        fixEffectScale = transform.localScale;
+        // The scale is captured once, before any stop sets it to zero; Start runs Init again after
+        // OnEnable has.
+        if (particle == null) fixEffectScale = transform.localScale;
 	    InitComponents();
 
         if (disableOnStart)

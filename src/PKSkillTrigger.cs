@@ -22,8 +22,16 @@ public class PKSkillTrigger : MonoBehaviour
 	
     void Init()
     {
-        SystemMessageManager.GetInstance().EventHandler +=
-            delegate(object sender, SystemMessageManager.SytemManagerMessageArgs e) {
+        SystemMessageManager.GetInstance().EventHandler += OnSystemMessage;
+    }
+
+    void OnDestroy()
+    {
+        SystemMessageManager.GetInstance().EventHandler -= OnSystemMessage;
+    }
+
+    void OnSystemMessage(object sender, SystemMessageManager.SytemManagerMessageArgs e)
+    {
             switch (e.type) {
             // Limit and burst messages route to the empty-prop handler with an unknown skill type.
             case SystemMessageType.TorpedoIsOutOfLimitCount:
@@ -44,7 +52,6 @@ public class PKSkillTrigger : MonoBehaviour
                 case SystemMessageType.WEAPON_FIRE:
                     break;
             }
-        };
     }
 	
     void UpdateUserSkills()

@@ -29,6 +29,7 @@ public class PKUISkill : MonoBehaviour
 
     BoxCollider skillCollider;
     int buyValue;
+    Coroutine coolDownRoutine;
 
     SkillSettingInfo SkillAutoSetting;
     SkillSettingInfo SkillLockSetting;
@@ -129,7 +130,7 @@ public class PKUISkill : MonoBehaviour
             if (supportCooldown) {
                 coolDown.gameObject.SetActive(true);
                 // list[0] must be a boxed float. Any other type makes this cast throw.
-                StartCoroutine(waitSkillUseOver((float)list[0]));
+                coolDownRoutine = StartCoroutine(waitSkillUseOver((float)list[0]));
             }
             break;
         }
@@ -179,7 +180,10 @@ public class PKUISkill : MonoBehaviour
     void setCoolDownEnable()
     {
         coolDown.gameObject.SetActive(false);
-        StopCoroutine(waitSkillUseOver(0));
+        if (coolDownRoutine != null) {
+            StopCoroutine(coolDownRoutine);
+            coolDownRoutine = null;
+        }
         coolDown.fillAmount = 1;
     }
 

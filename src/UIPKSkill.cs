@@ -63,7 +63,7 @@ public class UIPKSkill : MonoBehaviour {
 	
 	void setCoolDownEnable()
 	{
-		StopCoroutine(waitSkillUseOver(0f));
+		StopAllCoroutines();
 		coolDown.fillAmount = 1f;
 	}
 	

@@ -37,7 +37,7 @@ public class PVPRankItemManager : UIWrapContent {
 			// update the contents of the item according to the index or realIndex, whichever is desired.
 			int realIndex = 
 				mScroll.movement == UIScrollView.Movement.Vertical ? 
-					Mathf.RoundToInt(item.localPosition.y / this.itemSize) : 
+					Mathf.RoundToInt(-item.localPosition.y / this.itemSize) : 
 						Mathf.RoundToInt(item.localPosition.x / this.itemSize);
 			
 			onInitializeItem(item.gameObject, index, realIndex);

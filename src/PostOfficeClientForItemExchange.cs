@@ -365,15 +365,15 @@ public class PostOfficeClientForItemExchange : PostOfficeClient
     /// <param name="callback">回调参数</param>
     public void onItemExchangeList(Action<ItemExchangeRecorder[]> callback)
     {
-        // isOnPostCall is set even when the cached branch answers at once, so the next server
-        // reply is still accepted, and if none comes Update fires the timeout after 20 seconds.
-        isOnPostCall = true;
-        lastCallPost = DateTime.Now;
+        // isOnPostCall is set only for the server request, since the cached branch expects no
+        // reply.
         listCallback = callback;
         // queryListProtectLenth is 300 seconds, so the list is refetched at most every five
         // minutes.
         if (DateTime.Now.Subtract(lastQueryListDate).TotalSeconds >= queryListProtectLenth) // 每隔五分钟重新获取一次
         {
+            isOnPostCall = true;
+            lastCallPost = DateTime.Now;
             POST.MsgOut(NetMessageType.ItemExchangeList);
         }
         else
@@ -393,11 +393,11 @@ public class PostOfficeClientForItemExchange : PostOfficeClient
     /// <param name="callback">回调函数</param>
     public void onItemExchangeShopList(Action<ItemExchangeShopCategory[]> callback)
     {
-        isOnPostCall = true;
-        lastCallPost = DateTime.Now;
         shopCallback = callback;
         if (DateTime.Now.Subtract(lastQueryShopList).TotalSeconds >= queryListProtectLenth) // 每隔五分钟重新获取一次
         {
+            isOnPostCall = true;
+            lastCallPost = DateTime.Now;
             POST.MsgOut(NetMessageType.ItemExchangeShopList);
         }
         else

@@ -67,6 +67,7 @@ public class PostOfficeClientForJPStarStatus : PostOfficeClient
         {
             CancelInvoke("delayResetOpenStar");
         }
+        StopCoroutine("delayResetOpenStar");
         int status = int.Parse(getHashtableValue(msg, "status", "1"));
         if (status == 0)
         {
@@ -91,9 +92,9 @@ public class PostOfficeClientForJPStarStatus : PostOfficeClient
         }
         isOnOpenStar = true;
         POST.MsgOut(NetMessageType.OpenJPStar, index);
-        // Invoke uses the method by name; with an IEnumerator return the 20-second WaitForSeconds
-        // body is not run as a coroutine.
-        Invoke("delayResetOpenStar", 20);
+        // Started as a coroutine by name so the 20-second reset can be stopped when a reply
+        // arrives.
+        StartCoroutine("delayResetOpenStar");
     }
 
     IEnumerator delayResetOpenStar()

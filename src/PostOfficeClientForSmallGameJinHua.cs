@@ -71,8 +71,8 @@ public class PostOfficeClientForSmallGameJinHua : PostOfficeClient
         get
         {
             // The id list from the init message is preferred. The player-object queue is consulted
-            // only when that list is empty.
-            if (localBankerIdLine.Length > 0)
+            // only when that list is missing or empty; a queue update clears it.
+            if (localBankerIdLine != null && localBankerIdLine.Length > 0)
             {
                 return localBankerIdLine.Length > 0 && Base.GetArrayIndex(localBankerIdLine, GameCenter.NowUser.userId) >= 0;
             }
@@ -662,6 +662,7 @@ public class PostOfficeClientForSmallGameJinHua : PostOfficeClient
         _strPlayerList = "{\"list\":" + _strPlayerList + "}";
         SmallGameJinHuaPlayerInfoList _plst = UnityEngine.JsonUtility.FromJson<SmallGameJinHuaPlayerInfoList>(_strPlayerList);
         this.localBankerLine = _plst.list;
+        this.localBankerIdLine = null;
     }
 
     void onMsgSmallGameBombUpdateHistory(Hashtable msg)

@@ -206,10 +206,9 @@ public class PostOfficeClientForSmallGameLaba : PostOfficeClient
     public void onUserToggleAuto()
     {
         localIsAuto = !localIsAuto;
-        // Turning auto on while idle starts a spin immediately; turning it off while idle also
-        // reaches this call, and onUserAction will start one spin because the state is still
-        // ready.
-        if (localStatus == SmallGameLabaStatus.ready) onUserAction();
+        // Turning auto on while idle starts a spin immediately; turning it off while idle starts
+        // nothing.
+        if (localIsAuto && localStatus == SmallGameLabaStatus.ready) onUserAction();
     }
 
     //==============================================================
@@ -349,7 +348,7 @@ public class PostOfficeClientForSmallGameLaba : PostOfficeClient
     { yield return new WaitForSeconds(duration); setState(SmallGameLabaStatus.showing); }
 
     IEnumerator onSetStart()
-    { yield return new WaitForSeconds((float)localDurationAutoBet / 1000.0f); onUserAction(); }
+    { yield return new WaitForSeconds((float)localDurationAutoBet / 1000.0f); if (localIsAuto) onUserAction(); }
 
     IEnumerator onSetReady()
     { yield return new WaitForSeconds((float)localDurationShowingStop / 1000.0f); setState(SmallGameLabaStatus.ready); }

@@ -40,7 +40,7 @@ public class RuntimeDebugInfo {
 	}
 
 	public int getTimeLeft() {
-		return (int)(System.DateTime.Now.Subtract(this.lastPostOfficeInboxTime)).TotalMilliseconds;
+		return (int)Math.Min(int.MaxValue, (System.DateTime.Now.Subtract(this.lastPostOfficeInboxTime)).TotalMilliseconds);
 	}
 
 }

@@ -63,13 +63,12 @@ public class SendSpicalMessage : MonoBehaviour
         errorText.text = "服务器反馈：";
         StringBuilder sb = new StringBuilder();
         sb.Append(serverAdd);
-        // The contents are appended without URL encoding, so they go into the query string as
-        // typed.
+        // The contents are URL encoded before they go into the query string.
         sb.Append("record_special_user_speak?");
         sb.Append("gameid=").Append(myGuid).Append("&")
-            .Append("speakContent1=").Append(content1).Append("&")
-            .Append("speakContent2=").Append(content2).Append("&")
-            .Append("speakContent3=").Append(content3);
+            .Append("speakContent1=").Append(Uri.EscapeDataString(content1)).Append("&")
+            .Append("speakContent2=").Append(Uri.EscapeDataString(content2)).Append("&")
+            .Append("speakContent3=").Append(Uri.EscapeDataString(content3));
         GameCenterHttpClient.HttpCall(sb.ToString(), dealResponse, dealError);
     }
 
@@ -106,8 +105,8 @@ public class SendSpicalMessage : MonoBehaviour
         else
         {
             output.Append("服务器反馈失败！").Append("\n");
-            errorText.text = "提交失败，提交内容有误，最多20个字符，不要频繁提交！";
             setStatus(GUA_SendSpicalMessageStatus.Idle);
+            errorText.text = "提交失败，提交内容有误，最多20个字符，不要频繁提交！";
         }
     }
 
@@ -115,8 +114,8 @@ public class SendSpicalMessage : MonoBehaviour
     {
         output.Append("服务器连接错误！ ").Append("\n");
         output.Append(error.ToString());
-        errorText.text = "服务器返回错误！" + error.ToString();
         setStatus(GUA_SendSpicalMessageStatus.Idle);
+        errorText.text = "服务器返回错误！" + error.ToString();
     }
 
     private void setStatus(GUA_SendSpicalMessageStatus type)

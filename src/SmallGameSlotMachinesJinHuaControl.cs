@@ -219,7 +219,7 @@ public class SmallGameSlotMachinesJinHuaControl : MonoBehaviour
 					selfCoinCount=flyCoinTable[bet_num].Count/2;
 				SoundManager.getInstance().playZJH_flyCoin();
 				// On a draw, half the coins go to the banker and half to the opposite side.
-				if(tableResultInfo[bet_num].isWin==0)
+				if(tableResultInfo[bet_num+1].isWin==0)
 				{
 					if(index<flyCoinTable[bet_num].Count/2)
 						TweenPosition.Begin(flyCoinTable[bet_num][index],coinFlyDuration,Position[14]);

@@ -7,6 +7,7 @@ using UnityStandardAssets.ImageEffects;
 
 public class TimerControl : MonoBehaviour {
     public Dictionary<string , bool> actionIdHolder = new Dictionary<string , bool>();
+    private Dictionary<string , int> actionIdGeneration = new Dictionary<string , int>();
 
     private void Update() {
     }
@@ -121,18 +122,25 @@ public class TimerControl : MonoBehaviour {
             actionIdHolder.Add( actionId , true );
         }
 
-        StartCoroutine( delayJobWithId( waitSeconds , callback , actionId ) );
+        int generation;
+        actionIdGeneration.TryGetValue( actionId , out generation );
+        StartCoroutine( delayJobWithId( waitSeconds , callback , actionId , generation ) );
     }
 
     public void CancelCoroutineJob( string actionId ) {
         if( actionIdHolder.ContainsKey( actionId ) ) {
             actionIdHolder.Remove( actionId );
         }
+        int generation;
+        actionIdGeneration.TryGetValue( actionId , out generation );
+        actionIdGeneration[actionId] = generation + 1;
     }
 
-    IEnumerator delayJobWithId( float waitSeconds , Action callback , string actionId ) {
+    IEnumerator delayJobWithId( float waitSeconds , Action callback , string actionId , int generation ) {
         yield return new WaitForSeconds( waitSeconds );
-        if( actionIdHolder.ContainsKey( actionId ) ) {
+        int current;
+        actionIdGeneration.TryGetValue( actionId , out current );
+        if( current == generation && actionIdHolder.ContainsKey( actionId ) ) {
             actionIdHolder.Remove( actionId );
             callback();
         }

@@ -312,12 +312,12 @@ public class UIBank : PostOfficeClient
         string result = PostOfficeWorker.getHashtableValue(msg, "result", null);
         Hashtable response = (Hashtable)MiniJSON.jsonDecode(result);
         int code = System.Convert.ToInt32(response["code"]);
-        selfCoin = System.Convert.ToInt32(((Hashtable)response["data"])["score"]);
-        selfBankCoin = System.Convert.ToInt32(((Hashtable)response["data"])["insurescore"]);
 
 
         if (code == 0)
         {
+            selfCoin = System.Convert.ToInt32(((Hashtable)response["data"])["score"]);
+            selfBankCoin = System.Convert.ToInt32(((Hashtable)response["data"])["insurescore"]);
             GameCenter.WINDOW.LoadingEnd();
             SetUserAssets();
         }
@@ -430,6 +430,8 @@ public class UIBank : PostOfficeClient
     /// </summary>
     public void SetUserAssets(int _coin, int _bankCoin)
     {
+        selfCoin = _coin;
+        selfBankCoin = _bankCoin;
         coinLabel.text = _coin.ToString();
         bankCoinLabel.text = _bankCoin.ToString();
         //取款界面以及存款界面显示总额

@@ -74,9 +74,9 @@ public class UILevelControl : MonoBehaviour
 		// Spreads the gain over about defFrame frames; with defFrame 25, a gain of 1000 moves 40
 		// per frame.
 		rate = (tagLevelExp - curLevelExp) / defFrame;
-		// Any per-frame step below defFrame is replaced by 1, so a gain of 500 (step 20) advances
+		// Any per-frame step below 1 is replaced by 1, so a small gain still advances at least
 		// 1 per frame.
-		if (rate<defFrame) rate = 1;
+		if (rate<1) rate = 1;
 	}
 
 	/// <summary>
@@ -130,8 +130,8 @@ public class UILevelControl : MonoBehaviour
                     levelExp = GetLevelMaxExp(curLevelNum);
                 }
 
-                // The animation only stops when the counter equals the target exactly, so a target
-                // at or below the current level is never reached.
+                // The animation only stops when the counter equals the target exactly, so it is
+                // only started for a target above the current level.
                 if (curLevelNum==tagLevelNum){
 					isOnLevelUpWorking = false;
 				}
@@ -145,7 +145,7 @@ public class UILevelControl : MonoBehaviour
                     tagLevelExp = msgInfoList[0].exp;
                     msgInfoList.RemoveAt(0);
 
-                isOnLevelUpWorking = true;		//开启升级动画
+                isOnLevelUpWorking = tagLevelNum > curLevelNum;		//开启升级动画
             }else if(curLevelExp<tagLevelExp){
                 moveProgressBar(rate);
             }

@@ -112,6 +112,7 @@ public class UIFastRegister : PostOfficeClient {
 	public void CloseRegFast() {
 		fastRegHolder.SetActive(false);
 		StopAllCoroutines();
+		reSendTime = 300;
 		phoneInputRegFast.value = string.Empty;
 		captchaInputRegFast.value = string.Empty;
 		passwordInputRegFast.value = string.Empty;

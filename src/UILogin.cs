@@ -207,6 +207,10 @@ public class UILogin : MonoBehaviour
 				reSendTime = 300;
 			}
 		}
+		else if (reSendTime < 0) {
+			StopAllCoroutines ();
+			reSendTime = 300;
+		}
 	}
 
 	public void CheckToggleAgree ()
@@ -386,6 +390,7 @@ public class UILogin : MonoBehaviour
 		// Closing stops the resend countdown, so the code button is reset here instead of by
 		// timesUpte.
 		StopAllCoroutines ();
+		reSendTime = 300;
 		accountInputReg.value = string.Empty;
 		passwordInputReg.value = string.Empty;
 		passwordInputRegRepeat.value = string.Empty;
@@ -407,6 +412,7 @@ public class UILogin : MonoBehaviour
 	{
 		fastRegHolder.SetActive (false);
 		StopAllCoroutines ();
+		reSendTime = 300;
 		phoneInputRegFast.value = string.Empty;
 		captchaInputRegFast.value = string.Empty;
 		passwordInputRegFast.value = string.Empty;
@@ -435,6 +441,8 @@ public class UILogin : MonoBehaviour
 			smsCloseCallback ();
 		}
 		smsLoginHolder.SetActive (false);
+		StopAllCoroutines ();
+		reSendTime = 300;
 		phoneInputSMS.value = string.Empty;
 		captchaInputSMS.value = string.Empty;
 		buttonPhoneCodeSMS.isEnabled = false;

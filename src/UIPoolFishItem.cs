@@ -79,6 +79,7 @@ public class UIPoolFishItem : MonoBehaviour {
 		stateTagSp.gameObject.SetActive(false);
 		icon.gameObject.SetActive(false);
 		mark.gameObject.SetActive(false);
+		isEquiped.SetActive(false);
 		
 		selectEffect.SetActive(false);
 	}

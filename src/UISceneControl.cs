@@ -35,7 +35,10 @@ public class UISceneControl : MonoBehaviour {
 		if(scenes.Length > 3)
 		{
 			scenes[3].gameObject.SetActive(GameCenter.NowBranchSetting.PVEMasterSetting.openMasterI);
-			scenes[4].gameObject.SetActive(GameCenter.NowBranchSetting.PVEMasterSetting.openMasterII);
+			if(scenes.Length > 4)
+			{
+				scenes[4].gameObject.SetActive(GameCenter.NowBranchSetting.PVEMasterSetting.openMasterII);
+			}
 		}
 		
 		if(offlineSalingAnimation != null)

@@ -202,7 +202,7 @@ public class UIVipControl : MonoBehaviour
             {
                 vipTips[i].SetActive(i == index - 1);
             }
-            vipTextures[i].gameObject.SetActive(i == index);
+            vipTextures[i].gameObject.SetActive(i == index - 1);
         }
 
         for (int i = 0; i < vipDescs.Length; i++)

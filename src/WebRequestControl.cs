@@ -158,7 +158,7 @@ public class WebRequestControl : MonoBehaviour {
           .Append( "version=" ).Append( GameCenter.NowBranchSetting.iosNowVersion );
 
         } else {
-            resultString.Append( "user_name=" ).Append( GameCenter.SystemConnectionStatus.storeUserInfo.userInputName ).Append( "&" )
+            resultString.Append( "user_name=" ).Append( WWW.EscapeURL( GameCenter.SystemConnectionStatus.storeUserInfo.userInputName ?? "" ) ).Append( "&" )
             .Append( "password=" ).Append( GameCenter.SystemConnectionStatus.storeUserInfo.userPass ).Append( "&" )
             .Append( "mac=" ).Append( GameCenter.SystemConnectionStatus.storeUDID ).Append( "&" )
             .Append( "plat_type=" ).Append( GameCenter.GetLoginPlatSign( GameCenter.SystemConnectionStatus.storePlatType ) ).Append( "&" )
@@ -184,13 +184,18 @@ public class WebRequestControl : MonoBehaviour {
                 }
                 else {
                     loginRetryCount++;
+                    if( onFail != null ) {
+                        onFail();
+                    }
                 }
             }
             catch( Exception ) {
                 throw;
             }
         } , ( response ) => {
-
+            if( onFail != null ) {
+                onFail();
+            }
         } , 5);
     }
 }

@@ -69,6 +69,15 @@ public class WindowBag : MonoBehaviour {
         }
     }
 
+    // Closing the bag stops the resend countdown; it goes on when the bag opens again.
+    void OnEnable()
+    {
+        if (reSendTime < 5 * 60)
+        {
+            StartCoroutine(startTimer());
+        }
+    }
+
     // Update is called once per frame
     void Update ()
     {
@@ -166,17 +175,19 @@ public class WindowBag : MonoBehaviour {
 						UIEventListener.Get(items[i].gameObject).onClick = null;
                     }
                 }
+                updataHanelItem(iwcs);
             }
             else
             {
                 // More than 12 items that still fit in the pool: surplus slots are emptied rather
-                // than destroyed. They stay active, because nothing here re-activates slots hidden
-                // by the previous branch.
+                // than destroyed. They stay active, and slots hidden by the previous branch are
+                // re-activated.
                 if (iwcs.Length <= items.Count)
                 {
                     //只需要开启UI
                     for (int i = 0; i < items.Count; i++)
                     {
+                        items[i].gameObject.SetActive(true);
                         if (i < iwcs.Length)
                         {
                             items[i].UpdateItem(iwcs[i], false);
@@ -205,6 +216,7 @@ public class WindowBag : MonoBehaviour {
                             newFriend.transform.localScale = Vector3.one;
                             items.Add(newFriend);
                         }
+                        items[i].gameObject.SetActive(true);
                         items[i].UpdateItem(iwcs[i], false);
                         UIEventListener.Get(items[i].gameObject).onClick = clickItem;
                     }
@@ -285,7 +297,7 @@ public class WindowBag : MonoBehaviour {
         {
             // A number is only accepted at exactly 11 characters. Binding also needs a non-empty
             // captcha.
-            buttonSendCode.isEnabled = bindPhoneInput.value.Length == 11 ? true : false;
+            buttonSendCode.isEnabled = bindPhoneInput.value.Length == 11 && reSendTime == 5 * 60 ? true : false;
             buttonBindPhone.isEnabled = bindPhoneInput.value.Length == 11 && bindPhoneCaptchaInput.value.Length > 0 ? true : false;
         }
     }

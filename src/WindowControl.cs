@@ -330,7 +330,7 @@ public class WindowControl : MonoBehaviour
 
     private void openShop(ShopViewType type)
     {
-        if (!CheckWindowCanOpen()) return;
+        if (!CheckWindowCanOpen() && !this.isShowingUpgrade && !this.isShowingBattery) return;
         // Upgrade and battery windows are hidden without clearing their flags, so CloseShop can
         // restore whichever one was open beneath the shop.
         if (this.windowUpgrade != null) this.windowUpgrade.gameObject.SetActive(false);

@@ -273,7 +273,8 @@ public class WindowFriend : MonoBehaviour {
 						messageManager.RefreshAllChildren();
 						// selectIndex holds a non-positive row index, so its negation is the array
 						// index; the value 1 means nothing is selected.
-						updateMailDetail(infos[-messageManager.selectIndex]);
+						if(messageManager.selectIndex != 1)
+							updateMailDetail(infos[-messageManager.selectIndex]);
 					}
 					else{
 						updateMailDetail(null);

@@ -56,6 +56,10 @@ public class DroidTests : GameTest
         form.isPKLogin.isOn = true;
         Assert.True(dc.loginToPKServer && !form.targetShipType.interactable && !form.isUseLock.interactable);
         form.isPKLogin.isOn = false;
+        // The fixed gun value is read as it is typed: a stray letter keeps the last number.
+        form.inputFixGunValue.text = "25";
+        form.inputFixGunValue.text = "25x";
+        Assert.Equal(25, dc.fixedGunValue);
         // Servers from 3 on are the online ones with the other branch's visitor login, the device id being the user.
         form.onLoginServerSelectChange(3);
         Assert.Equal(LoginPlatType.SollaRenVisitor, dc.droidUser.loginType);

@@ -72,20 +72,23 @@ public class LoginTests : GameTest
     }
 
     // J5: account login with "save" keeps the name and password (encrypted) and the auto-login type.
-    [Fact]
-    public void AccountLoginSavesCredentials()
+    // A name or password with characters that a web address reserves logs in as typed.
+    [Theory]
+    [InlineData("fisher01", "secret01")]
+    [InlineData("fish&er 01", "pa&ss+01")]
+    public void AccountLoginSavesCredentials(string name, string password)
     {
-        Server.AddAccount("fisher01", "secret01");
+        Server.AddAccount(name, password);
         Boot();
         UILogin login = LoginScreen();
-        login.accountInput.value = "fisher01";
-        login.passwordInput.value = "secret01";
+        login.accountInput.value = name;
+        login.passwordInput.value = password;
         login.toggleSaveInfo.value = true;
         login.CorrectInput();
         Assert.True(login.buttonLogin.isEnabled);
         login.UserLogin();
         LobbyScene();
-        Assert.Equal(new[] { "fisher01", "secret01" }, new[] { Stored("StoreUserName"), Stored("StoreUserPass") });
+        Assert.Equal(new[] { name, password }, new[] { Stored("StoreUserName"), Stored("StoreUserPass") });
         Assert.Equal(1, PlayerPrefs.GetInt("IsStoreUserInfo"));
         Assert.Equal(1, PlayerPrefs.GetInt("IsUserAutoLogin"));
         Assert.Equal((int)LoginPlatType.EvroTix, PlayerPrefs.GetInt("UserAutoLoginType"));

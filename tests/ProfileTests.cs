@@ -40,6 +40,10 @@ public class ProfileTests : GameTest
         bag.bindPhoneInput.value = "13800001111";
         bag.OnEvroTixUserSendPhoneCodeForBindingPhone();
         Reach(() => Server.PhoneCode("13800001111") != null);
+        // While the resend countdown runs, editing the number does not offer the send button again.
+        Reach(() => bag.bindPhoneCodeLabel.text == "299秒");
+        bag.CorrectInput();
+        Assert.False(bag.buttonSendCode.isEnabled);
         bag.bindPhoneCaptchaInput.value = "000000" == Server.PhoneCode("13800001111") ? "111111" : "000000";
         bag.OnEvroTixUserBindPhone();
         Reach(() => Alert == "验证码错误" && bag.bindPhoneCaptchaInput.value == "");

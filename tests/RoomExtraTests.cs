@@ -26,6 +26,12 @@ public class RoomExtraTests : GameTest
         GameCenter.WINDOW.UpgradeBattery();
         Alerted("Not enough diamonds to upgrade the cannon.");
         Assert.Equal(10, GameCenter.NowUser.maxGunValue);
+        // Its buy button opens the diamond shop over the window, which comes back when the shop closes.
+        GameCenter.ALERT.OnAction();
+        Assert.True(GameCenter.WINDOW.windowShop.gameObject.activeSelf);
+        Assert.False(window.gameObject.activeSelf);
+        GameCenter.WINDOW.CloseShop();
+        Assert.True(window.gameObject.activeSelf);
     }
 
     [Fact]

@@ -56,6 +56,17 @@ public class SmallGameTests : GameTest
         laba.onUserAction();
         Assert.Equal(Me.Bullet, laba.nowUserCoin);
         Assert.Equal(10000 - 9000 + laba.nowBetScore, laba.nowUserCoin);
+        // Auto turned on while idle spins at once; turned off while idle again, it bets no more.
+        SetCoins(100000);
+        Reach(() => laba.nowMainActionType == SmallGameLabaActionType.Start, 20);
+        laba.onUserToggleAuto();
+        Assert.Equal(SmallGameLabaActionType.Stop, laba.nowMainActionType);
+        Reach(() => laba.nowMainActionType == SmallGameLabaActionType.Start, 20);
+        long coins = Me.Bullet;
+        laba.onUserToggleAuto();
+        Until(() => false, 2);
+        Assert.Equal(coins, Me.Bullet);
+        Assert.Equal(SmallGameLabaActionType.Start, laba.nowMainActionType);
     }
 
     [Fact]

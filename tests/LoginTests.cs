@@ -30,7 +30,7 @@ public class LoginTests : GameTest
         Assert.Equal("3", Server.Users.ById(GameCenter.NowUser.userId).PlatType);
     }
 
-    // J1: the version and settings files the loading step fetches set the game up before the login screen.
+    // The version and settings files the loading step fetches set the game up before the login screen.
     [Fact]
     public void LoadingTakesVersionAndSettingsFromServer()
     {
@@ -44,7 +44,7 @@ public class LoginTests : GameTest
         Assert.True(login.loginHolderFork.activeSelf);
     }
 
-    // J2: the native side reports an older version than the server's: the player must update, and the game quits.
+    // The native side reports an older version than the server's: the player must update, and the game quits.
     [Fact]
     public void OlderClientIsToldToUpdateAndQuits()
     {
@@ -58,7 +58,7 @@ public class LoginTests : GameTest
         Assert.DoesNotContain("Login Worker @ Login Interface", Log.ToString());
     }
 
-    // J3: the login notice shows once for each notice version.
+    // The login notice shows once for each notice version.
     [Theory]
     [InlineData(0, true)]
     [InlineData(1, false)]
@@ -71,7 +71,7 @@ public class LoginTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("LoginNoticeVersion"));
     }
 
-    // J5: account login with "save" keeps the name and password (encrypted) and the auto-login type.
+    // Account login with "save" keeps the name and password (encrypted) and the auto-login type.
     // A name or password with characters that a web address reserves logs in as typed.
     [Theory]
     [InlineData("fisher01", "secret01")]
@@ -119,7 +119,7 @@ public class LoginTests : GameTest
         LobbyScene();
     }
 
-    // J6, and the refused passwords: -3, -5, -6 warn; the fourth (-30) asks for SMS login, whose code lets the player in.
+    // The refused passwords: -3, -5, -6 warn; the fourth (-30) asks for SMS login, whose code lets the player in.
     [Fact]
     public void WrongPasswordsWarnThenSmsLoginLetsIn()
     {
@@ -150,7 +150,7 @@ public class LoginTests : GameTest
         Assert.Equal(LoginPlatType.SMS, GameCenter.LastLoginPlatType);
     }
 
-    // J7: WeChat sign-in on the native side, then login with its open id.
+    // WeChat sign-in on the native side, then login with its open id.
     [Fact]
     public void WeChatLoginWithNativeAuth()
     {
@@ -164,7 +164,7 @@ public class LoginTests : GameTest
         Assert.Equal((int)LoginPlatType.WeChat, PlayerPrefs.GetInt("LastLoginPlatType"));
     }
 
-    // J8: QQ sign-in on the native side, then login with its open id.
+    // QQ sign-in on the native side, then login with its open id.
     [Fact]
     public void QQLoginWithNativeAuth()
     {
@@ -213,7 +213,7 @@ public class LoginTests : GameTest
         Assert.DoesNotContain("Login Http Server", Log.ToString());
     }
 
-    // J9: a fork package whose SDK signs in (the shipped fork logs in as a guest): the SDK's result logs in.
+    // A fork package whose SDK signs in (the shipped fork logs in as a guest): the SDK's result logs in.
     [Fact]
     public void ForkSdkLoginWithNativeAuth()
     {
@@ -228,7 +228,7 @@ public class LoginTests : GameTest
         Assert.Equal(LoginPlatType.XiaoMi, GameCenter.LastLoginPlatType);
     }
 
-    // J11: the code has registration turned off: the forms close and send nothing, so no account is made.
+    // The code has registration turned off: the forms close and send nothing, so no account is made.
     [Fact]
     public void RegistrationStaysClosed()
     {
@@ -263,7 +263,7 @@ public class LoginTests : GameTest
         Assert.Equal(GameCenter.DD.GetErrorText(ErrorDefine.LOGIN_NAME_PASS_MISSMATCH), GameCenter.ALERT.alertLabel.text);
     }
 
-    // J12: a guest upgrades to an account with the code the form's own button has sent; the account is saved and
+    // A guest upgrades to an account with the code the form's own button has sent; the account is saved and
     // logs in after logout.
     [Fact]
     public void GuestUpgradesToAccountThatLogsIn()
@@ -300,7 +300,7 @@ public class LoginTests : GameTest
         Assert.False(GameCenter.SystemConnectionStatus.isVisitorLogin);
     }
 
-    // J13: a package that needs ID verification stops the login at the ID form until the service accepts the
+    // A package that needs ID verification stops the login at the ID form until the service accepts the
     // name and resident ID; the form's own checks send nothing, an ID whose check digit is wrong is refused.
     [Fact]
     public void IdVerifyFormHoldsLoginUntilIdAccepted()
@@ -329,7 +329,7 @@ public class LoginTests : GameTest
         Assert.True(GameCenter.GetUserSignRecorder(UserSignRecorderType.IsUserPassedIDVerify));
     }
 
-    // J14: logout from the lobby closes the socket and returns to the login screen; back there quits the game,
+    // Logout from the lobby closes the socket and returns to the login screen; back there quits the game,
     // as does the native quit message.
     [Fact]
     public void LogoutReturnsToLoginWhereBackQuits()
@@ -355,7 +355,7 @@ public class LoginTests : GameTest
         quitting.SetValue(null, false);
     }
 
-    // J15: revoking a stored sign-in asks the native side to forget it and to report the stored ones again.
+    // Revoking a stored sign-in asks the native side to forget it and to report the stored ones again.
     [Fact]
     public void RevokingStoredAuthAsksNativeSide()
     {

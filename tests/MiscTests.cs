@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Lobby jobs J60..J67: offline saling, newbee promotion, tomorrow prize, BCY, WeChat binding, service, QR scan, settings.</summary>
+/// <summary>Lobby jobs: offline saling, newbee promotion, tomorrow prize, BCY, WeChat binding, service, QR scan, settings.</summary>
 public class MiscTests : GameTest
 {
     Transform ui => GameCenter.UILOBBY.transform.parent;

@@ -1,4 +1,4 @@
-// The fishing room's jobs (J21-J30): shooting, gun value, skills, torpedoes, fish, catches, levels and chat, played
+// The fishing room's jobs: shooting, gun value, skills, torpedoes, fish, catches, levels and chat, played
 // from the room's own buttons and taps against the server stand-in.
 using System;
 using System.Linq;

@@ -35,7 +35,7 @@ public class SollarenTests : GameTest
         return LoginScene();
     }
 
-    // J4/J7 on YH: the guest button logs in by device; the settings XML comes after the login. WeChat signs in
+    // On YH: the guest button logs in by device; the settings XML comes after the login. WeChat signs in
     // through the native SDK, whose answer logs in as a YH WeChat user.
     [Fact]
     public void YhGuestAndWeChatLogins()
@@ -59,7 +59,7 @@ public class SollarenTests : GameTest
         Assert.Equal(LoginPlatType.SollaRenWeChat, GameCenter.SystemConnectionStatus.storePlatType);
     }
 
-    // J4 on YH: a filiation with the automatic guest login goes from the login screen into the lobby by itself.
+    // On YH: a filiation with the automatic guest login goes from the login screen into the lobby by itself.
     [Fact]
     public void YhAutoGuestLogin()
     {
@@ -74,7 +74,7 @@ public class SollarenTests : GameTest
         Assert.Equal(LoginPlatType.SollaRenVisitor, GameCenter.SystemConnectionStatus.storePlatType);
     }
 
-    // J10: YH QQ/Weibo sign-in through the browser page: cancelled while waiting, then signed in once the player
+    // YH QQ/Weibo sign-in through the browser page: cancelled while waiting, then signed in once the player
     // agrees; the sign-in is kept, so the next QQ login goes in without the page, until the lobby revokes it.
     [Fact]
     public void YhSignInThroughThePageIsKept()
@@ -100,12 +100,12 @@ public class SollarenTests : GameTest
         lobby = LobbyScene();
         Assert.Equal(nick, lobby.userNameLabel.text);
         Assert.Equal(2, OpenedUrls().Length);
-        // J15: the lobby's revoke button forgets the kept QQ sign-in.
+        // The lobby's revoke button forgets the kept QQ sign-in.
         lobby.CancelQQYHAuth();
         Assert.False(GameCenter.IsStoredQQAuth || PlayerPrefs.GetString("StoreUserAuth").Contains("\"authType\":101"));
     }
 
-    // J17: the filiation's layout (game 102) applies once the lobby is entered: its three buttons open the classic
+    // The filiation's layout (game 102) applies once the lobby is entered: its three buttons open the classic
     // rooms, the PK tickets and the fish pool, and the menu and branch buttons follow the filiation's settings.
     [Fact]
     public void YhLobbyLayoutButtonsActByTheirItemType()
@@ -129,7 +129,7 @@ public class SollarenTests : GameTest
         Reach(() => SceneManager.GetActiveScene().name == "FishPound");
     }
 
-    // J44 on YH: the newbie steps start over the layout's centre button in the lobby, show the classic rooms, mark
+    // On YH: the newbie steps start over the layout's centre button in the lobby, show the classic rooms, mark
     // the tutorial done at the auto-skill step and go to the newbie room.
     [Fact]
     public void YhNewbieStepsStartInTheLobby()
@@ -147,7 +147,7 @@ public class SollarenTests : GameTest
         Reach(() => SceneManager.GetActiveScene().name == "Game" && GameCenter.NowDetailSceneType == SceneDetailType.PVENewbie);
     }
 
-    // J51 on YH: the daily turntable opens at the lobby's entry; a spin gives its prize once.
+    // On YH: the daily turntable opens at the lobby's entry; a spin gives its prize once.
     [Fact]
     public void YhDailyTurntableSpinsOnce()
     {
@@ -162,7 +162,7 @@ public class SollarenTests : GameTest
         Assert.False(GameCenter.WINDOW.IsOnLoading());
     }
 
-    // J43 on YH: the bag asks the server whether a second password is set: none yet gives the set form, then the
+    // On YH: the bag asks the server whether a second password is set: none yet gives the set form, then the
     // change form, where a wrong old password is refused and the right one changes it.
     [Fact]
     public void YhSecondPasswordSetThenChanged()
@@ -191,7 +191,7 @@ public class SollarenTests : GameTest
         }
     }
 
-    // J39 on YH: the shop's goods come over the socket; a purchase is checked with the branch's own message and
+    // On YH: the shop's goods come over the socket; a purchase is checked with the branch's own message and
     // credits nothing until the order is paid.
     [Fact]
     public void YhShopCoinsArriveOnlyOnceTheOrderIsPaid()

@@ -2,7 +2,7 @@ using Xunit;
 
 public class TutorialTests : GameTest
 {
-    // J44: a new user is guided; the guide shows nothing of the gift, which the account holds once it is taken.
+    // A new user is guided; the guide shows nothing of the gift, which the account holds once it is taken.
     [Fact]
     public void ANewUserIsGuidedThenGetsTheGift()
     {

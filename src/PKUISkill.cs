@@ -29,7 +29,6 @@ public class PKUISkill : MonoBehaviour
 
     BoxCollider skillCollider;
     int buyValue;
-    Coroutine coolDownRoutine;
 
     SkillSettingInfo SkillAutoSetting;
     SkillSettingInfo SkillLockSetting;
@@ -130,7 +129,7 @@ public class PKUISkill : MonoBehaviour
             if (supportCooldown) {
                 coolDown.gameObject.SetActive(true);
                 // list[0] must be a boxed float. Any other type makes this cast throw.
-                coolDownRoutine = StartCoroutine(waitSkillUseOver((float)list[0]));
+                StartCoroutine(waitSkillUseOver((float)list[0]));
             }
             break;
         }
@@ -180,10 +179,7 @@ public class PKUISkill : MonoBehaviour
     void setCoolDownEnable()
     {
         coolDown.gameObject.SetActive(false);
-        if (coolDownRoutine != null) {
-            StopCoroutine(coolDownRoutine);
-            coolDownRoutine = null;
-        }
+        StopAllCoroutines();
         coolDown.fillAmount = 1;
     }
 

@@ -63,10 +63,6 @@ public class PostOfficeClientForJPStarStatus : PostOfficeClient
     {
         // Any reply, success or failure, unlocks the dial and cancels the pending reset.
         isOnOpenStar = false;
-        if (IsInvoking("delayResetOpenStar"))
-        {
-            CancelInvoke("delayResetOpenStar");
-        }
         StopCoroutine("delayResetOpenStar");
         int status = int.Parse(getHashtableValue(msg, "status", "1"));
         if (status == 0)
@@ -101,16 +97,5 @@ public class PostOfficeClientForJPStarStatus : PostOfficeClient
     {
         yield return new WaitForSeconds(20);
         isOnOpenStar = false;
-    }
-
-    /// <summary>
-    /// Cancels the pending reset so it does not fire after the component is destroyed.
-    /// </summary>
-    void OnDestroy()
-    {
-        if (IsInvoking("delayResetOpenStar"))
-        {
-            CancelInvoke("delayResetOpenStar");
-        }
     }
 }

@@ -236,20 +236,17 @@ public class JackPotControl : MonoBehaviour {
         WinEffect.SetActive(true);
         yield return new WaitForSeconds(2.5f);
 
-        // When neither branch applies (no coin and no JP), the dial panel closes and IsRotate
-        // is cleared.
+        // Unless a coin result waits for its display, the dial panel closes at once; a JP result
+        // then shows the run panel.
         if (isShowGetCoin && IsOpenJP == false) {
             ShowGetCoin();
             yield return new WaitForSeconds(4.3f);
             CloseJackPotTurntablePanel();
             IsRotate = false;
-        } else if (IsOpenJP) {
-            CloseJackPotTurntablePanel();
-            IsRotate = false;
-            ShowRunPanel();
         } else {
             CloseJackPotTurntablePanel();
             IsRotate = false;
+            if (IsOpenJP) ShowRunPanel();
         }
     }
 

@@ -207,10 +207,6 @@ public class UILogin : MonoBehaviour
 				reSendTime = 300;
 			}
 		}
-		else if (reSendTime < 0) {
-			StopAllCoroutines ();
-			reSendTime = 300;
-		}
 	}
 
 	public void CheckToggleAgree ()

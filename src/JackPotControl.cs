@@ -365,9 +365,9 @@ public class JackPotControl : MonoBehaviour {
     }
 
     public void ShowGetItemEffect(IdWithCount iwc) {
-        // One flying coin is spawned for each unit of count. This starts after waittime seconds,
-        // then repeats every MoveDuration seconds.
-        MoveTimes = iwc.count;
+        // One flying coin is spawned for each 10,000 of count, the unit the label shows. This
+        // starts after waittime seconds, then repeats every MoveDuration seconds.
+        MoveTimes = iwc.count/10000;
         // The count is shown in units of 10,000 using integer division, so 25000 displays as "x
         // 2万". Any value under 10000 shows 0.
         LabelCount.text = "x " + (iwc.count/10000).ToString()+"万";

@@ -389,11 +389,7 @@ public class PostOfficeClientForSmallGameJinHua : PostOfficeClient
 
     private void postUserBetOne(string betType, int betValue)
     {
-        // betValue is a tier key, not an amount. The tally grows by that tier's value, while the
-        // server receives the tier. For example, tier 2 on "bet_1" adds 10000 with the default
-        // table. betType must be one of "bet_1".."bet_4", or the lookup throws.
-        selfBetDictionary[betType] = selfBetDictionary[betType] + localBetValueTable[betValue];
-
+        // betValue is a tier key, not an amount: the server receives the tier.
         this.POST.MsgOut(NetMessageType.SmallGameJinhuaBet, new object[] { betType, betValue });
     }
     #endregion
@@ -584,6 +580,9 @@ public class PostOfficeClientForSmallGameJinHua : PostOfficeClient
         // status, including the "-99" default, is ignored.
         if (_t1 == 0)
         {
+            // The tally grows by the accepted tier's value. For example, tier 2 on "bet_1" adds
+            // 10000 with the default table.
+            selfBetDictionary[info.bet_code] = selfBetDictionary[info.bet_code] + localBetValueTable[info.bet_coin];
             SoundManager.getInstance().playZJH_selfBet();
             notifySelfBetSucceed(info);
         }

@@ -540,7 +540,7 @@ public class SmallGameSlotMachinesJinHuaControl : MonoBehaviour
 				if(!msg.isSystem) {
 						bankerCoin.text = msg.pool;
 						bankerName.text = msg.name;
-						int headImgId = GameCenter.NowUser.userAvatorId;
+						int headImgId = int.Parse (msg.img);
 						// Head sprites are named from 1. For example, avatar id 2 gives "head-03".
 						bankerHeadImg.spriteName = "head-0" + (headImgId + 1);
 						BankerInfo(true);
@@ -618,18 +618,16 @@ public class SmallGameSlotMachinesJinHuaControl : MonoBehaviour
 				foreach (var item in betInfo) {
 						long totalCoinnum=System.Convert.ToInt64(item.desc);
 						if (item.id == "bet_1") {
-								// int.Parse throws on totals above int.MaxValue, even though the
-								// long conversion before it succeeds.
-								resultCard [0].totalCoinNumber = int.Parse (item.desc); 
+								resultCard [0].totalCoinNumber = totalCoinnum; 
 								resultCard [0].setTotalCoin (item.desc);
 						} else if (item.id == "bet_2") {
-								resultCard [1].totalCoinNumber = int.Parse (item.desc); 
+								resultCard [1].totalCoinNumber = totalCoinnum; 
 								resultCard [1].setTotalCoin (item.desc);
 						} else if (item.id == "bet_3") {
-								resultCard [2].totalCoinNumber = int.Parse (item.desc);
+								resultCard [2].totalCoinNumber = totalCoinnum;
 								resultCard [2].setTotalCoin (item.desc);
 						} else if (item.id == "bet_4") {
-								resultCard [3].totalCoinNumber = int.Parse (item.desc);
+								resultCard [3].totalCoinNumber = totalCoinnum;
 							resultCard [3].setTotalCoin (item.desc);
 						}
 				}
@@ -669,7 +667,7 @@ public class SmallGameSlotMachinesJinHuaControl : MonoBehaviour
 						if (user.userInfo != null && user.userInfo.userId == info.user_id) {
 								user.userCoin.text = info.coin;
 								int position = 9;
-								int totalCoinnum=0;
+								long totalCoinnum=0;
 								if (info.bet_code == "bet_1") {
 									position= 9;
 								} else if (info.bet_code == "bet_2") {

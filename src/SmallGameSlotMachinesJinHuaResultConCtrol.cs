@@ -16,7 +16,7 @@ public class SmallGameSlotMachinesJinHuaResultConCtrol : MonoBehaviour
 		public UILabel totalCoinLabel;
 		public UILabel selfCoinLabel;
 		public int selfBetCoin;
-		public int totalCoinNumber;
+		public long totalCoinNumber;
 		public string betType = string.Empty;
 
 		void Start ()

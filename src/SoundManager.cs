@@ -110,15 +110,15 @@ public class SoundManager : MonoBehaviour
 
     /// <summary>
     /// Runs every frame and restarts the background music whenever it has stopped. Stopping it for
-    /// good needs one of the flags or a playing background effect.
+    /// good needs small game type 4 or 5, one of the flags or a playing background effect.
     /// </summary>
     private void Update()
     {
-        // Small game types 4 and 5 stop the music each frame. The checks below can start it again
-        // in the same frame.
+        // Small game types 4 and 5 keep the music stopped.
         if (GameCenter.NowSmallGameType == 4 || GameCenter.NowSmallGameType == 5)
         {
             bgMusicSource.Stop();
+            return;
         }
         if (GameCenter.SystemMainState == SystemStatus.Game)
         {

@@ -60,6 +60,30 @@ public class JackpotTests : GameTest
         Assert.False(game.jackPotControl.JackPotTurntablePanel.activeSelf);
     }
 
+    [Fact]
+    public void JackpotWinFliesOneCoinPerTenThousand()
+    {
+        LoginAsGuest();
+        UIVipControl vip = Make<UIVipControl>(UICamera.mainCamera.transform, components: typeof(PostOfficeClientForNewVIP), setup: v =>
+        {
+            v.holder.SetActive(false);
+            JackPotControl j = v.JPControl;
+            UIPanel Reel() => Make<LotteryItemManager>(j.transform, components: typeof(UIPanel)).GetComponent<UIPanel>();
+            (j.ScrollPanl1, j.ScrollPanl2, j.ScrollPanl3) = (Reel(), Reel(), Reel());
+            j.win.gameObject.AddComponent<BoxCollider>();
+            j.GetItemPanel.gameObject.AddComponent<BoxCollider>();
+            j.JackPotGetItem.SetActive(false);
+        });
+        JackPotControl jp = vip.JPControl;
+        // The server's JP prize of 100000 coins, then the lever: the reels stop on it and 10 coins fly, one per 万 shown.
+        lock (Server.Gate) Me.Online.Send("newVip_jpPrize", "status", 0, "items", "[{\"id\":\"COIN\",\"count\":100000}]");
+        Reach(() => jp.ScrollPanl3.GetComponent<LotteryItemManager>().IconIndex == 1);
+        jp.StartJackPot();
+        Reach(() => jp.JackPotGetItem.activeSelf, 20);
+        Assert.Equal("x 10万", jp.LabelCount.text);
+        Reach(() => !jp.JackPotGetItem.activeSelf, 10);
+    }
+
     /// <summary>The room's JP star bar and its server client (one object), hidden until the stars' state comes; the dial closed.</summary>
     UIJPStarControl JPStars(UIGameScene game)
     {

@@ -56,6 +56,10 @@ public class SmallGameTests : GameTest
         laba.onUserAction();
         Assert.Equal(Me.Bullet, laba.nowUserCoin);
         Assert.Equal(10000 - 9000 + laba.nowBetScore, laba.nowUserCoin);
+        // The laba keeps the music stopped.
+        SoundManager.getInstance().bgMusicSource.clip = new AudioClip();
+        Frames(1);
+        Assert.False(SoundManager.getInstance().bgMusicSource.isPlaying);
         // Auto turned on while idle spins at once; turned off while idle again, it bets no more.
         SetCoins(100000);
         Reach(() => laba.nowMainActionType == SmallGameLabaActionType.Start, 20);
@@ -109,6 +113,21 @@ public class SmallGameTests : GameTest
         jinhua.onUserChangeBetType("bet_3");
         Reach(() => GameCenter.NowUser.coin == 9000);
         Assert.Equal(1000, jinhua.getSelfBetValue("bet_3"));
+        // A bet of 10000 on 9000 coins is refused and leaves the tally as it was.
+        jinhua.onUserChangeBetValue(2);
+        jinhua.onUserChangeBetType("bet_3");
+        Reach(() => GameCenter.WINDOW.windowShop.gameObject.activeSelf);
+        Assert.Equal(1000, jinhua.getSelfBetValue("bet_3"));
+        // Another player takes the bank: the head shown is the banker's; a hand's total may pass the int range.
+        var view = jinhua.GetComponent<SmallGameSlotMachinesJinHuaControl>();
+        lock (Server.Gate)
+        {
+            Me.Online.Send("bomb_bankerData", "system_banker", 1, "cur_banker_user_name", "庄家", "banker_pool", 5000000, "cur_banker_id", "U9", "img", GameCenter.NowUser.userAvatorId + 2);
+            Me.Online.Send("bomb_bet_list", "data", "[{\"id\":\"bet_1\",\"desc\":\"3000000000\"},{\"id\":\"bet_2\",\"desc\":\"5\"}]");
+        }
+        Reach(() => view.bankerName.text == "庄家" && view.resultCard[1].totalCoinLabel.text == "5");
+        Assert.Equal("head-0" + (GameCenter.NowUser.userAvatorId + 3), view.bankerHeadImg.spriteName);
+        Assert.Equal("30.0亿", view.resultCard[0].totalCoinLabel.text);
     }
 
 
